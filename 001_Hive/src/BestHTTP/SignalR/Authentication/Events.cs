@@ -1,0 +1,8 @@
+/*
+ * Callbacks for an authentication provider's outcome; failure also carries a text reason.
+ */
+namespace BestHTTP.SignalR.Authentication
+{
+    public delegate void OnAuthenticationSuccededDelegate(IAuthenticationProvider provider);
+    public delegate void OnAuthenticationFailedDelegate(IAuthenticationProvider provider, string reason);
+}

@@ -1,0 +1,13 @@
+/*
+ * Contract for a JSON codec that maps between JSON text and a list of objects.
+ */
+using System.Collections.Generic;
+
+namespace BestHTTP.SocketIO.JsonEncoders
+{
+    public interface IJsonEncoder
+    {
+        List<object> Decode(string json);
+        string Encode(List<object>  obj);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Hive.Ads
+{
+    public enum AdsKind
+    {
+        Undefined = 0,
+        Interstitial,
+        RewardedVideo,
+        Banner,
+    }
+}

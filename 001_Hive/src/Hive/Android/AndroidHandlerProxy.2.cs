@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace Hive.Android
+{
+	public class AndroidHandlerProxy<T1, TAttachment> : AndroidJavaProxy
+	{
+		private AndroidHandlerDelegate<T1, TAttachment> _handler;
+
+		public readonly TAttachment Attachment;
+
+		public AndroidHandlerProxy(string javaInterface, AndroidHandlerDelegate<T1, TAttachment> handler, TAttachment attachment = default(TAttachment)) : base(javaInterface) 
+		{
+			_handler = handler;
+			Attachment = attachment;
+		}
+
+		public AndroidHandlerProxy(AndroidHandlerDelegate<T1, TAttachment> handler, TAttachment attachment = default(TAttachment)) : base("org.hive.foundation.callbacks.AndroidCallbackProxy1") 
+		{
+			_handler = handler;
+			Attachment = attachment;
+		}
+
+		void onComplete(T1 val1)
+		{
+			if (_handler != null)
+			{
+				_handler(this, val1);
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace Hive.AopParadigm
+{
+    public interface IAopAspect
+    {
+        string Id { get; }
+        void OnRegister();
+    }
+}

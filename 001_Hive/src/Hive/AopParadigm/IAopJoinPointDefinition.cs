@@ -1,0 +1,10 @@
+using System;
+
+namespace Hive.AopParadigm
+{
+    public interface IAopJoinPointDefinition
+    {
+        string JoinPointId { get; }
+        Action<IAopJoinPoint, object[]> JoinPointHandler { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Hive.AopParadigm
+{
+    public class JoinPointsFoundationAdvicesScope
+    {
+    }
+}

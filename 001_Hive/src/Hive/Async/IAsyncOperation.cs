@@ -1,0 +1,8 @@
+namespace Hive.Async
+{
+    public interface IAsyncOperation
+    {
+        bool IsComplete();
+    }
+    
+}

@@ -1,0 +1,10 @@
+namespace Hive.Async.Scenarios.Impl
+{
+    public class NumberLabelTransformScenarioItem
+    {
+        public NumberLabelTransformScenarioItem()
+        {
+        }
+
+    }
+}

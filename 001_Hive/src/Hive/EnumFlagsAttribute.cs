@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Hive
+{
+    //===========================================
+
+    public class EnumFlagsAttribute : PropertyAttribute
+    {
+        public EnumFlagsAttribute() { }
+    }
+}

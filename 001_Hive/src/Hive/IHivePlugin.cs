@@ -1,0 +1,10 @@
+namespace Hive
+{
+    public interface IHivePlugin
+    {
+        string Name { get; }
+
+        void Configure();
+        void Run(IHostRunningContext context);
+    }
+}

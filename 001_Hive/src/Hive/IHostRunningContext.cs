@@ -1,0 +1,7 @@
+namespace Hive
+{
+    public interface IHostRunningContext
+    {
+        void RunNext();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Hive.IO.StorageFiles
+{
+    public interface IStorageFileData
+    {
+        void ResetToDefault();
+    }
+}

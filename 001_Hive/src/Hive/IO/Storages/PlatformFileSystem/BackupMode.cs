@@ -1,0 +1,8 @@
+namespace Hive.IO.Storages.PlatformFileSystem
+{
+    public enum BackupMode
+    {
+        Disabled = 0,
+        KeepPreviousCopy = 1,
+    }
+}

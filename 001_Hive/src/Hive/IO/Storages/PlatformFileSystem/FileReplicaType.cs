@@ -1,0 +1,9 @@
+namespace Hive.IO.Storages.PlatformFileSystem
+{
+    public enum FileReplicaType
+    {
+        Current = 0,
+        Backup,
+        Temp,
+    }
+}

@@ -1,0 +1,9 @@
+using Hive.AopParadigm;
+
+namespace Hive.InAppPurchases.Aop.JoinPoints
+{
+    public interface IOnBillingProductPurchaseJP : IAopJoinPoint
+    {
+        void OnBillingProductPurchase (InAppEventArgs purchaseResult);
+    }
+}

@@ -1,0 +1,4 @@
+namespace Hive.InAppPurchases
+{
+    public delegate void InAppEventHandler(object sender, InAppEventArgs args);
+}

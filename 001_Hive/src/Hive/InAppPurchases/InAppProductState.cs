@@ -1,0 +1,9 @@
+namespace Hive.InAppPurchases
+{
+    public enum InAppProductState
+    {
+        NotFetched = 0,
+        OutOfDate,
+        Updated,
+    }
+}

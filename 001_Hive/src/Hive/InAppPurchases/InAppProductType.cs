@@ -1,0 +1,10 @@
+namespace Hive.InAppPurchases
+{
+    public enum InAppProductType
+    {
+        Undefined = 0,
+        Consumable,
+        NonConsumable,
+        AutoRenewableSubscription
+    }
+}

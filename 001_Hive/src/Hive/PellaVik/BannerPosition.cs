@@ -1,0 +1,12 @@
+namespace Hive.PellaVik
+{
+    public enum BannerPosition
+    {
+        Top = 0,
+        Bottom = 1,
+        TopLeft = 2,
+        TopRight = 3,
+        BottomLeft = 4,
+        BottomRight = 5
+    }
+}

@@ -1,0 +1,8 @@
+namespace Hive.PellaVik
+{
+    public interface ILLAudioManager
+    {
+        void Mute();
+        void UnMute();
+    }
+}

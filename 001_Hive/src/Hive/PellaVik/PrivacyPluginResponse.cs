@@ -1,0 +1,8 @@
+namespace Hive.PellaVik
+{
+    public enum PrivacyPluginResponse
+    {
+        None = 0,
+        AppInitializationAvailable = 1
+    }
+}

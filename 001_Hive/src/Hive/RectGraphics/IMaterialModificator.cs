@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Hive.RectGraphics
+{
+    public interface IMaterialModificator
+    {
+        Material Modify(Material source);
+    }
+}

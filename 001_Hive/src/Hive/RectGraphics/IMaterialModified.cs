@@ -1,0 +1,8 @@
+namespace Hive.RectGraphics
+{
+    public interface IMaterialModified
+    {
+        void MarkRebuildMaterial();
+        IMaterialModificator Modificator { get; }
+    }
+}

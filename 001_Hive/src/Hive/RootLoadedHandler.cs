@@ -1,0 +1,4 @@
+namespace Hive
+{
+    public delegate void RootLoadedHandler(RootObject root);
+}

@@ -1,0 +1,6 @@
+using UnityEngine.SceneManagement;
+
+namespace Hive
+{
+    public delegate void SceneLoadedHandler(Scene scene);
+}

@@ -1,0 +1,4 @@
+namespace Hive.Simulators
+{
+    public delegate float EaseFunction(float curTime, float startValue, float endValue, float duration);
+}

@@ -1,0 +1,7 @@
+namespace Hive.Simulators
+{
+    public interface ISimulator
+    {
+        void Simulate(float time);
+    }
+}

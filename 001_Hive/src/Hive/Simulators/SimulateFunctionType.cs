@@ -1,0 +1,9 @@
+namespace Hive.Simulators
+{
+    public enum SimulateFunctionType
+    {
+        Undefined = 0,
+        Easing,
+        Curve
+    }
+}

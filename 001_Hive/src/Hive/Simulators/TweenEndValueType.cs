@@ -1,0 +1,9 @@
+namespace Hive.Simulators
+{
+    public enum TweenEndValueType
+    {
+        To,
+        Shift,
+        On
+    }
+}

@@ -1,0 +1,7 @@
+namespace Hive.Singletons
+{
+    public interface IPrefabPath
+    {
+        string GetPrefabPath();
+    }
+}

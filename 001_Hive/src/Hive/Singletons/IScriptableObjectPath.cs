@@ -1,0 +1,8 @@
+namespace Hive.Singletons
+{
+    public interface IScriptableObjectPath
+    {		
+        string GetFolder();
+        string GetObjectName();
+    }
+}

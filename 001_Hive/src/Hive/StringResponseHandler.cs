@@ -1,0 +1,4 @@
+namespace Hive
+{
+    internal delegate void StringResponseHandler(int reqestId, string message);
+}

@@ -1,0 +1,7 @@
+namespace Hive.TimeUtils
+{
+    public interface ITimeDependent
+    {
+        ITimeManager TimeManager { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Hive.Validation
+{ 
+    public interface IValidatable
+    {
+        void Validate(IValidationContext context);
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Hive.Validation
+{
+    public interface IValidationContext
+    {
+        List<IValidationMessage> Messages { get; }
+        ValidationResult ValidationResult { get; }
+        void AddMessage(IValidationMessage msg);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Hive.ValueProviders
+{
+    public interface IValueObjProvider
+    {
+        object ValueObj { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Hive.ValueProviders
+{
+    public interface IValueProvider<TValue> : IValueObjProvider
+    {
+        TValue Value { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Hive.ValueProviders
+{
+    public interface IValueProviderMediator
+    {
+        IValueObjProvider GetProvider(object obj);
+    }
+}

@@ -1,0 +1,7 @@
+namespace InternalSingleton
+{
+    internal interface ISingletonMonoBehaviour
+    {
+        bool IsSingletonObject { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System.IO;
+
+namespace Org.BouncyCastle.Asn1
+{
+    public interface Asn1OctetStringParser
+        : IAsn1Convertible
+    {
+        Stream GetOctetStream();
+    }
+}

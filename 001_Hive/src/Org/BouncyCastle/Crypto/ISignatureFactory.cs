@@ -1,0 +1,9 @@
+namespace Org.BouncyCastle.Crypto
+{
+    public interface ISignatureFactory
+    {
+        object AlgorithmDetails { get; }
+
+        IStreamCalculator CreateCalculator();
+    }
+}

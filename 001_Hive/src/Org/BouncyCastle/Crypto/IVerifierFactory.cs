@@ -1,0 +1,9 @@
+namespace Org.BouncyCastle.Crypto
+{
+    public interface IVerifierFactory
+    {
+        object AlgorithmDetails { get; }
+
+        IStreamCalculator CreateCalculator();
+    }
+}

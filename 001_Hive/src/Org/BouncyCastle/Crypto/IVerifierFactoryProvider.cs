@@ -1,0 +1,7 @@
+namespace Org.BouncyCastle.Crypto
+{
+    public interface IVerifierFactoryProvider
+    {
+        IVerifierFactory CreateVerifierFactory(object algorithmDetails);
+    }
+}

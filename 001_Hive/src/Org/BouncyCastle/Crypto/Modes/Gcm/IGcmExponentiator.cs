@@ -1,0 +1,9 @@
+namespace Org.BouncyCastle.Crypto.Modes.Gcm
+{
+    public interface IGcmExponentiator
+    {
+        void Init(byte[] x);
+
+        void ExponentiateX(long pow, byte[] output);
+    }
+}

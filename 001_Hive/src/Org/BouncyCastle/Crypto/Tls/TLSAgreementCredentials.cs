@@ -1,0 +1,7 @@
+namespace Org.BouncyCastle.Crypto.Tls
+{
+    public interface TlsAgreementCredentials : TlsCredentials
+    {
+        byte[] GenerateAgreement(AsymmetricKeyParameter peerPublicKey);
+    }
+}

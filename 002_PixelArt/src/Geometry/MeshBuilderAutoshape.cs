@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Geometry {
+  public enum MeshBuilderAutoshape {
+    None,
+    TriangleStrip
+  }
+}

@@ -1,0 +1,58 @@
+using HexGameLib;
+using LayoutControl.Motor;
+using UnityEngine;
+
+namespace LayoutControl
+{
+    public class InfoScroll : BaseScroll
+    {
+        private Motor.MotorNode _rootMotor;
+        public float SoftBorderOffset = 40;
+
+        protected override Motor.IMotor Motor
+        {
+            get { return RootMotor; }
+        }
+
+        Motor.MotorNode RootMotor
+        {
+            get
+            {
+                if (_rootMotor == null)
+                {
+                    var inertion = new Inertion
+                    {
+                        Axis = Motor.Axis.Y,
+                        Attenuation = 10
+                    };
+                    var contentHardDescriber =
+                        new ContentHardDescriber();
+                    var softDescriber = new SoftDescriber
+                    {
+                        Axis = Motor.Axis.Y,
+                        Time = .2f,
+                        BorderOffset = new Vector4(0, 0, SoftBorderOffset, SoftBorderOffset),
+                    };
+
+                    var rootNode = new Motor.MotorNode
+                        (
+                            inertion,
+                            softDescriber,
+                            new Motor.LockTargetIfActiveMotorNode
+                                (contentHardDescriber)
+                            { Target = inertion }
+                        );
+
+                    _rootMotor = rootNode;
+                }
+                return _rootMotor;
+            }
+        }
+
+        public void Init()
+        {
+            Content.localPosition = new Vector3(0, SoftBorderOffset + 5);
+            this.enabled = true;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace LayoutControl.Motor {
+  /// <summary>
+  /// Состояние жеста.
+  /// </summary>
+  public enum GestureStateType {
+    Idle,
+    Process
+  }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace PixelArt
+{
+    [CreateAssetMenu(menuName = "ListColoringConfigs")]
+    public class EditorColoringConfigs : ScriptableObject
+    {
+        public List<ColoringConfig> Data;
+    }
+}

@@ -1,0 +1,7 @@
+using Hive.AopParadigm;
+
+namespace PixelArt.JoinPoints {
+  public interface OnStartGameplayJP : IAopJoinPoint {
+    void StartGameplay();
+  }
+}

@@ -1,0 +1,9 @@
+namespace PixelArt.MainMenu {
+  /// <summary>
+  /// Экраны.
+  /// </summary>
+  public enum ScreenView {
+    MainMenu, 
+    Gameplay
+  }
+}

@@ -1,0 +1,70 @@
+using System;
+using Hive;
+using Hive.RectGraphics;
+
+namespace PixelArt
+{
+    [SceneName("Message2")]
+    public class MessageScreen : WaitScreen
+    {
+        private static bool _isActivate = false;
+        private static int queue = 0;
+        public TkSprite Icon;
+        public TextLabel Text;
+        public Button Button;
+
+        private static string _message;
+        private static MessageType _messageType;
+        private static Action _callback;
+        
+        private void OnDestroy()
+        {
+            if (ScreenRenderer.IsCreated)
+            {
+                ScreenRenderer.Instance.AwakeCamera();
+            }
+        }
+
+        protected override void Start()
+        {
+            base.Start();
+            Canvas.worldCamera = Game.Instance.DialogCamera;
+            Icon.SetSprite(_messageType == MessageType.Info ? "Info" : "Error");
+            Text.Text = _message;
+            Button.OnPressed += (sender, args) =>
+            {
+                Hide();
+                _callback?.Invoke();
+                _callback = null;
+            };
+        }
+
+        public static void Show(string message, MessageType messageType, Action callback = null)
+        {
+            if (_isActivate)
+            {
+                queue++;
+                return;
+            }
+            queue = 1;
+            _isActivate = true;
+            _message = message;
+            _messageType = messageType;
+            _callback = callback;
+            Show<MessageScreen, AnimationInTransition, AnimationOutTransition>();
+        }
+
+        private static void Hide()
+        {
+            if (_isActivate)
+            {
+                queue--;
+                if (queue <= 0)
+                {
+                    Hide<MessageScreen>();
+                    _isActivate = false;
+                }
+            }
+        }
+    }
+}

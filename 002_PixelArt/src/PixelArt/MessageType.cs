@@ -1,0 +1,10 @@
+namespace PixelArt {
+  /// <summary>
+  /// Тип сообщений.
+  /// </summary>
+  public enum MessageType {
+    Info, 
+    Warning, 
+    Error
+  }
+}

@@ -1,0 +1,10 @@
+namespace PixelArt {
+  /// <summary>
+  /// Статус восстановления покупок.
+  /// </summary>
+  public enum PurchasesRestoreStatus {
+    Failed,
+    Completed,
+    NothingToRestore
+  }
+}

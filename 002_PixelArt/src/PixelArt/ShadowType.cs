@@ -1,0 +1,9 @@
+namespace PixelArt {
+  /// <summary>
+  /// Тип тени.
+  /// </summary>
+  public enum ShadowType {
+    Volume,
+    Disabled
+  }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Бэкэнд тени.
+/// </summary>
+public enum ShadowVolumeBackend {
+  StencilBuffer, 
+  StencilBufferNoTwoSided, 
+  AlphaChannel,
+  AlphaChannelNoBlendOp, 
+  Disabled
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace SmartLocalization
+{
+  public delegate void ChangeLanguageEventHandler(LanguageManager thisLanguageManager);
+}
