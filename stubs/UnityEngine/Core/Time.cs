@@ -1,0 +1,45 @@
+// Stand-in for Unity's Time: a simulated clock advanced by the player loop, frame by frame.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        private static float _timeScale = 1f;
+
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float realtimeSinceStartup { get; private set; }
+        public static float timeSinceLevelLoad { get; private set; }
+        public static float smoothDeltaTime { get { return deltaTime; } }
+        public static float fixedTime { get { return time; } }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
+        public static float maximumDeltaTime { get; set; } = 0.3333333f;
+        public static int frameCount { get; private set; }
+
+        public static float timeScale
+        {
+            get { return _timeScale; }
+            set { _timeScale = value; }
+        }
+
+        internal static void Advance(float dt)
+        {
+            frameCount++;
+            unscaledDeltaTime = dt;
+            unscaledTime += dt;
+            realtimeSinceStartup += dt;
+            deltaTime = dt * _timeScale;
+            time += deltaTime;
+            timeSinceLevelLoad += deltaTime;
+        }
+
+        internal static void ResetClock()
+        {
+            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
+            frameCount = 0;
+            _timeScale = 1f;
+        }
+    }
+}
