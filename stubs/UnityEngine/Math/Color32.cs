@@ -1,0 +1,56 @@
+// Stand-in for Unity's Color32: RGBA byte colour, implicitly convertible to and from Color.
+using System;
+using System.Runtime.InteropServices;
+
+namespace UnityEngine
+{
+    [Serializable]
+    [StructLayout(LayoutKind.Sequential)]
+    public partial struct Color32
+    {
+        public byte r;
+        public byte g;
+        public byte b;
+        public byte a;
+
+        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+        public byte this[int index]
+        {
+            get
+            {
+                switch (index)
+                {
+                    case 0: return r;
+                    case 1: return g;
+                    case 2: return b;
+                    case 3: return a;
+                    default: throw new IndexOutOfRangeException("Invalid Color32 index(" + index + ")!");
+                }
+            }
+            set
+            {
+                switch (index)
+                {
+                    case 0: r = value; break;
+                    case 1: g = value; break;
+                    case 2: b = value; break;
+                    case 3: a = value; break;
+                    default: throw new IndexOutOfRangeException("Invalid Color32 index(" + index + ")!");
+                }
+            }
+        }
+
+        private static byte ToByte(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
+
+        public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+        public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+
+        public override bool Equals(object other) =>
+            other is Color32 c && r == c.r && g == c.g && b == c.b && a == c.a;
+
+        public override int GetHashCode() => r | (g << 8) | (b << 16) | (a << 24);
+
+        public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
+    }
+}
