@@ -1,7 +1,6 @@
 using System;
 
 using Hive.AopParadigm;
-using Hive.AopParadigm.AdviceResults;
 using Hive.Impl.AopParadigm.JoinPoints.Foundation;
 
 using UnityEngine;
@@ -101,7 +100,7 @@ namespace Hive
         {
             if (force || string.IsNullOrEmpty(this.AdvertisingIdentifier))
             {
-                Application.RequestAdvertisingIdentifierAsync(delegate(string advertisingId, bool trackingEnabled, string errorMsg)
+                UnityEngine.Application.RequestAdvertisingIdentifierAsync(delegate(string advertisingId, bool trackingEnabled, string errorMsg)
                 {
                     if (!string.IsNullOrEmpty(advertisingId))
                     {
@@ -221,7 +220,7 @@ namespace Hive
 
         protected virtual void OnSeanceStart()
         {
-            if (SeanceStart != null) SeanceStart = null;
+            if (SeanceStart != null) SeanceStart();
 
             OnSeanceStartJPA.OnSeanceStart(AOP.AdviceFoundation);
         }
@@ -233,7 +232,7 @@ namespace Hive
 
         protected virtual void OnSeancePause()
         {
-            if (SeancePause != null) SeancePause = null;
+            if (SeancePause != null) SeancePause();
 
             OnSeancePauseJPA.OnSeancePause(AOP.AdviceFoundation);
         }
@@ -245,7 +244,7 @@ namespace Hive
 
         protected virtual void OnSeanceResume()
         {
-            if (SeanceResume != null) SeanceResume = null;
+            if (SeanceResume != null) SeanceResume();
 
             OnSeanceResumeJPA.OnSeanceResume(AOP.AdviceFoundation);
         }
@@ -257,7 +256,7 @@ namespace Hive
 
         protected virtual void OnSeanceComplete()
         {
-            if (SeanceComplete != null) SeanceComplete = null;
+            if (SeanceComplete != null) SeanceComplete();
 
             OnSeanceCompleteJPA.OnSeanceComplete(AOP.AdviceFoundation);
         }

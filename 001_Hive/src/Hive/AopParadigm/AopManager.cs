@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using Hive.AopParadigm.DeferredAspects;
 using Hive.Helpers;
-using Hive.Log;
 using Hive.Validation;
 
 using UnityEngine;

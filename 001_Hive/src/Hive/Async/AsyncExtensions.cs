@@ -6,7 +6,6 @@
  */
 using System.Collections;
 using System.Collections.Generic;
-using Hive.Log;
 using UnityEngine;
 
 namespace Hive.Async {

@@ -5,5 +5,6 @@ namespace Hive.InAppPurchases
         NotFetched = 0,
         OutOfDate,
         Updated,
+        Available = Updated,
     }
 }

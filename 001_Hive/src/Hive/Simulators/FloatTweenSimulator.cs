@@ -23,7 +23,7 @@ namespace Hive.Simulators
 			_simulateEndValues = new float[providers.Count];
 			switch (endValueType)
 			{
-				case TweenEndValueType.EndValue:
+				case TweenEndValueType.To:
 					for (int i = 0; i < providers.Count; ++i)
 						_simulateEndValues[i] = endValue - providers[i].Value;
 					break;

@@ -25,7 +25,7 @@ namespace Hive.Simulators
             _simulateEndValues = new Vector3[providers.Count];
             switch (endValueType)
             {
-                case TweenEndValueType.EndValue:
+                case TweenEndValueType.To:
                     for (int i = 0; i < providers.Count; ++i)
                         _simulateEndValues[i] = CalculateShortestShiftAngle(_currentValues[i].eulerAngles, endValue);
                     break;

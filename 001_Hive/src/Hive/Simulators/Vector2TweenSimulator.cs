@@ -34,7 +34,7 @@ namespace Hive.Simulators
 
             _simulateEndValues = new Vector2[providers.Count];
             switch (endValueType) {
-                case TweenEndValueType.Value:
+                case TweenEndValueType.To:
                 default:
                     for (var i = 0; i < providers.Count; ++i) {
                         // Value mode stores the distance from this provider's own start to the

@@ -34,7 +34,7 @@ namespace Hive.Simulators
 
             _simulateEndValues = new Vector3[_providers.Count];
             switch (endValueType) {
-                case TweenEndValueType.Value:
+                case TweenEndValueType.To:
                 default:
                     for (var i = 0; i < _providers.Count; ++i) {
                         _simulateEndValues[i] = endValue - _providers[i].Value;

@@ -18,7 +18,7 @@ namespace Hive.TimeUtils {
 
 	    protected override void Init(GameObject root) {
 		    // A target of 60, or an unset target (-1), gives 60 slots, about one second of frames.
-		    _lastFrameTimes = new float[Application.targetFrameRate > 0 ? Application.targetFrameRate : 60];
+		    _lastFrameTimes = new float[UnityEngine.Application.targetFrameRate > 0 ? UnityEngine.Application.targetFrameRate : 60];
 		    Update();
 	    }
 

@@ -1,4 +1,3 @@
-using global::Hive.InAppPurchases.Extensions;
 using global::Hive.InAppPurchases;
 
 #if FRAMEWORK_IN_APP_PURCHASES_SUPPORT && MOBILE_PLATFORM && NET_4_6

@@ -1,0 +1,9 @@
+namespace Hive.IO.DataProviders
+{
+    /// <summary>
+    /// Marker of a storage data provider.
+    /// </summary>
+    public interface IDataProvider
+    {
+    }
+}
