@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A fresh start of the player for each test: a new data folder, the engine stand-in reset and
+    /// the game's static state (singletons, flags) set back to how a new process has it.
+    /// </summary>
+    public abstract class TestWorld : IDisposable
+    {
+        private static readonly Assembly GameAssembly = typeof(Hive.HiveFoundation).Assembly;
+
+        protected TestWorld()
+        {
+            Debug.PrintToConsole = false;
+            Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+            Restart();
+        }
+
+        protected static string DataPath
+        {
+            get { return Application.persistentDataPath; }
+        }
+
+        /// <summary>
+        /// Ends the player and starts it again on the same data folder, as a new launch does.
+        /// </summary>
+        protected static void Restart()
+        {
+            PlayerLoop.Reset();
+            ResetStatics();
+        }
+
+        /// <summary>
+        /// Runs frames until the condition holds, failing after the given number of frames.
+        /// </summary>
+        protected static void RunUntil(Func<bool> condition, int maxFrames = 600)
+        {
+            for (int i = 0; i < maxFrames && !condition(); i++)
+                PlayerLoop.Step();
+            Assert.True(condition(), "condition not reached within " + maxFrames + " frames");
+        }
+
+        public void Dispose()
+        {
+            PlayerLoop.Reset();
+        }
+
+        private static void ResetStatics()
+        {
+            var types = GameAssembly.GetTypes().Where(t => !t.IsGenericTypeDefinition).ToList();
+            var closed = new HashSet<Type>();
+            foreach (var type in types)
+                for (var b = type.BaseType; b != null; b = b.BaseType)
+                    if (b.IsGenericType && !b.ContainsGenericParameters)
+                        closed.Add(b);
+            foreach (var type in types.Concat(closed))
+            {
+                foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!field.IsLiteral && !field.IsInitOnly)
+                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                try
+                {
+                    type.TypeInitializer?.Invoke(null, null);
+                }
+                catch (TargetInvocationException)
+                {
+                }
+            }
+        }
+    }
+}
