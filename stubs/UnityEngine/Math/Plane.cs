@@ -12,6 +12,5 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
 
         public float distance { get; set; }
-
     }
 }
