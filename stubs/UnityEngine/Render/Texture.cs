@@ -47,6 +47,23 @@ namespace UnityEngine
         {
         }
 
+        private static Texture2D _whiteTexture;
+
+        public static Texture2D whiteTexture
+        {
+            get
+            {
+                if (_whiteTexture == null)
+                {
+                    _whiteTexture = new Texture2D(4, 4);
+                    for (int y = 0; y < 4; y++)
+                        for (int x = 0; x < 4; x++)
+                            _whiteTexture.SetPixel(x, y, Color.white);
+                }
+                return _whiteTexture;
+            }
+        }
+
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
         {
         }
