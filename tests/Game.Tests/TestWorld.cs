@@ -56,7 +56,7 @@ namespace Game.Tests
 
         private static void ResetStatics()
         {
-            var types = GameAssembly.GetTypes().Where(t => !t.IsGenericTypeDefinition).ToList();
+            var types = GameAssembly.GetTypes().Concat(typeof(TestWorld).Assembly.GetTypes()).Where(t => !t.IsGenericTypeDefinition).ToList();
             var closed = new HashSet<Type>();
             foreach (var type in types)
                 for (var b = type.BaseType; b != null; b = b.BaseType)

@@ -112,6 +112,7 @@ namespace UnityEngine
                     if (t != null && GetComponent(t) == null)
                         AddComponent(t);
             var component = (Component)Activator.CreateInstance(componentType, true);
+            SerializedFields.InitFields(component);
             component.AttachTo(this);
             Components.Add(component);
             if (activeInHierarchy)

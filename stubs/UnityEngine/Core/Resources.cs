@@ -52,6 +52,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            SerializedFields.InitFields(so);
             so.name = type.Name;
             var awake = PlayerLoopMessages.Find(type, "Awake");
             awake?.Invoke(so, null);

@@ -86,7 +86,10 @@ namespace UnityEngine
             var scale = lossyScale;
             bool wasActive = gameObject.activeInHierarchy;
             if (_parent != null)
+            {
+                gameObject.SceneHandle = root.gameObject.SceneHandle;
                 _parent.Children.Remove(this);
+            }
             _parent = parent;
             if (parent != null)
                 parent.Children.Add(this);
