@@ -62,14 +62,28 @@ namespace Game.Tests
                 for (var b = type.BaseType; b != null; b = b.BaseType)
                     if (b.IsGenericType && !b.ContainsGenericParameters)
                         closed.Add(b);
-            foreach (var type in types.Concat(closed))
+            var all = types.Concat(closed).ToList();
+            var withState = new List<Type>();
+            foreach (var type in all)
             {
+                bool mutable = false;
                 foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!field.IsLiteral && !field.IsInitOnly)
-                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                {
+                    if (field.IsLiteral || field.IsInitOnly)
+                        continue;
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                    mutable = true;
+                }
+                if (mutable && type.TypeInitializer != null)
+                    withState.Add(type);
+            }
+            // Only the initial values of mutable statics need restoring; a type holding nothing but
+            // constants keeps its once-run initializer, as its side effects belong to first use.
+            foreach (var type in withState)
+            {
                 try
                 {
-                    type.TypeInitializer?.Invoke(null, null);
+                    type.TypeInitializer.Invoke(null, null);
                 }
                 catch (TargetInvocationException)
                 {
