@@ -1,4 +1,3 @@
-using PixelArt.Database;
 
 namespace PixelArt {
   public enum ColoringFilter {

@@ -1,8 +1,6 @@
 using System;
 using Hive.IO.StorageFiles;
-using PixelArt.ColoringData;
 using PixelArt.Gameplay;
-using LLSdk;
 using SmartLocalization;
 using LayoutControl;
 
