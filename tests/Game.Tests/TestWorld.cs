@@ -49,6 +49,14 @@ namespace Game.Tests
             Assert.True(condition(), "condition not reached within " + maxFrames + " frames");
         }
 
+        /// <summary>
+        /// Runs a static class's initializer again, as its first use in a new process does.
+        /// </summary>
+        protected static void FirstUse(Type type)
+        {
+            type.TypeInitializer.Invoke(null, null);
+        }
+
         public void Dispose()
         {
             PlayerLoop.Reset();
