@@ -366,7 +366,7 @@ namespace Hive.PellaVik
                 InitializeAds();
             }
 
-            if (Application.internetReachability == NetworkReachability.NotReachable || isVideoShowing || adPriority == null)
+            if (UnityEngine.Application.internetReachability == NetworkReachability.NotReachable || isVideoShowing || adPriority == null)
             {
                 return false;
             }
@@ -393,7 +393,7 @@ namespace Hive.PellaVik
                 InitializeAds();
             }
 
-            if (Application.internetReachability == NetworkReachability.NotReachable || isInterstitialShowing || adPriority == null)
+            if (UnityEngine.Application.internetReachability == NetworkReachability.NotReachable || isInterstitialShowing || adPriority == null)
             {
                 return false;
             }
@@ -419,7 +419,7 @@ namespace Hive.PellaVik
                 return;
             }
 
-            if (Application.internetReachability == NetworkReachability.NotReachable)
+            if (UnityEngine.Application.internetReachability == NetworkReachability.NotReachable)
             {
                 if (callback != null)
                 {
@@ -483,7 +483,7 @@ namespace Hive.PellaVik
                 return;
             }
 
-            if (Application.internetReachability == NetworkReachability.NotReachable)
+            if (UnityEngine.Application.internetReachability == NetworkReachability.NotReachable)
             {
                 if (callback != null)
                 {
@@ -737,7 +737,7 @@ namespace Hive.PellaVik
                 isVideoShowing = true;
                 if (!string.IsNullOrEmpty(currentShowVideoEventName))
                 {
-                    Analytics.CustomEvent(currentShowVideoEventName);
+                    UnityEngine.Analytics.Analytics.CustomEvent(currentShowVideoEventName);
                 }
                 else
                 {

@@ -57,7 +57,7 @@ public sealed class LLEeaLocationManager
 
             requestCallback = callback;
 
-            LLPrivacySettings privacySettings = global::AppProfile.Instance.PellaVik.PrivacySettings;
+            LLPrivacySettings privacySettings = global::AppProfile.Instance.LLSdk.PrivacySettings;
 
             LLAndroidJavaSingletone<LLEeaLocationManager>.CallStatic(METHOD_REQUEST_LOCATION, privacySettings.PublisherID, privacySettings.MaxSecondsBeforeEeaLocationResponse, LLAndroidJavaCallback.ProxyCallback(LocationReceived));
         }

@@ -7,9 +7,7 @@
  * active.
  */
 using Hive.AopParadigm;
-using Hive.AopParadigm.Filters;
 using Hive.Impl.AopParadigm.JoinPoints;
-using Hive.Impl.AopParadigm.JoinPoints.App;
 using Hive.Impl.AopParadigm.JoinPoints.Ads;
 using Hive.InAppPurchases;
 using System.Collections.Generic;
@@ -18,7 +16,7 @@ namespace Hive.PellaVik
 {
     internal class PellaVikPlugin : IHivePlugin, IAopJoinPointsDeclarator
     {
-        private readonly PellaVikExtension _settings;
+        private readonly LLSdkExtension _settings;
         /// <summary>
         /// Stays true until SendAllIapAnalyticsEvents runs; while true, successful renewals are
         /// only stored, because AnalyticsHelper.Data is not yet assigned.
@@ -35,7 +33,7 @@ namespace Hive.PellaVik
         /// </summary>
         private List<InAppEventArgs> _renewedSubscriptions = new List<InAppEventArgs>();
 
-        public PellaVikPlugin(PellaVikExtension settings)
+        public PellaVikPlugin(LLSdkExtension settings)
         {
             _settings = settings;
         }

@@ -1,6 +1,6 @@
 /*
  * Offers three ways to register the plugin on a Hive host builder. All of them end in the settings
- * overload, and the first two take the settings from AppProfile.Instance.PellaVik.
+ * overload, and the first two take the settings from AppProfile.Instance.LLSdk.
  */
 namespace Hive.PellaVik
 {
@@ -8,7 +8,7 @@ namespace Hive.PellaVik
     {
         public static IHiveHostBuilder AddPellaVik(this IHiveHostBuilder builder)
         {
-            var settings = global::AppProfile.Instance.PellaVik;
+            var settings = global::AppProfile.Instance.LLSdk;
             return AddPellaVik(builder, settings);
         }
 
@@ -16,9 +16,9 @@ namespace Hive.PellaVik
         /// setup is called with the AppProfile settings before they are passed on; a null setup
         /// leaves them as loaded.
         /// </summary>
-        public static IHiveHostBuilder AddPellaVik(this IHiveHostBuilder builder, System.Action<global::PellaVikExtension> setup)
+        public static IHiveHostBuilder AddPellaVik(this IHiveHostBuilder builder, System.Action<global::LLSdkExtension> setup)
         {
-            var settings = global::AppProfile.Instance.PellaVik;
+            var settings = global::AppProfile.Instance.LLSdk;
             if (setup != null)
             {
                 setup(settings);    
@@ -27,7 +27,7 @@ namespace Hive.PellaVik
             return AddPellaVik(builder, settings);
         }
 
-        public static IHiveHostBuilder AddPellaVik(this IHiveHostBuilder builder, global::PellaVikExtension settings)
+        public static IHiveHostBuilder AddPellaVik(this IHiveHostBuilder builder, global::LLSdkExtension settings)
         {
             return builder.AddPlugin(new PellaVikPlugin(settings));
         }
