@@ -101,10 +101,8 @@ namespace UnityEngine
 
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
-        public static NetworkReachability internetReachability
-        {
-            get { return NetworkReachability.NotReachable; }
-        }
+        /// <summary>No network here; tests may say otherwise.</summary>
+        public static NetworkReachability internetReachability { get; set; }
 
         public static void OpenURL(string url)
         {
@@ -125,6 +123,12 @@ namespace UnityEngine
         public static void Quit(int exitCode)
         {
             Quit();
+        }
+
+        internal static void ResetState()
+        {
+            internetReachability = NetworkReachability.NotReachable;
+            LastOpenedUrl = null;
         }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)

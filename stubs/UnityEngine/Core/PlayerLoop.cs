@@ -112,6 +112,7 @@ namespace UnityEngine
             Time.ResetClock();
             Input.ResetInput();
             PlayerPrefs.Reload();
+            Application.ResetState();
             Resetting?.Invoke();
         }
 
