@@ -18,9 +18,13 @@ namespace Game.Tests
     {
         private static readonly Assembly GameAssembly = typeof(Hive.HiveFoundation).Assembly;
 
+        /// <summary>Errors and exceptions logged during the test.</summary>
+        protected readonly List<string> Errors = new List<string>();
+
         protected TestWorld()
         {
             Debug.PrintToConsole = false;
+            Application.logMessageReceived += OnLog;
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
             Restart();
         }
@@ -42,11 +46,17 @@ namespace Game.Tests
         /// <summary>
         /// Runs frames until the condition holds, failing after the given number of frames.
         /// </summary>
-        protected static void RunUntil(Func<bool> condition, int maxFrames = 600)
+        protected void RunUntil(Func<bool> condition, int maxFrames = 600)
         {
             for (int i = 0; i < maxFrames && !condition(); i++)
                 PlayerLoop.Step();
-            Assert.True(condition(), "condition not reached within " + maxFrames + " frames");
+            Assert.True(condition(), "condition not reached within " + maxFrames + " frames; logged: " + string.Join(" | ", Errors));
+        }
+
+        private void OnLog(string condition, string stackTrace, LogType type)
+        {
+            if (type != LogType.Log && type != LogType.Warning)
+                Errors.Add(condition + " " + stackTrace);
         }
 
         /// <summary>
@@ -59,6 +69,7 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            Application.logMessageReceived -= OnLog;
             PlayerLoop.Reset();
         }
 
