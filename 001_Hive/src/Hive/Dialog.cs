@@ -71,4 +71,9 @@ namespace Hive
             Close();
         }
     }
+
+    /// <summary>
+    /// Dialog callback carrying the sending Dialog and its string result.
+    /// </summary>
+    public delegate void DialogHandler(Dialog sender, string result);
 }

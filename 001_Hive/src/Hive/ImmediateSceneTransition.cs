@@ -13,7 +13,9 @@ namespace Hive
         {
         }
 
-		public ImmediateSceneTransition(Scene scene, SceneLoadedHandler onCompleted = null, string sfx = null, bool disableTouch = true) : base(scene, onCompleted, sfx, disableTouch)
+		// Every unloaded scene frees the unused assets (SceneManager.OnSceneUnloaded), which is what
+		// destroyAssets asks for.
+		public ImmediateSceneTransition(Scene scene, SceneLoadedHandler onCompleted = null, string sfx = null, bool disableTouch = true, bool destroyAssets = true) : base(scene, onCompleted, sfx, disableTouch)
         {
         }
 

@@ -21,7 +21,11 @@ namespace Hive
         {
             SameTime,
             Sequentially,
-            LoadNewFirst
+            LoadNewFirst,
+            // Names the game's screens use: the new screen is loaded before the old one goes, or no
+            // order is asked for, which is the default, SameTime.
+            MixInOutQueue = LoadNewFirst,
+            Unspecified = SameTime
         }
 
         /// <summary>
@@ -239,7 +243,7 @@ namespace Hive
             outTransition.BindRootComponent(root);
         }
 
-        public void SwitchScene(SceneTransition outTransition, SceneTransition inTransition, TransitionType type)
+        public void SwitchScene(SceneTransition outTransition, SceneTransition inTransition, TransitionType type = TransitionType.SameTime)
         {
             // LoadNewFirst unloads the old scene after the new scene's transition completes.
             // SameTime starts both in this call. Sequentially starts loading the new scene from

@@ -237,7 +237,7 @@ namespace Hive
                     OpenInstagramAppInGooglePlay();
 
                 if (callback != null)
-                    callback(isShared ? SharingResult.Ok : SharingResult.NotAvaliable);
+                    callback(isShared ? SharingResult.Ok : SharingResult.NotSupported);
             }
 
             public void ShareToInstagram(SharingResultDelegate callback = null)
@@ -299,7 +299,7 @@ namespace Hive
                     OpenInstagramAppInGooglePlay();
 
                 if (callback != null)
-                    callback(isShared ? SharingResult.Ok : SharingResult.NotAvaliable);
+                    callback(isShared ? SharingResult.Ok : SharingResult.NotSupported);
             }
 
             public void ShareToInstagram(SharingResultDelegate callback = null)
@@ -372,7 +372,7 @@ namespace Hive
         internal static void OpenInstagramAppInGooglePlay()
         {
             var app = AppProfile.Instance;
-            Application.OpenURL(app.GetApplicationPageUrl(AppUrlType.PlatformDefault, "com.instagram.android"));
+            UnityEngine.Application.OpenURL(app.GetApplicationPageUrl(AppUrlType.PlatformDefault, "com.instagram.android"));
         }
         #endregion
 

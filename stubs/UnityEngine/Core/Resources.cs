@@ -115,6 +115,23 @@ namespace UnityEngine
             return Directory.GetFiles(folder).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(o => o != null).ToArray();
         }
 
+        /// <summary>Every live object of the type, inactive ones included; no asset is loaded here, so none is among them.</summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            var result = new System.Collections.Generic.List<T>();
+            foreach (var go in GameObject.All.ToArray())
+            {
+                if (!go)
+                    continue;
+                if (go is T g)
+                    result.Add(g);
+                foreach (var c in go.Components)
+                    if (c is T t && c)
+                        result.Add(t);
+            }
+            return result.ToArray();
+        }
+
         public static void UnloadAsset(Object assetToUnload)
         {
         }
