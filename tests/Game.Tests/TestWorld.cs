@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -87,13 +88,19 @@ namespace Game.Tests
             }
             // Only the initial values of mutable statics need restoring; a type holding nothing but
             // constants keeps its once-run initializer, as its side effects belong to first use.
+            // ConstructorInfo.Invoke on a type initializer that has already run does nothing, so its
+            // body is called directly.
             foreach (var type in withState)
             {
+                var rerun = new DynamicMethod("RerunTypeInitializer", null, Type.EmptyTypes, type.Module, true);
+                var il = rerun.GetILGenerator();
+                il.Emit(OpCodes.Call, type.TypeInitializer);
+                il.Emit(OpCodes.Ret);
                 try
                 {
-                    type.TypeInitializer.Invoke(null, null);
+                    ((Action)rerun.CreateDelegate(typeof(Action)))();
                 }
-                catch (TargetInvocationException)
+                catch (Exception)
                 {
                 }
             }
