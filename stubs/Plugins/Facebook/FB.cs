@@ -37,7 +37,7 @@ namespace Facebook.Unity
             get { return false; }
         }
 
-        public static string AppId { get; private set; }
+        public static string AppId { get; }
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
         {
