@@ -103,7 +103,7 @@ namespace Game.Tests
             Assert.Equal(1, ListColoring.GetById("Mushroom").CountShownAds);
             Assert.False(ListColoring.GetById("Gift").IsLockedDailyBonus);
             Assert.Equal(1, GameData.Instance.DailyBonus.Day);
-            Assert.Empty(Directory.GetFiles(Storage, "*_FileId*.bson").Where(f => !f.Contains("GameData")));
+            Assert.DoesNotContain(Directory.GetFiles(Storage, "*_FileId*.bson"), f => !f.Contains("GameData"));
             Assert.False(File.Exists(Path.Combine(Storage, "Progress", "Heart")));
         }
 

@@ -93,7 +93,7 @@ namespace Game.Tests
             Input.SetKey(KeyCode.Escape, false);
         }
 
-        private static TestScreen Load(string name, object data = null)
+        private TestScreen Load(string name, object data = null)
         {
             Register<TestScreen>(name);
             bool completed = false;

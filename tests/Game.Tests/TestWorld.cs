@@ -65,7 +65,7 @@ namespace Game.Tests
         /// </summary>
         protected static void FirstUse(Type type)
         {
-            type.TypeInitializer.Invoke(null, null);
+            RunInitializer(type);
         }
 
         public void Dispose()
@@ -103,18 +103,23 @@ namespace Game.Tests
             // body is called directly.
             foreach (var type in withState)
             {
-                var rerun = new DynamicMethod("RerunTypeInitializer", null, Type.EmptyTypes, type.Module, true);
-                var il = rerun.GetILGenerator();
-                il.Emit(OpCodes.Call, type.TypeInitializer);
-                il.Emit(OpCodes.Ret);
                 try
                 {
-                    ((Action)rerun.CreateDelegate(typeof(Action)))();
+                    RunInitializer(type);
                 }
                 catch (Exception)
                 {
                 }
             }
+        }
+
+        private static void RunInitializer(Type type)
+        {
+            var rerun = new DynamicMethod("RerunTypeInitializer", null, Type.EmptyTypes, type.Module, true);
+            var il = rerun.GetILGenerator();
+            il.Emit(OpCodes.Call, type.TypeInitializer);
+            il.Emit(OpCodes.Ret);
+            ((Action)rerun.CreateDelegate(typeof(Action)))();
         }
     }
 }
