@@ -23,7 +23,7 @@ public class GoodiesPuff : MonoBehaviour
     float gravityPover = 20, float systemScale = 1f, Vector2 rotationRange = default(Vector2))
 	{
 		var health = Instantiate(Resources.Load<GoodiesPuff>("GoodiesPuff"));
-		health.transform.position = from.Translate(z: -10f);
+		health.transform.position = from.Translate(0, 0, -10f);
 
         // The marker is reparented under the target and sized as the catcher. Because it no longer
         // belongs to the puff's hierarchy, OnDestroy destroys it explicitly.

@@ -436,7 +436,7 @@ using Tween;
 
             if (animate)
             {
-                _transform.RunTween(new EaseExponentialOut(new PositionTo(position)));
+                _transform.RunTween(new EaseExponentialOut(new PositionTo(position, 1f)));
             }
             else
             {

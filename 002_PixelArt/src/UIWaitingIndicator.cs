@@ -77,8 +77,8 @@ public class UIWaitingIndicator : MonoBehaviourWrapper
                     new Delay(initDelay),
                     new EaseBackOut(new PositionBy(0, amp, 0, 0.3f, Space.Self), 1.70158f),
                     new EaseBounceOut(new PositionBy(0, -amp, 0, 0.5f, Space.Self)),
-                    new Delay(pauseBetweemAnimationCycles - initDelay)),
-                TimeMode.Scaled));
+                    new Delay(pauseBetweemAnimationCycles - initDelay))),
+                TimeMode.Scaled);
 
             initDelay += pauseBetweenDots;                     
         }

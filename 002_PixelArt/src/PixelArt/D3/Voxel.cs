@@ -5,7 +5,6 @@ using UncoreKit;
 using UnityEngine;
 using Tween;
 using Hive.RectGraphics;
-using Tween.Extensions;
 
 namespace PixelArt.D3
 {
