@@ -1,7 +1,7 @@
 /*
  * The materials the voxel models, painters, effects and floors share. Each is made once from its
  * shader (Resources/Shaders) or material asset (Resources/Materials). UpdateShaders switches the
- * lit materials between the lit and the simple shader of Def.Shaders: lit when the player turned
+ * lit materials between the lit and the simple shader of Shaders (Def.cs): lit when the player turned
  * the light on, and always lit while a finished picture is published.
  */
 using PixelArt;
@@ -18,17 +18,17 @@ public static class Materials
 
     public static Material MainMaterial
     {
-        get { return _mainMaterial ?? (_mainMaterial = FromShader(Def.Shaders.Voxel)); }
+        get { return _mainMaterial ?? (_mainMaterial = FromShader(Shaders.Voxel)); }
     }
 
     public static Material AreaPainterMaterial
     {
-        get { return _areaPainterMaterial ?? (_areaPainterMaterial = FromShader(Def.Shaders.VoxelAreaPainter)); }
+        get { return _areaPainterMaterial ?? (_areaPainterMaterial = FromShader(Shaders.VoxelAreaPainter)); }
     }
 
     public static Material BurstMaterial
     {
-        get { return _burstMaterial ?? (_burstMaterial = FromShader(Def.Shaders.Burst)); }
+        get { return _burstMaterial ?? (_burstMaterial = FromShader(Shaders.Burst)); }
     }
 
     public static Material AreaPainterMaterial2D
@@ -49,9 +49,9 @@ public static class Materials
     public static void UpdateShaders(bool publishing = false)
     {
         bool lit = publishing || GameData.Instance.LightEnabled;
-        MainMaterial.shader = Resources.Load<Shader>(lit ? Def.Shaders.Voxel : Def.Shaders.VoxelSimple);
-        AreaPainterMaterial.shader = Resources.Load<Shader>(lit ? Def.Shaders.VoxelAreaPainter : Def.Shaders.VoxelAreaPainterSimple);
-        BurstMaterial.shader = Resources.Load<Shader>(lit ? Def.Shaders.Burst : Def.Shaders.BurstSimple);
+        MainMaterial.shader = Resources.Load<Shader>(lit ? Shaders.Voxel : Shaders.VoxelSimple);
+        AreaPainterMaterial.shader = Resources.Load<Shader>(lit ? Shaders.VoxelAreaPainter : Shaders.VoxelAreaPainterSimple);
+        BurstMaterial.shader = Resources.Load<Shader>(lit ? Shaders.Burst : Shaders.BurstSimple);
     }
 
     private static Material FromShader(string path)
