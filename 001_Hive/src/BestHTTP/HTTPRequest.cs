@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 
 using BestHTTP.Authentication;
-using BestHTTP.Cookies;
 using BestHTTP.Extensions;
 using BestHTTP.Forms;
 using BestHTTP.Logger;
