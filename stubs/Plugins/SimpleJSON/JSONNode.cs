@@ -1,7 +1,5 @@
 // Stand-in for SimpleJSON's JSONNode (the library's main file is not bundled): a parsed JSON value.
-// Parse reads the text through Newtonsoft.Json, so malformed text throws; ToString gives the value
-// back as compact JSON.
-using Newtonsoft.Json;
+// Parse reads the text through Newtonsoft.Json, so malformed text throws.
 using Newtonsoft.Json.Linq;
 
 namespace SimpleJSON
@@ -18,11 +16,6 @@ namespace SimpleJSON
         public static JSONNode Parse(string aJSON)
         {
             return new JSONNode(JToken.Parse(aJSON));
-        }
-
-        public override string ToString()
-        {
-            return _value.ToString(Formatting.None);
         }
     }
 }
