@@ -94,8 +94,8 @@ namespace Hive.Market
 
 			// Cross-promo is suppressed for the duration of the purchase and released in the store
 			// callback.
-			var cps = new LLSdk.ManualCrossPromoSuppressionStrategy(true);
-			LLSdk.AdvertisingManager.Instance.SuppressCrossPromo(cps);
+			var cps = new Hive.PellaVik.ManualCrossPromoSuppressionStrategy(true);
+			Hive.PellaVik.AdvertisingManager.Instance.SuppressCrossPromo(cps);
 
 			InAppPurchases.InAppPurchases.PurchaseProduct(_productData, SubscriptionMan.GetPayload(), (sender, args)=> {
 				cps.SuppressManually = false;
@@ -105,9 +105,9 @@ namespace Hive.Market
 				// consumes the product before the caller hears the result.
 				if (args.Succeeded == true)
 				{
-                    var prod = _productData as LLSdk.LLInAppProduct ;
+                    var prod = _productData as Hive.PellaVik.LLInAppProduct ;
                     if (prod != null)
-                        LLSdk.AnalyticsHelper.OnPurchase(prod, args);
+                        Hive.PellaVik.AnalyticsHelper.OnPurchase(prod, args);
                     Product.Consume();
 				}
 

@@ -20,8 +20,8 @@ namespace Hive.Market
             if (cb == null)
                 return;
 
-            var cps = new LLSdk.ManualCrossPromoSuppressionStrategy(true);
-            LLSdk.AdvertisingManager.Instance.SuppressCrossPromo(cps);
+            var cps = new Hive.PellaVik.ManualCrossPromoSuppressionStrategy(true);
+            Hive.PellaVik.AdvertisingManager.Instance.SuppressCrossPromo(cps);
 
             InAppPurchases.InAppPurchases.RestorePurchases((sender, args) => {
                 cps.SuppressManually = false;

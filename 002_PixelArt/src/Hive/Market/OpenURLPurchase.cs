@@ -69,7 +69,7 @@ namespace Hive.Market
             if (sfxMuted == false) SoundManager.Instance.MuteSfx = true;
             _requestInProgress = true;
 
-            Application.OpenURL(_url);
+            UnityEngine.Application.OpenURL(_url);
             // The wait uses real time, so it lasts the full second even when the time scale is
             // zero. Success is reported after the wait whatever happened at the link.
             yield return new WaitForSecondsRealtime(1f);

@@ -37,7 +37,7 @@ namespace Hive.Market
 
 		public override bool IsLoaded
 		{
-			get { return Ads.IsRewardedVideoAvailable; }
+			get { return PixelArt.Ads.IsRewardedVideoAvailable; }
 		}
 
 		public override string Price
@@ -75,7 +75,7 @@ namespace Hive.Market
 			_requestInProgress = true;
             Debug.Log("RewardedVideo calling");
             _onOnShownRewardVideo = cb;
-            Ads.TryShowRewardVideo(_analitycKey, OnShownRewardVideo);
+            PixelArt.Ads.TryShowRewardVideo(_analitycKey, OnShownRewardVideo);
 		}
 
 		/// <summary>

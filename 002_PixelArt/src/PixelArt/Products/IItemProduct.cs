@@ -1,4 +1,3 @@
-using Hive.Def;
 
 namespace PixelArt.Products {
   public interface IItemProduct {

@@ -34,12 +34,12 @@ namespace Hive.Market.UI.Handlers
         /// </summary>
         private void ShowWaitScreen()
         {
-            WaitScreen.Show();
+            PixelArt.WaitScreen.Show();
         }
 
         private void HideWaitScreen()
         {
-            WaitScreen.Hide();
+            PixelArt.WaitScreen.Hide();
         }
     }
 }
