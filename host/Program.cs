@@ -5,11 +5,11 @@ using System;
 using System.Threading;
 using UnityEngine;
 
-internal static class Program
+public static class Program
 {
     private const float FrameTime = 1f / 60f;
 
-    private static int Main(string[] args)
+    public static int Main(string[] args)
     {
         int frames = -1;
         for (int i = 0; i < args.Length - 1; i++)
@@ -39,7 +39,7 @@ internal static class Program
     /// <summary>
     /// The boot scene's core object, its serialized fields set before it wakes, as a scene load does.
     /// </summary>
-    private static void CreateBootScene()
+    public static void CreateBootScene()
     {
         var core = new GameObject("Core");
         core.SetActive(false);

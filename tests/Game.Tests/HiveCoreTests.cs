@@ -120,6 +120,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PauseSavesTheStorageFilesAndAPauseOverFiveMinutesStartsANewSession()
+        {
+            var sessions = new List<string>();
+            HiveFoundation.Instance.SeanceStart += () => sessions.Add("start");
+            HiveFoundation.Instance.SeancePause += () => sessions.Add("pause");
+            HiveFoundation.Instance.SeanceResume += () => sessions.Add("resume");
+            HiveFoundation.CreateHost().BuildAndRun();
+            TestSave.Instance.Score = 9;
+
+            PlayerLoop.SetPaused(true);
+            PlayerLoop.SetPaused(false);
+            PlayerLoop.SetPaused(true);
+            typeof(HiveFoundation).GetField("_lastSeancePauseTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(HiveFoundation.Instance, (DateTime?)DateTime.UtcNow.AddMinutes(-6));
+            PlayerLoop.SetPaused(false);
+            Assert.Equal(new[] { "start", "pause", "resume", "pause", "start" }, sessions);
+
+            Restart();
+            HiveFoundation.CreateHost().BuildAndRun();
+            Assert.Equal(9, TestSave.Instance.Score);
+        }
+
+        [Fact]
         public void AdviceRaisedBeforeTheHostIsBuiltIsReplayedToEveryAspectOfItsJoinPoint()
         {
             var a = new PingAspect("a");
