@@ -3,7 +3,6 @@ using UnityEngine;
 using TouchScript.Gestures.Base;
 using Tween;
     
-    public delegate void BorderReachedHandler(Scroll sender, Border border);
 
     [RequireComponent(typeof(RectTransform), typeof(TouchScript.Gestures.TransformGesture))]
     public class Scroll : MonoBehaviour

@@ -1,4 +1,3 @@
-using HexGameLib;
 using LayoutControl.Motor;
 using UnityEngine;
 
@@ -22,14 +21,14 @@ namespace LayoutControl
                 {
                     var inertion = new Inertion
                     {
-                        Axis = Motor.Axis.Y,
+                        Axis = LayoutControl.Motor.Axis.Y,
                         Attenuation = 10
                     };
                     var contentHardDescriber =
                         new ContentHardDescriber();
                     var softDescriber = new SoftDescriber
                     {
-                        Axis = Motor.Axis.Y,
+                        Axis = LayoutControl.Motor.Axis.Y,
                         Time = .2f,
                         BorderOffset = new Vector4(0, 0, SoftBorderOffset, SoftBorderOffset),
                     };

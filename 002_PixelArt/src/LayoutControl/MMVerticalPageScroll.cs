@@ -1,8 +1,6 @@
-using HexGameLib;
 using LayoutControl.Motor;
 using UnityEngine;
 using UnityEngine.UI;
-using Logic.States.Description;
 
 namespace LayoutControl
 {
@@ -24,14 +22,14 @@ namespace LayoutControl
                 {
                     var inertion = new Inertion
                     {
-                        Axis = Motor.Axis.Y,
+                        Axis = LayoutControl.Motor.Axis.Y,
                         Attenuation = 10
                     };
                     var contentHardDescriber =
                         new ContentHardDescriber();
                     var softDescriber = new SoftDescriber
                     {
-                        Axis = Motor.Axis.Y,
+                        Axis = LayoutControl.Motor.Axis.Y,
                         Time = .2f,
                         BorderOffset = new Vector4(0, 0, SoftBorderOffset, SoftBorderOffset),
                     };
