@@ -19,28 +19,20 @@ using Hive.Application;
 using Hive.Fabric;
 using Hive.InAppPurchases;
 using Hive.IO.StorageFiles;
-using Hive.LLIntegration;
-using Hive.Net;
-using Hive.Security.ServerClient;
 
 using System.Collections.Generic;
 using Hive.RectGraphics;
 using System.Linq;
 using Facebook.Unity;
-using Hive.DeviceCollection;
-using Hive.Threading;
-using Hive.Utility;
 using PixelArt.Products;
-using PixelArt.StoreManager;
 using Tween;
 using Hive.Market;
-using Analytics;
-using Hive.Telemetry;
+using static Analytics;
 using Hive.PellaVik;
 
 public class AppDelegate : AppDelegateBase
 {
-	protected override void OnLaunch()
+	protected internal override void OnLaunch()
     {
         UnityEngine.Application.targetFrameRate = 60;
         Input.multiTouchEnabled = true;
@@ -88,7 +80,7 @@ public class AppDelegate : AppDelegateBase
 			.AddAopJoinPoints(PixelArtAop.GetJoinPointDefinitions().ToArray())
 			.AddFacebook()
             .AddInAppPurchase(inAppProducts)
-			.AddLLSdk(ConfigureLLSdk)
+			.AddPellaVik(ConfigureLLSdk)
 			.AddFabric()
 			.BuildAndRun();
 	}
