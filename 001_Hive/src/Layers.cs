@@ -8,5 +8,6 @@ public enum Layers
   Default = 0,
   Dialogs = 8,
   Shared = 9,
-  ParticlePhysix = 10
+  ParticlePhysix = 10,
+  VoxelModel = 11
 }

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using PixelArt.Gameplay;
 using System;
 using System.Collections.Generic;

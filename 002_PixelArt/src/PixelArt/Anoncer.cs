@@ -24,7 +24,7 @@ namespace PixelArt
                     new ScaleTo(Vector3.one, 0.15f, Axes.ALL))),
                 new Delay(1.2f),
                 new EaseSinOut(new PositionTo(new Vector3(_path.x, _path.y, _path.z), 0.5f, Space.Self, Axes.ALL))));
-            _label.Text = SmartLocalization.LanguageManager.Instance.GetTextValue($"Anoncers.{global::Help.Random.Next(0, 6)}");
+            _label.Text = SmartLocalization.LanguageManager.Instance.GetTextValue($"Anoncers.{(global::Help.Random.Next(0, 6))}");
         }
 
         public static Anoncer Create(Transform parent)

@@ -14,9 +14,11 @@ namespace PixelArt
     {
         public event Action<bool> OnPremiumAccountChanged;
         public event Action<int> OnBoosterBombChanged;
+        public event Action<int> OnBoosterMagicChanged;
 
         private bool _premiumAccount;
         private int _boosterBombCount;
+        private int _boosterMagicCount;
 
         [JsonProperty]
         private int _boostersForVideoGained;
@@ -27,8 +29,6 @@ namespace PixelArt
         private DateTime _boosterPackDate;
         [JsonProperty]
         private bool _boosterPackReady;
-
-        public int BoosterMagicCount;
 
         public DailyBonusData DailyBonus;
 
@@ -77,6 +77,16 @@ namespace PixelArt
             {
                 _boosterBombCount = value;
                 OnBoosterBombChanged?.Invoke(value);
+            }
+        }
+
+        public int BoosterMagicCount
+        {
+            get { return _boosterMagicCount; }
+            set
+            {
+                _boosterMagicCount = value;
+                OnBoosterMagicChanged?.Invoke(value);
             }
         }
 

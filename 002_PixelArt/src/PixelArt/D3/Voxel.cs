@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UncoreKit;
 using UnityEngine;
 using Tween;
 using Hive.RectGraphics;

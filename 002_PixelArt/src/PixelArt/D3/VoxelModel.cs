@@ -102,7 +102,7 @@ namespace PixelArt.D3
 
         public System.Collections.IEnumerator CreateAsync(Coloring item, bool showProgress = true, bool preview = false, bool coloredOnly = true)
         {
-            gameObject.layer = Layers.VoxelModel;
+            gameObject.layer = (int)Layers.VoxelModel;
             _size = item.Model.Size;
             _modelMesh = new VoxelModelMesh(_size, VoxelSize);
             if (!preview)
@@ -151,7 +151,7 @@ namespace PixelArt.D3
                     yield return null;
                 }
             }
-            Vector3 uSize = Voxel.ModelToUnity(_size) * VoxelSize;
+            Vector3 uSize = (Vector3)Voxel.ModelToUnity(_size) * VoxelSize;
             Vector3 delta = -(uSize / 2f - Vector3.one * 0.5f * VoxelSize);
             Content.localPosition = delta;
             Voxel.ShaderScaleKoef = 0f;
@@ -575,7 +575,7 @@ namespace PixelArt.D3
                 {
                     _modelMesh.SetVoxelColor(p, color);
                 }
-                if (type == PaintType.Blit)
+                if (type == PaintType.Point)
                 {
                     ShowPaintedLayers(0.1f);
                 }
@@ -738,14 +738,14 @@ namespace PixelArt.D3
         public float PrefferedStartScale()
         {
             Vector2 viewportSize = (transform.parent.parent as RectTransform).rect.size;
-            Vector3 modelSize = Voxel.ModelToUnity(_size) * VoxelSize;
+            Vector3 modelSize = (Vector3)Voxel.ModelToUnity(_size) * VoxelSize;
             return VoxelUtility.GetWorldScaleModelProjection(viewportSize, modelSize, PREVIEW_ROTATION);
         }
 
         public float PrefferedScaleForRect(RectTransform rectTransform)
         {
             Vector2 viewportSize = rectTransform.rect.size;
-            Vector3 modelSize = Voxel.ModelToUnity(_size) * VoxelSize;
+            Vector3 modelSize = (Vector3)Voxel.ModelToUnity(_size) * VoxelSize;
             return VoxelUtility.GetWorldScaleModelProjection(viewportSize, modelSize, PREVIEW_ROTATION);
         }
 
@@ -754,7 +754,7 @@ namespace PixelArt.D3
             Vector2 rect = (transform.parent.parent as RectTransform).rect.size;
             Vector3Int tempSize = _size;
             tempSize.y = layersPainted;
-            Vector3 modelSize = Voxel.ModelToUnity(tempSize) * VoxelSize;
+            Vector3 modelSize = (Vector3)Voxel.ModelToUnity(tempSize) * VoxelSize;
             return VoxelUtility.GetWorldScaleModelProjection(rect, modelSize, PREVIEW_ROTATION);
         }
 
@@ -792,7 +792,7 @@ namespace PixelArt.D3
         #region DEBUG
         private void OnDrawGizmosSelected()
         {
-            Vector3 vector = Voxel.ModelToUnity(_size) * VoxelSize;
+            Vector3 vector = (Vector3)Voxel.ModelToUnity(_size) * VoxelSize;
             Gizmos.matrix = transform.localToWorldMatrix;
             Gizmos.color = Color.blue;
             Gizmos.DrawWireCube(Vector3.zero, vector);

@@ -1,4 +1,5 @@
 using LayoutControl;
+using Motor = LayoutControl.Motor;
 using System;
 using UnityEngine;
 

@@ -129,11 +129,11 @@ namespace PixelArt.Gameplay
                 
                 icon.transform.RunTween(new Sequence(
                     new EaseExponentialOut(new EaseSinIn(new Union(
-                        new RotationBy(new Vector3(0, 0, global::Help.Random.Next() * 180 - 90), 0.3f, Space.Self),
+                        new RotationBy(new Vector3(0, 0, (float)global::Help.Random.NextDouble() * 180 - 90), 0.3f, Space.Self),
                         new PositionRandom(icon.transform.localPosition, 80, 250, 0.3f, Space.Self, Axes.XY))))
                     , new Delay(i * 1f / count)
                     , new EaseExponentialIn(new EaseSinIn(new Union(
-                        new PositionDropTo(Vector3.back, 0.75f),
+                        new PositionDropTo(Vector3.back, 0.75f, 0.7f),
                         new RotationTo(Vector3.zero, 0.75f, RotationDirection.SHORTEST, Space.Self, Axes.XY))))
                     , new InvokeAction(() =>
                     {

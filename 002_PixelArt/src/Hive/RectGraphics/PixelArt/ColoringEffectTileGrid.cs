@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using HexGameLib;
 using PixelArt;
 using UnityEngine;
 
