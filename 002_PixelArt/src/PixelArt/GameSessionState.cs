@@ -54,13 +54,13 @@ namespace PixelArt
 		public void ClearArtworkAndRepaint()
 		{
 			GameField3D.Instance.ResetModelPose(ColoringResultScreen.Instance.Frame, true, true, 1f, true, false);
+			Vector3Int[] points = _item.Progress.History();
 			ClearArtwork();
-			StartCoroutine(RepaintArtwork());
+			StartCoroutine(RepaintArtwork(points));
 		}
 
-		IEnumerator RepaintArtwork()
+		IEnumerator RepaintArtwork(Vector3Int[] points)
 		{
-			Vector3Int[] points = _item.Progress.History();
 			foreach (var point in points)
 			{
 				Debug.Log(point);

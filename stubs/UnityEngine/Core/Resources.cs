@@ -1,8 +1,8 @@
 // Stand-in for Unity's Resources, TextAsset and ScriptableObject. Load reads the output folder's
 // Resources/ (a path with any file extension, as Unity does): text and bytes as TextAsset, a
 // ScriptableObject from JSON of its serialized fields with its type named under "$type". Prefabs
-// are not in the sources, so a GameObject or component load gives null; missing art (sprites,
-// audio, materials, fonts, shaders) is a blank placeholder.
+// are not in the sources, so a GameObject or component load gives null unless a test registered
+// one; missing art (sprites, audio, materials, fonts, shaders) is a blank placeholder.
 using System;
 using System.IO;
 using System.Linq;
@@ -81,6 +81,19 @@ namespace UnityEngine
         /// <summary>The folder Load reads from.</summary>
         public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
+        private static readonly System.Collections.Generic.Dictionary<string, GameObject> Prefabs = new System.Collections.Generic.Dictionary<string, GameObject>();
+
+        static Resources()
+        {
+            PlayerLoop.Resetting += Prefabs.Clear;
+        }
+
+        /// <summary>Test hook: says what the prefab at this path holds. A load of it gives the object or its component of the asked type.</summary>
+        public static void RegisterPrefab(string path, GameObject prefab)
+        {
+            Prefabs[path] = prefab;
+        }
+
         public static T Load<T>(string path) where T : Object
         {
             return Load(path, typeof(T)) as T;
@@ -93,6 +106,8 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
+            if (Prefabs.TryGetValue(path, out var prefab))
+                return type.IsInstanceOfType(prefab) ? prefab : prefab.GetComponent(type);
             var file = FindFile(path);
             if (typeof(ScriptableObject).IsAssignableFrom(type) && file != null)
                 return LoadScriptableObject(File.ReadAllText(file), type);

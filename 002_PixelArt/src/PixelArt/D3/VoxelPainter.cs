@@ -35,6 +35,8 @@ namespace PixelArt.D3
 
 		public void SetAsLocal(bool value)
 		{
+			if (_voxel == null)
+				return;
 			_voxel.Renderer.sharedMaterial = value ? _material : _areaMaterial;
 		}
 
