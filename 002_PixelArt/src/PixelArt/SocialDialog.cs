@@ -1,7 +1,6 @@
 using System.Collections;
 using Hive;
 using Hive.PellaVik;
-using Hive.Sound;
 using SmartLocalization;
 using UnityEngine;
 

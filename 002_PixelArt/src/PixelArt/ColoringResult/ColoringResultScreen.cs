@@ -68,7 +68,7 @@ namespace PixelArt.ColoringResult
 
                 _shotTesture = t;
                 _sharingImage = Sharing.CreateSharingImage(_shotTesture, AlbumName);
-                _sharingImage.Text = AppProfile.Instance.GetApplicationPageUrl(AppUrlType.Share);
+                _sharingImage.Text = AppProfile.Instance.GetApplicationPageUrl(AppUrlType.Http);
                 cb.Invoke();
                 StorageFileSingleton<GameData>.Instance.SharedCount++;
             });

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Hive.Infrastructure;
-using PixelArt.ColoringTool;
-using PixelArt.Timer;
 
 namespace PixelArt.ColoringResult
 {

@@ -1,18 +1,12 @@
 using Hive;
-using Hive.Events;
-using Hive.Infrastructure;
 using Hive.Json;
 using Hive.PellaVik;
 using Hive.Market;
 using Hive.Market.UI;
-using InAppProductLib;
-using LLSdk;
-using PixelArt.ColoringData;
 using SmartLocalization;
 using UnityEngine;
 using SubscriberType = Analytics.SubscriberType;
 
-using Tools;
 
 namespace PixelArt.Gameplay
 {

@@ -9,7 +9,7 @@ namespace PixelArt.JoinPoints
 {
     public static class OnShowInterstitialCompleteImageJPA
     {
-        public static void ShowInterstitialCompleteImage(this AOP.JoinPointsAdvicesScope aopAdvice, Action<bool> cb)
+        public static void ShowInterstitialCompleteImage(this AOP.JoinPointsAdvicesScope aopAdvice, Action<bool> cb = null)
         {
             AOP.ProcessAdvice<OnShowInterstitialCompleteImageJP>(cb);
         }

@@ -1,7 +1,7 @@
-using Hive.ThreadSwitcher;
 using PixelArt;
 using SmartLocalization;
 using System;
+using Tween;
 using UnityEngine;
 using UnityEngine.UI;
 

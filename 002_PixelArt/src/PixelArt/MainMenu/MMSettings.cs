@@ -1,7 +1,6 @@
-using Coroutine.Extension;
-using Hive.Common.Generic;
 using Hive.IO.StorageFiles;
 using System;
+using Tween;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,6 +26,8 @@ namespace PixelArt.MainMenu
         public void SwitchSfx()
         {
             _data.SfxEnabled = !_data.SfxEnabled;
+            SoundManager.Instance.MuteMusic = !_data.SfxEnabled;
+            SoundManager.Instance.MuteSfx = !_data.SfxEnabled;
         }
 
         public void SwitchTaptic()

@@ -1,5 +1,6 @@
 using Hive;
 using Hive.PellaVik;
+using PixelArt.Gameplay;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -66,7 +67,7 @@ namespace PixelArt.MainMenu
 
         public void OpenTermsAndPrivacy()
         {
-            LLSdk.AnalyticsHelper.OnClickTermsAndPrivacy();
+            AnalyticsHelper.OnClickTermsAndPrivacy();
 
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {

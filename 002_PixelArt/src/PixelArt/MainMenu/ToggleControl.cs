@@ -1,5 +1,4 @@
 using Hive;
-using Hive.ArgumentUtilities;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using Hive;
 using PixelArt.Gameplay;
 using UnityEngine;
-using Analytics = global::Analytics;
 
 namespace PixelArt.MainMenu
 {

@@ -1,8 +1,8 @@
 using LayoutControl;
-using Hive.Common.Generic;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Tween;
 using UnityEngine;
 using UnityEngine.UI;
 
