@@ -22,8 +22,14 @@ namespace UnityEngine
                 {
                     if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute)) || !(field.IsPublic || field.IsDefined(typeof(SerializeField))))
                         continue;
-                    if (field.GetValue(target) != null)
+                    var current = field.GetValue(target);
+                    if (current != null)
+                    {
+                        // A [Serializable] object made by a field initializer gets its own fields filled too.
+                        if (IsSerializableClass(field.FieldType))
+                            InitFields(current, depth + 1);
                         continue;
+                    }
                     var value = Create(field.FieldType, depth);
                     if (value != null)
                         field.SetValue(target, value);
@@ -39,14 +45,19 @@ namespace UnityEngine
                 return type.GetArrayRank() == 1 ? Array.CreateInstance(type.GetElementType(), 0) : null;
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
                 return Activator.CreateInstance(type);
-            if (type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
-                && (type.Attributes & TypeAttributes.Serializable) != 0 && type.GetConstructor(Type.EmptyTypes) != null)
+            if (IsSerializableClass(type) && type.GetConstructor(Type.EmptyTypes) != null)
             {
                 var value = Activator.CreateInstance(type);
                 InitFields(value, depth + 1);
                 return value;
             }
             return null;
+        }
+
+        private static bool IsSerializableClass(Type type)
+        {
+            return type.IsClass && !type.IsAbstract && type != typeof(string) && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
+                && (type.Attributes & TypeAttributes.Serializable) != 0;
         }
     }
 }
