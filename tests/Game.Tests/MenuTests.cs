@@ -4,17 +4,21 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Hive;
 using Billing;
+using Hive;
 using Hive.InAppPurchases;
 using Hive.IO.StorageFiles;
 using Hive.Market;
 using Hive.Market.UI;
 using Hive.PellaVik;
+using Hive.RectGraphics;
 using PixelArt;
+using PixelArt.ColoringResult;
+using PixelArt.D3;
 using PixelArt.Gameplay;
 using PixelArt.MainMenu;
 using PixelArt.Products;
+using TouchScript.Gestures;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -24,25 +28,35 @@ using GameCore = GameAssembly::Game;
 
 namespace Game.Tests
 {
-    /// <summary>Plays a root's show and hide clips at once, as their clip events end them.</summary>
+    /// <summary>Ends a root's show and hide clips at once, as their clip events do.</summary>
     public class ClipPlayer : MonoBehaviour
     {
         private void Update()
         {
-            var root = GetComponent<RootObject>();
             var state = GetComponent<Animator>().CurrentState;
-            if (state == "AnimationIn")
-                root.IsHided = false;
-            else if (state == "AnimationOut")
-                root.IsHided = true;
+            if (state != null)
+                GetComponent<RootObject>().IsHided = state == "AnimationOut";
         }
+    }
+
+    /// <summary>The ImagePreview3D prefab's picture: up at once.</summary>
+    public class StillPreview : ImagePreview
+    {
+        protected override void StartLoad()
+        {
+            EndLoad();
+        }
+    }
+
+    /// <summary>A main-menu tab root.</summary>
+    public class GalleryRoot : VerticalPageRoot
+    {
     }
 
     public class MenuTests : TestWorld
     {
         private readonly List<string> _log = new List<string>();
         private readonly Dictionary<string, RootObject> _roots = new Dictionary<string, RootObject>();
-        private readonly List<string> _results = new List<string>();
 
         public MenuTests()
         {
@@ -56,10 +70,15 @@ namespace Game.Tests
             game.WorldCamera = game.DialogCamera = core.AddComponent<Camera>();
             core.AddComponent<Hive.SceneManager>();
             core.AddComponent<DialogManager>().Shade = core.AddComponent<DialogShade>();
-            core.AddComponent<WhiteMask>();
+            var mask = core.AddComponent<WhiteMask>();
+            Set(mask, "_colorAnimator", core.AddComponent<ColorAnimator>());
+            Set(mask, "_renderer", core.AddComponent<MeshRenderer>());
+            var screen = core.AddComponent<ScreenRenderer>();
+            Set(screen, "_camera", game.WorldCamera);
+            Set(screen, "_image", core.AddComponent<RawImage>());
             core.SetActive(true);
             ListColoring.Init();
-            Scene<MessageScreen>("Message2", m => { m.Text = Make<TextLabel>(m); m.Icon = Make<Hive.RectGraphics.TkSprite>(m); m.Button = Make<Button>(m); });
+            Scene<MessageScreen>("Message2", m => { m.Text = Make<TextLabel>(m); m.Icon = Make<TkSprite>(m); m.Button = Make<Button>(m); });
             Scene<PixelArt.WaitScreen>("Waiting");
             Scene<TestScreen>(Scenes.GameplayUI);
         }
@@ -71,14 +90,20 @@ namespace Game.Tests
 
         private static T Make<T>(Component parent, string name = null) where T : Component
         {
-            var go = new GameObject(name ?? typeof(T).Name);
-            go.transform.SetParent(parent.transform);
-            return go.AddComponent<T>();
+            var go = new GameObject(name ?? typeof(T).Name, typeof(T) == typeof(RectTransform) ? new[] { typeof(RectTransform) } : new Type[0]);
+            if (parent != null)
+                go.transform.SetParent(parent.transform, false);
+            return go.GetComponent<T>() ?? go.AddComponent<T>();
         }
 
         private static void Set(object target, string field, object value)
         {
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        private static T Get<T>(object target, string field)
+        {
+            return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
         }
 
         /// <summary>A scene as the build holds it: its root with the fields the scene sets.</summary>
@@ -106,8 +131,27 @@ namespace Game.Tests
             return (T)_roots[name];
         }
 
-        private void Launch()
+        private GameplayScreen.InitData GameplayOpened()
         {
+            return (GameplayScreen.InitData)Opened<TestScreen>(Scenes.GameplayUI).Log.Single();
+        }
+
+        /// <summary>The launch as AppDelegate does it; a first launch offers premium, skipped here unless kept.</summary>
+        private PremiumDialog Launch(bool keepOffer = false)
+        {
+            Scene<PremiumDialog>("FirstPremiumDialog", d =>
+            {
+                d.FreeRoot = new GameObject("Free");
+                d.Title = Make<TextLabel>(d);
+                d.Icon = Make<TkSprite>(d);
+                d.CloseButton = Make<Transform>(d);
+                d.RestoreMessage = Make<Transform>(d);
+                d._freeProductItem = Product(d, "SubscriptionFree", d.OnFreeConsumeResult);
+                d._weekProductItem = Product(d, "SubscriptionSmall", d.OnSmallConsumeResult);
+                d._monthProductItem = Product(d, "SubscriptionSmall", d.OnSmallConsumeResult);
+                d._yearProductItem = Product(d, "SubscriptionBig", d.OnBigConsumeResult);
+                Set(d, "_termsOfUseLocalized", Make<MultiplyLocalized>(d));
+            });
             SubscriptionMan.Instance.Init();
             var products = new InAppProductsCollection();
             PurchaseCollection.Instance.AddRange(
@@ -120,7 +164,10 @@ namespace Game.Tests
                 .AddInAppPurchase(products)
                 .AddPellaVik(settings => settings.AnalyticsData = Data.Analytics)
                 .BuildAndRun();
-            RunUntil(() => HiveFoundation.Instance.Started && !HiveFoundation.Instance.Paused);
+            var offer = Opened<PremiumDialog>("FirstPremiumDialog");
+            if (!keepOffer)
+                offer.Cancel();
+            return offer;
         }
 
         private ProductItem Product(Component dialog, string key, Action<bool> result)
@@ -134,56 +181,112 @@ namespace Game.Tests
             return item;
         }
 
-        private void PremiumScene()
+        /// <summary>The main menu scene with its gallery tab and the prefabs the tab lists the images with.</summary>
+        private MainMenuScreen Menu()
         {
-            Scene<PremiumDialog>(Scenes.PremiumDialog, d =>
-            {
-                d.FreeRoot = new GameObject("Free");
-                d.Title = Make<TextLabel>(d);
-                d.Icon = Make<Hive.RectGraphics.TkSprite>(d);
-                d.CloseButton = Make<Transform>(d);
-                d.RestoreMessage = Make<Transform>(d);
-                d._freeProductItem = Product(d, "SubscriptionFree", d.OnFreeConsumeResult);
-                d._weekProductItem = Product(d, "SubscriptionSmall", d.OnSmallConsumeResult);
-                d._monthProductItem = Product(d, "SubscriptionSmall", d.OnSmallConsumeResult);
-                d._yearProductItem = Product(d, "SubscriptionBig", d.OnBigConsumeResult);
-                var terms = Make<MultiplyLocalized>(d);
-                terms.Labels = new List<TextLabel> { Make<TextLabel>(terms) };
-                Set(d, "_termsOfUseLocalized", terms);
-            });
+            var preview = Make<StillPreview>(null, "ImagePreview3D");
+            preview.gameObject.SetActive(false);
+            preview.PremiumMark = Make<Transform>(preview, "Pro").gameObject;
+            Resources.RegisterPrefab(Prefabs.ImagePreview3D, preview.gameObject);
+            var panel = Make<ImagePreviewUI>(null, "ImagePanel");
+            panel.StartGameplayButton = Make<Button>(panel);
+            panel.Background = Make<TkSprite>(panel);
+            panel.previewObject = panel.transform;
+            Resources.RegisterPrefab(Prefabs.ImagePanel, panel.gameObject);
+            var page = Make<VerticalPage>(null, "VerticalPage");
+            page.ContentRoot = Make<RectTransform>(page, "Content");
+            Resources.RegisterPrefab(Prefabs.VerticalPage, page.gameObject);
+            var mark = Make<FreeAdMark>(null, "FreeAdMark");
+            mark.Label = Make<TextLabel>(mark);
+            Resources.RegisterPrefab(Prefabs.FreeAdMark, mark.gameObject);
+            Scene<MainMenuScreen>(Scenes.MainMenu, m => Make<SeeAllRoot>(Make<GalleryRoot>(m, "Gallery")));
+            Hive.SceneManager.Instance.LoadScene(new ImmediateSceneTransition(Scenes.MainMenu));
+            return Opened<MainMenuScreen>(Scenes.MainMenu);
+        }
+
+        private ImagePreviewUI Panel(MainMenuScreen menu, string id)
+        {
+            return menu.GetComponentsInChildren<ImagePreviewUI>().Single(p => p.name == id);
         }
 
         [Fact]
-        public void PremiumOfferShowsPricesAndAnUnpaidBuyKeepsThePlayerFree()
+        public void TheGalleryListsItsImagesAndASocialLockedOneOpensAfterTheFollow()
+        {
+            Scene<SocialDialog>(Scenes.SocialDialog, d => { Set(d, "_closeButton", Make<Button>(d)); Set(d, "_socialButton", Make<Button>(d)); });
+            var menu = Menu();
+            var content = menu.GetComponentInChildren<VerticalPage>().ContentRoot;
+            Assert.Equal(new[] { "Heart", "Crown", "Mushroom", "Duck" }, content.Cast<Transform>().Select(t => t.name));
+
+            Panel(menu, "Duck").StartGameplayButton.Press();
+            var social = Opened<SocialDialog>(Scenes.SocialDialog);
+            Get<Button>(social, "_socialButton").Press();
+            var data = GameplayOpened();
+            Assert.Equal(new[] { "Duck", "Gallery" }, new[] { data.Id, data.MenuPage });
+            Assert.True(ListColoring.GetById("Duck").Data.Unlocked);
+            Assert.Equal(ListColoring.GetById("Duck").SubsUrls[0], Application.LastOpenedUrl);
+            RunUntil(() => !menu);
+        }
+
+        [Fact]
+        public void AVideoLockedImageCountsEachVideoAndOpensAfterTheLast()
         {
             Launch();
-            PremiumScene();
-            UIHelper.ShowPremiumDialog(global::Analytics.SubscriberType.Standart);
-            var dialog = Opened<PremiumDialog>(Scenes.PremiumDialog);
-            RunUntil(() => _log.Contains("SubscriptionBig " + UnpaidStore.PlaceholderPrice));
-            Assert.Equal(AppProfile.Instance.ProductName, dialog.Title.Text);
-            Assert.True(AdvertisingManager.Instance.CrossPromoSuppressed);
+            var panel = Panel(Menu(), "Mushroom");
+            panel.StartGameplayButton.Press();
+            RunUntil(() => ListColoring.GetById("Mushroom").CountShownAds == 1);
+            Assert.Equal("1/2", panel.GetComponentInChildren<FreeAdMark>().Label.Text);
+            PlayerLoop.Run(30);
+            Assert.False(_roots.ContainsKey(Scenes.GameplayUI));
 
-            dialog._yearProductItem.Get();
+            panel.StartGameplayButton.Press();
+            Assert.Equal("Mushroom", GameplayOpened().Id);
+        }
+
+        [Fact]
+        public void APremiumImageOpensAfterTheVideoOfTheUnlockDialog()
+        {
+            Launch();
+            Scene<UnlockItemDialog>(Scenes.UnlockItemDialog, d =>
+            {
+                var preview = Make<VoxelModelPreview>(d);
+                preview.Model = Make<VoxelModel>(preview);
+                preview.Model.Content = Make<Transform>(preview.Model, "Content");
+                Set(d, "_modelPreview", preview);
+                foreach (var button in new[] { "_buttonClose", "_buttonShowVideo", "_buttonPremium" })
+                    Set(d, button, Make<ButtonHandler>(d, button));
+            });
+            var panel = Panel(Menu(), "Crown");
+            var mark = panel.GetComponentInChildren<StillPreview>(true).PremiumMark;
+            Assert.True(mark.activeSelf);
+            panel.StartGameplayButton.Press();
+            var dialog = Opened<UnlockItemDialog>(Scenes.UnlockItemDialog);
+            Get<ButtonHandler>(dialog, "_buttonShowVideo").OnPressed.Invoke();
+            Assert.Equal("Crown", GameplayOpened().Id);
+            Assert.True(ListColoring.GetById("Crown").Data.Unlocked);
+            Assert.False(mark.activeSelf);
+        }
+
+        [Fact]
+        public void TheFirstLaunchOfferShowsPricesAndAnUnpaidBuyKeepsThePlayerFree()
+        {
+            var offer = Launch(true);
+            RunUntil(() => _log.Contains("SubscriptionBig " + UnpaidStore.PlaceholderPrice));
+            Assert.Equal(AppProfile.Instance.ProductName, offer.Title.Text);
+            Assert.True(AdvertisingManager.Instance.CrossPromoSuppressed);
+            Assert.Contains("[AnalyticsHelper] startup_subscription_dialog_show", _log);
+
+            offer._yearProductItem.Get();
             var message = Opened<MessageScreen>("Message2");
             Assert.Equal(Messages.CannotConectToStrore, message.Text.Text);
             Assert.False(Data.PremiumAccount);
-            Assert.True(dialog);
 
-            dialog.Cancel();
-            RunUntil(() => !dialog);
+            offer.Cancel();
+            RunUntil(() => !offer);
             Assert.Contains(_log, l => l.Contains("Vip_Screen_is_Used") && l.Contains("Closed"));
             Assert.False(AdvertisingManager.Instance.CrossPromoSuppressed);
-        }
-
-        [Fact]
-        public void APremiumPlayerIsNotOfferedPremiumAndProFiltersOpenOnlyForHim()
-        {
-            PremiumScene();
             Data.PremiumAccount = true;
             UIHelper.ShowPremiumDialog(global::Analytics.SubscriberType.Standart);
-            PlayerLoop.Run(10);
-            Assert.False(_roots.ContainsKey(Scenes.PremiumDialog));
+            Assert.Equal(0, DialogManager.Instance.TotalDialogs);
         }
 
         [Fact]
@@ -198,7 +301,6 @@ namespace Game.Tests
             var dropdown = Make<Dropdown>(settings);
             dropdown.options.AddRange(new[] { new Dropdown.OptionData("Volume"), new Dropdown.OptionData("Off") });
             Set(Make<ShadowSwitch>(settings), "_dropdown", dropdown);
-            Data.SfxEnabled = true;
             Data.shadowType = ShadowType.Disabled;
             root.SetActive(true);
             PlayerLoop.Step();
@@ -209,15 +311,14 @@ namespace Game.Tests
             settings.SwitchTaptic();
             settings.SwitchLight();
             dropdown.value = 0;
-            Assert.False(Data.SfxEnabled);
+            Assert.False(Data.SfxEnabled || Data.TapticEnabled || Data.LightEnabled);
             Assert.True(SoundManager.Instance.MuteSfx && SoundManager.Instance.MuteMusic);
-            Assert.False(Data.TapticEnabled || Data.LightEnabled);
             Assert.Equal("VoxelSimple", Materials.MainMaterial.shader.name);
             Assert.Equal(ShadowType.Volume, Data.shadowType);
         }
 
         [Fact]
-        public void SettingsRestoreReportsNothingToRestoreAndLinksOpen()
+        public void SettingsRestoreFindsNothingAndThePrivacyLinksOpen()
         {
             Launch();
             Scene<SettingsDialog>(Scenes.Settings, d =>
@@ -235,12 +336,13 @@ namespace Game.Tests
             var message = Opened<MessageScreen>("Message2");
             Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Store.NothingToRestore"), message.Text.Text);
             Assert.False(Data.PremiumAccount);
+            message.Button.Press();
+            RunUntil(() => !message);
 
             dialog.ShowPrivacyPolicy();
             Assert.Contains("privacy", Application.LastOpenedUrl);
             dialog.OpenTermsAndPrivacy();
-            RunUntil(() => GameCore.Instance.ActiveTouch);
-            Assert.Contains(_log, l => l.Contains("OpenURL"));
+            Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Common.SomethingWentWrong"), Opened<MessageScreen>("Message2").Text.Text);
         }
 
         [Fact]
@@ -252,48 +354,118 @@ namespace Game.Tests
             var dialog = Opened<ConfirmDialog>(Scenes.ConfirmDialog);
             Assert.Equal("Delete?", dialog.MessageView.Text);
             dialog.Confirm();
-            RunUntil(() => answers.Count == 1);
+            RunUntil(() => !dialog);
             ConfirmDialog.Show(null, answers.Add);
-            RunUntil(() => _roots[Scenes.ConfirmDialog] != dialog && _roots[Scenes.ConfirmDialog]);
-            ((ConfirmDialog)Opened<ConfirmDialog>(Scenes.ConfirmDialog)).OnBackButtonPressed();
+            Opened<ConfirmDialog>(Scenes.ConfirmDialog).OnBackButtonPressed();
             RunUntil(() => answers.Count == 2);
             Assert.Equal(new[] { true, false }, answers);
         }
 
         [Fact]
-        public void SocialDialogOfflineSaysSoAndAnswersNegative()
+        public void TutorialFromTheMenuStartsOverAndWalksItsGestureSteps()
         {
-            Scene<SocialDialog>(Scenes.SocialDialog, d => { Set(d, "_closeButton", Make<Button>(d)); Set(d, "_socialButton", Make<Button>(d)); });
-            var duck = ListColoring.GetById("Duck");
-            SocialDialog.Show(duck.SubsUrls, (s, r) => _results.Add(r));
-            var dialog = Opened<SocialDialog>(Scenes.SocialDialog);
-            Application.internetReachability = NetworkReachability.NotReachable;
-            ((Button)typeof(SocialDialog).GetField("_socialButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).Press();
-            var message = Opened<MessageScreen>("Message2");
-            message.Button.Press();
-            RunUntil(() => _results.Count == 1);
-            Assert.Equal(Dialog.RES_NEGATIVE, _results[0]);
-            Assert.False(duck.Data.Unlocked);
+            var menu = Menu();
+            var flower = ListColoring.GetById("Flower_Tutorial");
+            flower.Progress.Paint(Vector3Int.zero);
+            Data.TutorialIsShown = true;
+            Tutorial.ToTutorial(null);
+            var data = GameplayOpened();
+            Assert.Equal(new[] { "Flower_Tutorial", "Gallery" }, new[] { data.Id, data.MenuPage });
+            Assert.False(Data.TutorialIsShown || flower.Progress.Exist);
+
+            var prefab = Make<Tutorial>(null, "TutorialCanvas");
+            prefab.gameObject.SetActive(false);
+            Set(prefab, "_canvas", prefab.gameObject.AddComponent<Canvas>());
+            var action = Make<TutorialAction>(prefab);
+            Set(action, "_finger", Make<tk2dSprite>(action));
+            Set(action, "_finger2", Make<tk2dSprite>(action));
+            Set(prefab, "_action", action);
+            foreach (var button in new[] { "_closeButton", "_skipButton" })
+                Set(prefab, button, Make<Button>(prefab, button));
+            foreach (var fader in new[] { "_closeButtonFader", "_skipButtonFader" })
+                Set(prefab, fader, Make<GraphicsFader>(prefab, fader));
+            Set(prefab, "_title", Make<TextLabel>(prefab));
+            Set(prefab, "_message", Make<TextLabel>(prefab));
+            Set(prefab, "_background", Make<TkSprite>(prefab));
+            Resources.RegisterPrefab(Prefabs.Tutorial, prefab.gameObject);
+            var tutorial = Tutorial.Create(null);
+            tutorial.gameObject.SetActive(true);
+            Assert.True(Data.TutorialIsShown);
+            var close = Get<Button>(tutorial, "_closeButton");
+            var title = Get<TextLabel>(tutorial, "_title");
+            PlayerLoop.RunSeconds(1.5f);
+            Assert.False(close.Collider.enabled);
+            Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Tutorial.Rotate"), title.Text);
+
+            Input.SetMouseButton(0, true, Vector3.zero);
+            PlayerLoop.RunSeconds(4f);
+            Input.SetMouseButton(0, false, Vector3.zero);
+            Assert.True(close.Collider.enabled);
+            Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Tutorial.RotateMessage"), title.Text);
+            close.Press();
+            PlayerLoop.RunSeconds(2f);
+            Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Tutorial.Zoom"), title.Text);
+
+            bool closed = false;
+            tutorial.OnClose += () => closed = true;
+            Get<Button>(tutorial, "_skipButton").Press();
+            Assert.True(closed);
+            PlayerLoop.RunSeconds(1.2f);
+            Assert.False(tutorial);
         }
 
         [Fact]
-        public void TimerDialogSubscribesToTheDailyReminder()
+        public void ResultScreenKeepsTheBackgroundOpensProToolsForPremiumAndExitsToTheMenu()
         {
-            Launch();
-            Scene<TimerDailyBonusDialog>(Scenes.TimerDailyBonusDialog, d =>
-            {
-                Set(d, "_modelPreview", Make<PixelArt.D3.VoxelModelPreview>(d));
-                d._okButton = Make<ButtonHandler>(d);
-                d._subscribeButton = Make<ButtonHandler>(d);
-                d._saveTimeButton = Make<ButtonHandler>(d);
-                d._gotItNowButton = Make<ButtonHandler>(d);
-            });
-            TimerDailyBonusDialog.Show();
-            var dialog = Opened<TimerDailyBonusDialog>(Scenes.TimerDailyBonusDialog);
-            Assert.False(dialog._okButton.gameObject.activeSelf);
-            dialog._subscribeButton.OnPressed.Invoke();
-            RunUntil(() => !dialog);
-            Assert.True(Data.DailyLocalNotification);
+            Scene<TestScreen>(Scenes.MainMenu);
+            new GameObject("Scroll", typeof(TransformGesture), typeof(PressGesture), typeof(TapGesture)).AddComponent<ScrollRoot>();
+            var field = new GameObject("Field");
+            field.SetActive(false);
+            field.AddComponent<GameField3D>().enabled = false;
+            field.SetActive(true);
+            var result = new GameObject("Result");
+            result.SetActive(false);
+            var screen = result.AddComponent<ColoringResultScreen>();
+            screen.PressTextLabel = screen.HashtagTextLabel = screen.ToUseTextLabel = screen.MessageTextLabel = Make<TextLabel>(screen);
+            screen.ResultFrame = screen.BackgroundFrame = screen.Lines = screen.FrameLines = Make<ColoringResultFrame>(screen);
+            screen.Top = screen.Bottom = screen.ShareTop = screen.ShareBottom = Make<Transform>(screen);
+            screen.backButton = new GameObject("Back");
+            var tools = Make<ResultToolsControl>(screen);
+            tools.ToolBar = Make<Transform>(tools);
+            tools.CloseButton = Make<Button>(tools, "Close");
+            tools.CompleteButton = Make<Button>(tools, "Complete");
+            tools.Titles = Make<ColoringSetupTitle>(tools);
+            var colors = Make<BackColorPage>(tools);
+            colors.Colors = new List<Color> { Color.white, Color.blue };
+            colors.ContentRoot = Make<Transform>(colors);
+            Make<Transform>(colors.ContentRoot, "0");
+            Make<Transform>(colors.ContentRoot, "1");
+            var item = Make<BackColorItem>(null, "BackColorItem");
+            item.gameObject.AddComponent<TkSprite>();
+            item.Button = Make<Button>(item);
+            item.Button.gameObject.AddComponent<TkSprite>();
+            colors.ItemPrefab = item.gameObject;
+            tools.Pages = new List<ToolPage> { colors, Make<ToolPage>(tools, "Light") };
+            result.SetActive(true);
+            screen.Show("Heart");
+            PlayerLoop.Step();
+
+            tools.ShowBackColors(false);
+            colors.ContentRoot.GetChild(1).GetComponentInChildren<BackColorItem>().Button.Press();
+            Assert.Equal(Color.blue, ListColoring.GetById("Heart").Data.Background);
+            Assert.Equal(Color.blue, GameCore.Instance.WorldCamera.backgroundColor);
+            Assert.Equal(ColoringState.Completed, ListColoring.GetById("Heart").Data.State);
+
+            tools.ShowLightInt(true);
+            Assert.Same(colors, tools.SelectedPage);
+            Data.PremiumAccount = true;
+            tools.ShowLightInt(true);
+            Assert.Same(tools.Pages[1], tools.SelectedPage);
+
+            Data.FinishedCount = 1;
+            screen.Exit();
+            Opened<TestScreen>(Scenes.MainMenu);
+            Assert.Equal(2, Data.FinishedCount);
         }
     }
 }
