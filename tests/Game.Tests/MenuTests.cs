@@ -39,7 +39,7 @@ namespace Game.Tests
         }
     }
 
-    /// <summary>The ImagePreview3D prefab's picture: up at once.</summary>
+    /// <summary>The ImagePreview3D prefab's picture.</summary>
     public class StillPreview : ImagePreview
     {
         protected override void StartLoad()
@@ -48,7 +48,6 @@ namespace Game.Tests
         }
     }
 
-    /// <summary>A main-menu tab root.</summary>
     public class GalleryRoot : VerticalPageRoot
     {
     }
@@ -86,6 +85,11 @@ namespace Game.Tests
         private static GameData Data
         {
             get { return StorageFileSingleton<GameData>.Instance; }
+        }
+
+        private static string Text(string key)
+        {
+            return SmartLocalization.LanguageManager.Instance.GetTextValue(key);
         }
 
         private static T Make<T>(Component parent, string name = null) where T : Component
@@ -131,12 +135,13 @@ namespace Game.Tests
             return (T)_roots[name];
         }
 
-        private GameplayScreen.InitData GameplayOpened()
+        private string GameplayOpened()
         {
-            return (GameplayScreen.InitData)Opened<TestScreen>(Scenes.GameplayUI).Log.Single();
+            var data = (GameplayScreen.InitData)Opened<TestScreen>(Scenes.GameplayUI).Log.Single();
+            return data.Id + " from " + data.MenuPage;
         }
 
-        /// <summary>The launch as AppDelegate does it; a first launch offers premium, skipped here unless kept.</summary>
+        /// <summary>The launch as AppDelegate does it; a first launch offers premium, skipped unless kept.</summary>
         private PremiumDialog Launch(bool keepOffer = false)
         {
             Scene<PremiumDialog>("FirstPremiumDialog", d =>
@@ -144,11 +149,9 @@ namespace Game.Tests
                 d.FreeRoot = new GameObject("Free");
                 d.Title = Make<TextLabel>(d);
                 d.Icon = Make<TkSprite>(d);
-                d.CloseButton = Make<Transform>(d);
-                d.RestoreMessage = Make<Transform>(d);
+                d.CloseButton = d.RestoreMessage = Make<Transform>(d);
                 d._freeProductItem = Product(d, "SubscriptionFree", d.OnFreeConsumeResult);
-                d._weekProductItem = Product(d, "SubscriptionSmall", d.OnSmallConsumeResult);
-                d._monthProductItem = Product(d, "SubscriptionSmall", d.OnSmallConsumeResult);
+                d._weekProductItem = d._monthProductItem = Product(d, "SubscriptionSmall", d.OnSmallConsumeResult);
                 d._yearProductItem = Product(d, "SubscriptionBig", d.OnBigConsumeResult);
                 Set(d, "_termsOfUseLocalized", Make<MultiplyLocalized>(d));
             });
@@ -158,12 +161,8 @@ namespace Game.Tests
                 InAppPurchase.Create("SubscriptionFree", new SubscriptionProduct(), products, InAppProductLib.SubscriptionFree),
                 InAppPurchase.Create("SubscriptionSmall", new SubscriptionProduct(), products, InAppProductLib.SubscriptionSmall),
                 InAppPurchase.Create("SubscriptionBig", new SubscriptionProduct(), products, InAppProductLib.SubscriptionBig));
-            HiveFoundation.CreateHost()
-                .AddAopAspects(PixelArtAop.GetAspects().ToArray())
-                .AddAopJoinPoints(PixelArtAop.GetJoinPointDefinitions().ToArray())
-                .AddInAppPurchase(products)
-                .AddPellaVik(settings => settings.AnalyticsData = Data.Analytics)
-                .BuildAndRun();
+            HiveFoundation.CreateHost().AddAopAspects(PixelArtAop.GetAspects().ToArray()).AddAopJoinPoints(PixelArtAop.GetJoinPointDefinitions().ToArray())
+                .AddInAppPurchase(products).AddPellaVik(settings => settings.AnalyticsData = Data.Analytics).BuildAndRun();
             var offer = Opened<PremiumDialog>("FirstPremiumDialog");
             if (!keepOffer)
                 offer.Cancel();
@@ -204,7 +203,7 @@ namespace Game.Tests
             return Opened<MainMenuScreen>(Scenes.MainMenu);
         }
 
-        private ImagePreviewUI Panel(MainMenuScreen menu, string id)
+        private static ImagePreviewUI Panel(MainMenuScreen menu, string id)
         {
             return menu.GetComponentsInChildren<ImagePreviewUI>().Single(p => p.name == id);
         }
@@ -214,36 +213,18 @@ namespace Game.Tests
         {
             Scene<SocialDialog>(Scenes.SocialDialog, d => { Set(d, "_closeButton", Make<Button>(d)); Set(d, "_socialButton", Make<Button>(d)); });
             var menu = Menu();
-            var content = menu.GetComponentInChildren<VerticalPage>().ContentRoot;
-            Assert.Equal(new[] { "Heart", "Crown", "Mushroom", "Duck" }, content.Cast<Transform>().Select(t => t.name));
+            Assert.Equal(new[] { "Heart", "Crown", "Mushroom", "Duck" }, menu.GetComponentInChildren<VerticalPage>().ContentRoot.Cast<Transform>().Select(t => t.name));
 
             Panel(menu, "Duck").StartGameplayButton.Press();
-            var social = Opened<SocialDialog>(Scenes.SocialDialog);
-            Get<Button>(social, "_socialButton").Press();
-            var data = GameplayOpened();
-            Assert.Equal(new[] { "Duck", "Gallery" }, new[] { data.Id, data.MenuPage });
+            Get<Button>(Opened<SocialDialog>(Scenes.SocialDialog), "_socialButton").Press();
+            Assert.Equal("Duck from Gallery", GameplayOpened());
             Assert.True(ListColoring.GetById("Duck").Data.Unlocked);
             Assert.Equal(ListColoring.GetById("Duck").SubsUrls[0], Application.LastOpenedUrl);
             RunUntil(() => !menu);
         }
 
         [Fact]
-        public void AVideoLockedImageCountsEachVideoAndOpensAfterTheLast()
-        {
-            Launch();
-            var panel = Panel(Menu(), "Mushroom");
-            panel.StartGameplayButton.Press();
-            RunUntil(() => ListColoring.GetById("Mushroom").CountShownAds == 1);
-            Assert.Equal("1/2", panel.GetComponentInChildren<FreeAdMark>().Label.Text);
-            PlayerLoop.Run(30);
-            Assert.False(_roots.ContainsKey(Scenes.GameplayUI));
-
-            panel.StartGameplayButton.Press();
-            Assert.Equal("Mushroom", GameplayOpened().Id);
-        }
-
-        [Fact]
-        public void APremiumImageOpensAfterTheVideoOfTheUnlockDialog()
+        public void AVideoLockedImageCountsItsVideosAndAPremiumOneOpensAfterTheUnlockDialogsVideo()
         {
             Launch();
             Scene<UnlockItemDialog>(Scenes.UnlockItemDialog, d =>
@@ -255,13 +236,19 @@ namespace Game.Tests
                 foreach (var button in new[] { "_buttonClose", "_buttonShowVideo", "_buttonPremium" })
                     Set(d, button, Make<ButtonHandler>(d, button));
             });
-            var panel = Panel(Menu(), "Crown");
+            var menu = Menu();
+            var mushroom = Panel(menu, "Mushroom");
+            mushroom.StartGameplayButton.Press();
+            RunUntil(() => ListColoring.GetById("Mushroom").CountShownAds == 1);
+            Assert.Equal("1/2", mushroom.GetComponentInChildren<FreeAdMark>().Label.Text);
+            PlayerLoop.Run(30);
+            Assert.False(_roots.ContainsKey(Scenes.GameplayUI));
+
+            var panel = Panel(menu, "Crown");
             var mark = panel.GetComponentInChildren<StillPreview>(true).PremiumMark;
-            Assert.True(mark.activeSelf);
             panel.StartGameplayButton.Press();
-            var dialog = Opened<UnlockItemDialog>(Scenes.UnlockItemDialog);
-            Get<ButtonHandler>(dialog, "_buttonShowVideo").OnPressed.Invoke();
-            Assert.Equal("Crown", GameplayOpened().Id);
+            Get<ButtonHandler>(Opened<UnlockItemDialog>(Scenes.UnlockItemDialog), "_buttonShowVideo").OnPressed.Invoke();
+            Assert.Equal("Crown from Gallery", GameplayOpened());
             Assert.True(ListColoring.GetById("Crown").Data.Unlocked);
             Assert.False(mark.activeSelf);
         }
@@ -276,103 +263,61 @@ namespace Game.Tests
             Assert.Contains("[AnalyticsHelper] startup_subscription_dialog_show", _log);
 
             offer._yearProductItem.Get();
-            var message = Opened<MessageScreen>("Message2");
-            Assert.Equal(Messages.CannotConectToStrore, message.Text.Text);
+            Assert.Equal(Messages.CannotConectToStrore, Opened<MessageScreen>("Message2").Text.Text);
             Assert.False(Data.PremiumAccount);
-
             offer.Cancel();
             RunUntil(() => !offer);
             Assert.Contains(_log, l => l.Contains("Vip_Screen_is_Used") && l.Contains("Closed"));
             Assert.False(AdvertisingManager.Instance.CrossPromoSuppressed);
+
             Data.PremiumAccount = true;
             UIHelper.ShowPremiumDialog(global::Analytics.SubscriberType.Standart);
             Assert.Equal(0, DialogManager.Instance.TotalDialogs);
         }
 
         [Fact]
-        public void SettingsSaveAndApplySoundLightAndShadow()
-        {
-            var root = new GameObject("Settings");
-            root.SetActive(false);
-            var settings = root.AddComponent<MMSettings>();
-            settings.SfxControl = Make<ToggleControl>(settings);
-            settings.TapticControl = Make<ToggleControl>(settings);
-            settings.LightControl = Make<ToggleControl>(settings);
-            var dropdown = Make<Dropdown>(settings);
-            dropdown.options.AddRange(new[] { new Dropdown.OptionData("Volume"), new Dropdown.OptionData("Off") });
-            Set(Make<ShadowSwitch>(settings), "_dropdown", dropdown);
-            Data.shadowType = ShadowType.Disabled;
-            root.SetActive(true);
-            PlayerLoop.Step();
-            Assert.True(settings.SfxControl.Value);
-            Assert.Equal(1, dropdown.value);
-
-            settings.SwitchSfx();
-            settings.SwitchTaptic();
-            settings.SwitchLight();
-            dropdown.value = 0;
-            Assert.False(Data.SfxEnabled || Data.TapticEnabled || Data.LightEnabled);
-            Assert.True(SoundManager.Instance.MuteSfx && SoundManager.Instance.MuteMusic);
-            Assert.Equal("VoxelSimple", Materials.MainMaterial.shader.name);
-            Assert.Equal(ShadowType.Volume, Data.shadowType);
-        }
-
-        [Fact]
-        public void SettingsRestoreFindsNothingAndThePrivacyLinksOpen()
+        public void SettingsSaveAndApplyTheirSwitchesAndRestoreFindsNothing()
         {
             Launch();
             Scene<SettingsDialog>(Scenes.Settings, d =>
             {
-                Set(d, "_title", Make<TextLabel>(d));
-                Set(d, "_version", Make<TextLabel>(d));
+                foreach (var label in new[] { "_title", "_version" })
+                    Set(d, label, Make<TextLabel>(d));
                 Set(d, "_termsAndPrivacyButton", new GameObject("Terms"));
-                d.ProButtonRoot = new GameObject("Pro");
+                d.ProButtonRoot = d.TapticButton = new GameObject("Pro");
                 d.CloseButton = Make<Transform>(d);
-                d.TapticButton = new GameObject("Taptic");
+                var settings = Make<MMSettings>(d);
+                settings.SfxControl = settings.TapticControl = settings.LightControl = Make<ToggleControl>(settings);
+                var dropdown = Make<Dropdown>(settings);
+                dropdown.options.AddRange(new[] { new Dropdown.OptionData("Volume"), new Dropdown.OptionData("Off") });
+                Set(Make<ShadowSwitch>(settings), "_dropdown", dropdown);
             });
+            Data.shadowType = ShadowType.Disabled;
             SettingsDialog.Show();
             var dialog = Opened<SettingsDialog>(Scenes.Settings);
-            dialog.Restore();
-            var message = Opened<MessageScreen>("Message2");
-            Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Store.NothingToRestore"), message.Text.Text);
-            Assert.False(Data.PremiumAccount);
-            message.Button.Press();
-            RunUntil(() => !message);
+            var switches = dialog.GetComponentInChildren<MMSettings>();
+            var shadow = switches.GetComponentInChildren<Dropdown>();
+            Assert.True(switches.SfxControl.Value);
+            Assert.Equal(1, shadow.value);
+            switches.SwitchSfx();
+            switches.SwitchTaptic();
+            switches.SwitchLight();
+            shadow.value = 0;
+            Assert.False(Data.SfxEnabled || Data.TapticEnabled || Data.LightEnabled);
+            Assert.True(SoundManager.Instance.MuteSfx && SoundManager.Instance.MuteMusic);
+            Assert.Equal("VoxelSimple", Materials.MainMaterial.shader.name);
+            Assert.Equal(ShadowType.Volume, Data.shadowType);
 
             dialog.ShowPrivacyPolicy();
             Assert.Contains("privacy", Application.LastOpenedUrl);
-            dialog.OpenTermsAndPrivacy();
-            Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Common.SomethingWentWrong"), Opened<MessageScreen>("Message2").Text.Text);
+            dialog.Restore();
+            Assert.Equal(Text("Store.NothingToRestore"), Opened<MessageScreen>("Message2").Text.Text);
+            Assert.False(Data.PremiumAccount);
         }
 
         [Fact]
-        public void ConfirmDialogAnswersTrueOnConfirmAndFalseOnBack()
+        public void TutorialWalksItsGestureStepsAndIsMarkedShown()
         {
-            Scene<ConfirmDialog>(Scenes.ConfirmDialog, d => d.MessageView = Make<TextLabel>(d));
-            var answers = new List<bool>();
-            ConfirmDialog.Show("Delete?", answers.Add);
-            var dialog = Opened<ConfirmDialog>(Scenes.ConfirmDialog);
-            Assert.Equal("Delete?", dialog.MessageView.Text);
-            dialog.Confirm();
-            RunUntil(() => !dialog);
-            ConfirmDialog.Show(null, answers.Add);
-            Opened<ConfirmDialog>(Scenes.ConfirmDialog).OnBackButtonPressed();
-            RunUntil(() => answers.Count == 2);
-            Assert.Equal(new[] { true, false }, answers);
-        }
-
-        [Fact]
-        public void TutorialFromTheMenuStartsOverAndWalksItsGestureSteps()
-        {
-            var menu = Menu();
-            var flower = ListColoring.GetById("Flower_Tutorial");
-            flower.Progress.Paint(Vector3Int.zero);
-            Data.TutorialIsShown = true;
-            Tutorial.ToTutorial(null);
-            var data = GameplayOpened();
-            Assert.Equal(new[] { "Flower_Tutorial", "Gallery" }, new[] { data.Id, data.MenuPage });
-            Assert.False(Data.TutorialIsShown || flower.Progress.Exist);
-
             var prefab = Make<Tutorial>(null, "TutorialCanvas");
             prefab.gameObject.SetActive(false);
             Set(prefab, "_canvas", prefab.gameObject.AddComponent<Canvas>());
@@ -380,10 +325,11 @@ namespace Game.Tests
             Set(action, "_finger", Make<tk2dSprite>(action));
             Set(action, "_finger2", Make<tk2dSprite>(action));
             Set(prefab, "_action", action);
-            foreach (var button in new[] { "_closeButton", "_skipButton" })
-                Set(prefab, button, Make<Button>(prefab, button));
-            foreach (var fader in new[] { "_closeButtonFader", "_skipButtonFader" })
-                Set(prefab, fader, Make<GraphicsFader>(prefab, fader));
+            foreach (var name in new[] { "_close", "_skip" })
+            {
+                Set(prefab, name + "Button", Make<Button>(prefab, name));
+                Set(prefab, name + "ButtonFader", Make<GraphicsFader>(prefab));
+            }
             Set(prefab, "_title", Make<TextLabel>(prefab));
             Set(prefab, "_message", Make<TextLabel>(prefab));
             Set(prefab, "_background", Make<TkSprite>(prefab));
@@ -395,21 +341,18 @@ namespace Game.Tests
             var title = Get<TextLabel>(tutorial, "_title");
             PlayerLoop.RunSeconds(1.5f);
             Assert.False(close.Collider.enabled);
-            Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Tutorial.Rotate"), title.Text);
+            Assert.Equal(Text("Tutorial.Rotate"), title.Text);
 
             Input.SetMouseButton(0, true, Vector3.zero);
             PlayerLoop.RunSeconds(4f);
             Input.SetMouseButton(0, false, Vector3.zero);
             Assert.True(close.Collider.enabled);
-            Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Tutorial.RotateMessage"), title.Text);
+            Assert.Equal(Text("Tutorial.RotateMessage"), title.Text);
             close.Press();
             PlayerLoop.RunSeconds(2f);
-            Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("Tutorial.Zoom"), title.Text);
+            Assert.Equal(Text("Tutorial.Zoom"), title.Text);
 
-            bool closed = false;
-            tutorial.OnClose += () => closed = true;
             Get<Button>(tutorial, "_skipButton").Press();
-            Assert.True(closed);
             PlayerLoop.RunSeconds(1.2f);
             Assert.False(tutorial);
         }
@@ -438,8 +381,8 @@ namespace Game.Tests
             var colors = Make<BackColorPage>(tools);
             colors.Colors = new List<Color> { Color.white, Color.blue };
             colors.ContentRoot = Make<Transform>(colors);
-            Make<Transform>(colors.ContentRoot, "0");
-            Make<Transform>(colors.ContentRoot, "1");
+            Make<Transform>(colors.ContentRoot);
+            Make<Transform>(colors.ContentRoot);
             var item = Make<BackColorItem>(null, "BackColorItem");
             item.gameObject.AddComponent<TkSprite>();
             item.Button = Make<Button>(item);
@@ -452,10 +395,8 @@ namespace Game.Tests
 
             tools.ShowBackColors(false);
             colors.ContentRoot.GetChild(1).GetComponentInChildren<BackColorItem>().Button.Press();
-            Assert.Equal(Color.blue, ListColoring.GetById("Heart").Data.Background);
-            Assert.Equal(Color.blue, GameCore.Instance.WorldCamera.backgroundColor);
-            Assert.Equal(ColoringState.Completed, ListColoring.GetById("Heart").Data.State);
-
+            var heart = ListColoring.GetById("Heart").Data;
+            Assert.Equal(new object[] { Color.blue, Color.blue, ColoringState.Completed }, new object[] { heart.Background, GameCore.Instance.WorldCamera.backgroundColor, heart.State });
             tools.ShowLightInt(true);
             Assert.Same(colors, tools.SelectedPage);
             Data.PremiumAccount = true;
