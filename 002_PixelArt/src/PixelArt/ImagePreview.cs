@@ -2,7 +2,8 @@
  * The picture of a colouring in a menu panel (the ImagePreview3D prefab). Create places one for
  * an item under a parent; it starts loading once it starts, and subclasses build the picture and
  * say when it is loaded. ClearColoring wipes the item's progress when it has any; the panel then
- * rebuilds the view of the cleared colouring.
+ * rebuilds the view of the cleared colouring. A premium picture is locked for a player without
+ * premium; its mark shows while it is.
  */
 using UnityEngine;
 
@@ -10,8 +11,15 @@ namespace PixelArt
 {
     public abstract class ImagePreview : MonoBehaviour
     {
+        public GameObject PremiumMark;
+
         protected Coloring _item;
         protected bool _isLoaded;
+
+        public bool IsLockByPremium
+        {
+            get { return _item.Type.IsPremium() && !GameData.Instance.PremiumAccount; }
+        }
 
         public static ImagePreview Create(Coloring item, Transform parent)
         {
@@ -22,6 +30,8 @@ namespace PixelArt
 
         protected virtual void Start()
         {
+            if (PremiumMark != null)
+                PremiumMark.SetActive(IsLockByPremium);
             if (!_isLoaded)
                 StartLoad();
         }
