@@ -1,6 +1,7 @@
 // The start: does what Unity does for the boot scene and no more. It builds the scene's core
-// object (the world and dialog cameras, Game and AppDelegate), then runs the engine stand-in's
-// player loop until Ctrl-C, Application.Quit or the --frames limit, and ends as Unity does.
+// object (the world and dialog cameras, Game, the dialog manager with its shade, and AppDelegate),
+// then runs the engine stand-in's player loop until Ctrl-C, Application.Quit or the --frames
+// limit, and ends as Unity does.
 using System;
 using System.Threading;
 using UnityEngine;
@@ -53,6 +54,9 @@ public static class Program
         var game = core.AddComponent<Game>();
         game.WorldCamera = worldCamera;
         game.DialogCamera = dialogCamera;
+        var shade = new GameObject("DialogShade").AddComponent<Hive.DialogShade>();
+        shade.transform.SetParent(core.transform, false);
+        core.AddComponent<Hive.DialogManager>().Shade = shade;
         core.AddComponent<AppDelegate>();
         core.SetActive(true);
     }

@@ -56,7 +56,7 @@ namespace UnityEngine
         {
             var text = message == null ? "Null" : message.ToString();
             if (PrintToConsole)
-                Console.WriteLine(type == LogType.Log ? text : "[" + type + "] " + text);
+                Console.WriteLine(type == LogType.Log ? text : "[" + type + "] " + text + (type == LogType.Exception ? "\n" + stackTrace : ""));
             Application.RaiseLog(text, stackTrace, type);
         }
     }
