@@ -143,15 +143,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LanguageManagerGivesTheTextsOfTheChosenLanguage()
+        public void LocalizedLabelShowsItsKeysTextAndFollowsALanguageChange()
         {
-            string changedTo = null;
-            LanguageManager.Instance.OnChangeLanguage += manager => changedTo = "changed";
-            Assert.Equal("Your daily picture is ready to color!", LanguageManager.Instance.GetTextValue("DailyBonus.Notification"));
+            var label = new GameObject("label").AddComponent<TextLabel>();
+            var localized = label.gameObject.AddComponent<Localized>();
+            localized.LocalizationKey = "DailyBonus.Notification";
+            Assert.Equal("Your daily picture is ready to color!", label.Text);
 
             LanguageManager.Instance.ChangeLanguage("ru-RU");
-            Assert.Equal("Ваша картинка дня готова к раскрашиванию!", LanguageManager.Instance.GetTextValue("DailyBonus.Notification"));
-            Assert.Equal("changed", changedTo);
+            Assert.Equal("Ваша картинка дня готова к раскрашиванию!", label.Text);
         }
 
         /// <summary>
