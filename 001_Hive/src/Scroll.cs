@@ -123,8 +123,8 @@ using Tween;
                     //считаем только если мы уже возвращаемся на бордер
                     if (_bounceTime.y != 0)
                     {
-                        _offsetAbsolute.y = Mathf.Lerp(_offsetRelative.y, 0, _bounceTime.y / BounceTime);
                         _bounceTime.y += Time.smoothDeltaTime;
+                        _offsetAbsolute.y = Mathf.Lerp(_offsetRelative.y, 0, _bounceTime.y / BounceTime);
                     }
                 }
 
@@ -149,8 +149,8 @@ using Tween;
                     //считаем только если мы уже возвращаемся на бордер
                     if (_bounceTime.x != 0)
                     {
-                        _offsetAbsolute.x = Mathf.Lerp(_offsetRelative.x, 0, _bounceTime.x / BounceTime);
                         _bounceTime.x += Time.smoothDeltaTime;
+                        _offsetAbsolute.x = Mathf.Lerp(_offsetRelative.x, 0, _bounceTime.x / BounceTime);
                     }
                 }
 

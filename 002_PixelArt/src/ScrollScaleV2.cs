@@ -130,8 +130,8 @@ public class ScrollScaleV2 : MonoBehaviour
                 // _startedPosition.
                 if (_bounceTime.y != 0f)
                 {
-                    _offsetAbsolute.y = Mathf.Lerp(_offsetRelative.y, 0f, _bounceTime.y / BounceTime);
                     _bounceTime.y += Time.smoothDeltaTime;
+                    _offsetAbsolute.y = Mathf.Lerp(_offsetRelative.y, 0f, _bounceTime.y / BounceTime);
                 }
             }
 
@@ -153,8 +153,8 @@ public class ScrollScaleV2 : MonoBehaviour
 
                 if (_bounceTime.x != 0f)
                 {
-                    _offsetAbsolute.x = Mathf.Lerp(_offsetRelative.x, 0f, _bounceTime.x / BounceTime);
                     _bounceTime.x += Time.smoothDeltaTime;
+                    _offsetAbsolute.x = Mathf.Lerp(_offsetRelative.x, 0f, _bounceTime.x / BounceTime);
                 }
             }
 

@@ -1,0 +1,168 @@
+extern alias GameAssembly;
+
+using System.Collections.Generic;
+using System.Linq;
+using Hive.RectGraphics;
+using LayoutControl;
+using TouchScript.Gestures;
+using UnityEngine;
+using Xunit;
+using GameCore = GameAssembly::Game;
+
+namespace Game.Tests
+{
+    public class ScrollTests : TestWorld
+    {
+        // The boot core (an orthographic world camera, one unit a pixel) and a full-screen viewport
+        // holding a stretched object with a TransformGesture and T.
+        private static T Content<T>(System.Action<T> setup) where T : MonoBehaviour
+        {
+            var core = new GameObject("Core");
+            core.SetActive(false);
+            var camera = new GameObject("WorldCamera").AddComponent<Camera>();
+            camera.orthographic = true;
+            camera.orthographicSize = 960f;
+            camera.transform.position = new Vector3(0f, 0f, -10f);
+            var game = core.AddComponent<GameCore>();
+            game.WorldCamera = game.DialogCamera = camera;
+            core.SetActive(true);
+            var viewport = new GameObject("Viewport", typeof(RectTransform));
+            ((RectTransform)viewport.transform).sizeDelta = new Vector2(1080f, 1920f);
+            var go = new GameObject("Content", typeof(RectTransform));
+            go.SetActive(false);
+            var rect = (RectTransform)go.transform;
+            rect.SetParent(viewport.transform, false);
+            rect.anchorMin = Vector2.zero;
+            rect.anchorMax = Vector2.one;
+            rect.sizeDelta = Vector2.zero;
+            go.AddComponent<TransformGesture>();
+            var scroll = go.AddComponent<T>();
+            setup(scroll);
+            go.SetActive(true);
+            PlayerLoop.Step();
+            return scroll;
+        }
+
+        // Press at the centre, move by step a frame, let go (seen next frame).
+        private static List<float> Drag(Transform content, float step, int moves)
+        {
+            var ys = new List<float>();
+            var at = new Vector3(540f, 960f);
+            Input.SetMouseButton(0, true, at);
+            PlayerLoop.Step();
+            for (int i = 1; i <= moves; i++)
+            {
+                Input.SetMouseButton(0, true, at + new Vector3(0f, step * i));
+                PlayerLoop.Step();
+                ys.Add(content.localPosition.y);
+            }
+            Input.SetMouseButton(0, false, at + new Vector3(0f, step * moves));
+            return ys;
+        }
+
+        private static List<float> Frames(Transform t, int frames)
+        {
+            return Enumerable.Range(0, frames).Select(i => { PlayerLoop.Step(); return t.localPosition.y; }).ToList();
+        }
+
+        private static List<float> Steps(float from, List<float> ys)
+        {
+            return ys.Zip(new[] { from }.Concat(ys), (y, prev) => y - prev).ToList();
+        }
+
+        [Fact]
+        public void ScrollDraggedPastBorderStretchesByElasticZoneThenBouncesOntoBorder()
+        {
+            // Y range: ±(2920 - 1920) / 2 - 100 = [-600, 400].
+            var scroll = Content<Scroll>(s => { s.ActiveAxis = Scroll.Axis.Y; s.ElasticZone = 100f; s.Borders = new Rect(0f, 100f, 1080f, 2920f); });
+
+            var drag = Drag(scroll.transform, 40f, 30);
+            Assert.Equal(160f, drag[4], 3);
+            Assert.Equal(500f, drag.Last(), 3);
+
+            var after = Frames(scroll.transform, 60);
+            Assert.All(after, y => Assert.InRange(y, -600f, 500.001f));
+            Assert.Contains(after, y => y > 420f && y < 480f);
+            Assert.Equal(400f, after.Last(), 3);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void ScrollFlungInsideBordersCoastsAtFingerSpeedThenStops()
+        {
+            var scroll = Content<Scroll>(s => { s.ActiveAxis = Scroll.Axis.Y; s.Borders = new Rect(0f, 0f, 1080f, 3920f); });
+
+            Assert.Equal(120f, Drag(scroll.transform, 30f, 5).Last(), 3);
+            var after = Frames(scroll.transform, 60);
+            var steps = Steps(120f, after);
+
+            // The finger's last steps averaged (30), then v(k+1) = v(k) × (1 - t / InertiaTime) until t passes 0.5 s.
+            Assert.Equal(30f, steps[0], 3);
+            Assert.Equal(30f, steps[1], 3);
+            Assert.Equal(29f, steps[2], 3);
+            Assert.Equal(29f * 28f / 30f, steps[3], 3);
+            Assert.All(steps.Skip(1).Zip(steps, (s, prev) => s <= prev), Assert.True);
+            Assert.InRange(after.Last() - 120f, 226f, 227f);
+            Assert.All(steps.Skip(32), s => Assert.Equal(0f, s));
+        }
+
+        [Fact]
+        public void ScrollScaleV2WithoutElasticZoneHoldsContentOnBorder()
+        {
+            // Y range: ±(2320 - 1920) / 2 = [-200, 200].
+            var scroll = Content<ScrollScaleV2>(s => { s.ActiveAxis = ScrollScaleV2.Axis.Y; s.Borders = new Rect(0f, 0f, 1080f, 2320f); });
+
+            var ys = Drag(scroll.transform, -40f, 20);
+            Assert.Equal(-200f, ys.Last(), 3);
+            ys.AddRange(Frames(scroll.transform, 60));
+            Assert.All(ys, y => Assert.InRange(y, -200.001f, 200f));
+            Assert.True(ys.Last() > -200f);
+        }
+
+        [Fact]
+        public void MotorScrollInertiaDecaysByAttenuationThenContentStops()
+        {
+            var content = new GameObject("List", typeof(RectTransform)).GetComponent<RectTransform>();
+            content.sizeDelta = new Vector2(1080f, 6000f);
+            Content<InfoScroll>(s => { content.SetParent(s.transform, false); s.Content = content; });
+
+            Drag(content, 30f, 8);
+            float released = content.localPosition.y;
+            var after = Frames(content, 90);
+            var steps = Steps(released, after).SkipWhile(s => s == 0f).ToList();
+
+            // Velocity 30 px a frame, cut by Attenuation 10 × dt each frame: v(k+1) = v(k) × 5/6, until under 1 px/s.
+            Assert.Equal(30f, steps[0], 2);
+            Assert.Equal(25f, steps[1], 2);
+            Assert.Equal(25f * 5f / 6f, steps[2], 2);
+            Assert.InRange(after.Last() - released, 175f, 180f);
+            Assert.All(after.Skip(60), y => Assert.Equal(after.Last(), y));
+        }
+
+        [Fact]
+        public void TkSpriteStretchesSpriteMeshOverItsRectWithDefinitionUvs()
+        {
+            var star = tk2dSpriteDefinition.CreateQuad("star", new Rect(-10f, -20f, 50f, 100f), new Rect(0.5f, 0.25f, 0.25f, 0.5f), new Vector2(0.01f, 0.01f));
+            var go = new GameObject("Sprite", typeof(RectTransform));
+            go.SetActive(false);
+            var rect = (RectTransform)go.transform;
+            rect.sizeDelta = new Vector2(200f, 100f);
+            rect.pivot = new Vector2(0.25f, 0.5f);
+            var sprite = go.AddComponent<TkSprite>();
+            sprite.Collection = tk2dSpriteCollectionData.Create("Atlas",
+                tk2dSpriteDefinition.CreateQuad("dot", new Rect(0f, 0f, 8f, 8f), new Rect(0f, 0f, 0.1f, 0.1f), Vector2.one), star);
+            Assert.True(sprite.SetSprite("star"));
+            go.SetActive(true);
+            PlayerLoop.Step();
+
+            var mesh = go.GetComponent<MeshFilter>().sharedMesh;
+            Assert.Equal(new[] { new Vector3(-50f, -50f), new Vector3(150f, -50f), new Vector3(-50f, 50f), new Vector3(150f, 50f) }, mesh.vertices);
+            Assert.Equal(star.uvs, mesh.uv);
+            Assert.Equal(star.indices, mesh.triangles);
+
+            rect.sizeDelta = new Vector2(100f, 300f);
+            PlayerLoop.Step();
+            Assert.Equal(new[] { new Vector3(-25f, -150f), new Vector3(75f, -150f), new Vector3(-25f, 150f), new Vector3(75f, 150f) }, mesh.vertices);
+        }
+    }
+}
