@@ -1,5 +1,3 @@
-extern alias GameAssembly;
-
 using System.Collections.Generic;
 using System.Linq;
 using Hive.RectGraphics;
@@ -7,7 +5,6 @@ using LayoutControl;
 using TouchScript.Gestures;
 using UnityEngine;
 using Xunit;
-using GameCore = GameAssembly::Game;
 
 namespace Game.Tests
 {
@@ -17,15 +14,7 @@ namespace Game.Tests
         // holding a stretched object with a TransformGesture and T.
         private static T Content<T>(System.Action<T> setup) where T : MonoBehaviour
         {
-            var core = new GameObject("Core");
-            core.SetActive(false);
-            var camera = new GameObject("WorldCamera").AddComponent<Camera>();
-            camera.orthographic = true;
-            camera.orthographicSize = 960f;
-            camera.transform.position = new Vector3(0f, 0f, -10f);
-            var game = core.AddComponent<GameCore>();
-            game.WorldCamera = game.DialogCamera = camera;
-            core.SetActive(true);
+            CreateCore();
             var viewport = new GameObject("Viewport", typeof(RectTransform));
             ((RectTransform)viewport.transform).sizeDelta = new Vector2(1080f, 1920f);
             var go = new GameObject("Content", typeof(RectTransform));

@@ -1,3 +1,5 @@
+extern alias GameAssembly;
+
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -6,6 +8,7 @@ using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
+using GameCore = GameAssembly::Game;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -42,6 +45,25 @@ namespace Game.Tests
         {
             PlayerLoop.Reset();
             ResetStatics();
+        }
+
+        /// <summary>
+        /// The boot scene's core object without the app: an orthographic world camera and Game,
+        /// whose Update steps the tweens.
+        /// </summary>
+        protected static void CreateCore()
+        {
+            var core = new GameObject("Core");
+            core.SetActive(false);
+            var camera = new GameObject("WorldCamera").AddComponent<Camera>();
+            camera.orthographic = true;
+            camera.orthographicSize = 960f;
+            camera.transform.position = new Vector3(0f, 0f, -10f);
+            camera.transform.SetParent(core.transform, true);
+            var game = core.AddComponent<GameCore>();
+            game.WorldCamera = camera;
+            game.DialogCamera = camera;
+            core.SetActive(true);
         }
 
         /// <summary>

@@ -1,35 +1,13 @@
-extern alias GameAssembly;
-
 using System.Linq;
 using Geometry;
 using Tween;
 using UnityEngine;
 using Xunit;
-using GameCore = GameAssembly::Game;
 
 namespace Game.Tests
 {
     public class UiTests : TestWorld
     {
-        /// <summary>
-        /// The boot scene's core object without the app: an orthographic world camera and Game,
-        /// whose Update steps the tweens.
-        /// </summary>
-        private static void CreateCore()
-        {
-            var core = new GameObject("Core");
-            core.SetActive(false);
-            var camera = new GameObject("WorldCamera").AddComponent<Camera>();
-            camera.orthographic = true;
-            camera.orthographicSize = 960f;
-            camera.transform.position = new Vector3(0f, 0f, -10f);
-            camera.transform.SetParent(core.transform, true);
-            var game = core.AddComponent<GameCore>();
-            game.WorldCamera = camera;
-            game.DialogCamera = camera;
-            core.SetActive(true);
-        }
-
         [Fact]
         public void TweenSequenceSteppedByTheGameReachesItsEndValuesThenRunsItsAction()
         {
