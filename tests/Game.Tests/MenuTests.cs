@@ -267,6 +267,7 @@ namespace Game.Tests
             Assert.False(Data.PremiumAccount);
             offer.Cancel();
             RunUntil(() => !offer);
+            Assert.DoesNotContain(Errors, e => e.Contains("Exception"));
             Assert.Contains(_log, l => l.Contains("Vip_Screen_is_Used") && l.Contains("Closed"));
             Assert.False(AdvertisingManager.Instance.CrossPromoSuppressed);
 

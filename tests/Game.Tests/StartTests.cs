@@ -1,3 +1,5 @@
+extern alias GameAssembly;
+
 using System;
 using System.IO;
 using System.Linq;
@@ -8,6 +10,7 @@ using Hive.PellaVik;
 using PixelArt;
 using UnityEngine;
 using Xunit;
+using GameCore = GameAssembly::Game;
 
 namespace Game.Tests
 {
@@ -46,6 +49,31 @@ namespace Game.Tests
             Assert.Equal(7, ListColoring.Get(ColoringFilter.All).Length);
             Assert.True(File.Exists(Path.Combine(Storage, "Configs")));
             Assert.Contains(Errors, e => e.Contains("'Splash'"));
+        }
+
+        [Fact]
+        public void TheBootSceneTakesTouchHoldsTheMaskAndScreenRendererAndTheBackKeyReachesTheTopScreen()
+        {
+            Boot();
+            Assert.True(GameCore.Instance.ActiveTouch);
+            Assert.NotNull(WhiteMask.Instance);
+            Assert.NotNull(ScreenRenderer.Instance);
+
+            TestScreen menu = null;
+            UnityEngine.SceneManagement.SceneManager.RegisterScene("Menu", scene =>
+            {
+                menu = new GameObject("Menu").AddComponent<TestScreen>();
+                menu.Canvas = menu.GetComponent<Canvas>();
+            });
+            Hive.SceneManager.Instance.LoadScene(new ImmediateSceneTransition("Menu", null, null));
+            RunUntil(() => menu != null && menu.Log.Count == 1);
+            Input.SetKey(KeyCode.Escape, true);
+            PlayerLoop.Step();
+            Input.SetKey(KeyCode.Escape, false);
+            Assert.Equal(new object[] { null, "back" }, menu.Log);
+
+            PlayerLoop.Quit();
+            Assert.True(!Errors.Any(e => e.Contains("Exception")), string.Join("\n", Errors));
         }
 
         [Fact]

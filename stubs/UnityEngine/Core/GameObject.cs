@@ -308,19 +308,39 @@ namespace UnityEngine
             return All.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
         }
 
+        /// <summary>
+        /// As Unity does: every script of the object and its children gets OnDisable/OnDestroy while
+        /// the whole hierarchy still stands; then all of it is marked destroyed.
+        /// </summary>
         internal override void DestroyNow()
         {
-            if (IsDestroyed)
+            if (IsDestroyed || _destroying)
                 return;
-            bool active = activeInHierarchy;
-            foreach (var child in transform.Children.ToArray())
-                child.gameObject.DestroyNow();
-            foreach (var c in Components.ToArray())
-                PlayerLoop.DestroyComponent(c, active);
-            IsDestroyed = true;
+            SendDestroy();
+            MarkDestroyed();
             var parent = transform.parent;
             if (parent != null)
                 parent.Children.Remove(transform);
+        }
+
+        private bool _destroying;
+
+        private void SendDestroy()
+        {
+            _destroying = true;
+            foreach (var child in transform.Children.ToArray())
+                child.gameObject.SendDestroy();
+            foreach (var c in Components.ToArray())
+                PlayerLoop.SendDestroy(c);
+        }
+
+        private void MarkDestroyed()
+        {
+            foreach (var child in transform.Children.ToArray())
+                child.gameObject.MarkDestroyed();
+            foreach (var c in Components)
+                c.IsDestroyed = true;
+            IsDestroyed = true;
             All.Remove(this);
         }
 

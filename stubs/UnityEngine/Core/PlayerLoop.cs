@@ -225,6 +225,13 @@ namespace UnityEngine
 
         internal static void DestroyComponent(Component c, bool active)
         {
+            SendDestroy(c);
+            c.IsDestroyed = true;
+        }
+
+        /// <summary>OnDisable and OnDestroy to a script about to be destroyed; its coroutines end.</summary>
+        internal static void SendDestroy(Component c)
+        {
             if (c.IsDestroyed)
                 return;
             if (c is MonoBehaviour mb)
@@ -236,7 +243,6 @@ namespace UnityEngine
                 CancelInvoke(mb, null);
                 Behaviours.Remove(mb);
             }
-            c.IsDestroyed = true;
         }
 
         internal static void ScheduleDestroy(Object obj, float delay)
