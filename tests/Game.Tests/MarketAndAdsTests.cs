@@ -144,6 +144,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASavedPremiumFlagIsClearedAtTheNextStartWhileTheStoreKnowsNoSubscription()
+        {
+            Data.PremiumAccount = true;
+            Data.Save();
+            Restart();
+            FirstUse(typeof(InAppProductLib));
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+            Program.CreateBootScene();
+            RunUntil(() => HiveFoundation.Instance.Started && !Data.PremiumAccount, 5);
+            RunUntil(() => AdvertisingManager.Instance.EnableInterstitial);
+            AOP.Advice.StartGameplay();
+            Assert.True(AdvertisingManager.Instance.IsInterstitialShowing);
+        }
+
+        [Fact]
         public void StartingGameplayShowsAnInterstitialExceptToPremiumPlayers()
         {
             Launch();
