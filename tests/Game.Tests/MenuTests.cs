@@ -48,10 +48,6 @@ namespace Game.Tests
         }
     }
 
-    public class GalleryRoot : VerticalPageRoot
-    {
-    }
-
     public class MenuTests : TestWorld
     {
         private readonly List<string> _log = new List<string>();
@@ -193,12 +189,20 @@ namespace Game.Tests
             panel.previewObject = panel.transform;
             Resources.RegisterPrefab(Prefabs.ImagePanel, panel.gameObject);
             var page = Make<VerticalPage>(null, "VerticalPage");
-            page.ContentRoot = Make<RectTransform>(page, "Content");
+            var scroll = Make<RectTransform>(page, "Scroll");
+            scroll.sizeDelta = new Vector2(600, 1000);
+            page.Scroll = scroll.gameObject.AddComponent<LayoutControl.MMVerticalPageScroll>();
+            page.Scroll.Content = page.ContentRoot = Make<RectTransform>(scroll, "Content");
+            page.ContentRoot.sizeDelta = new Vector2(600, 2000);
+            var grid = page.ContentRoot.gameObject.AddComponent<GridLayoutGroup>();
+            grid.cellSize = new Vector2(300, 300);
+            grid.spacing = new Vector2(0, 20);
+            grid.padding = new RectOffset(0, 0, 10, 0);
             Resources.RegisterPrefab(Prefabs.VerticalPage, page.gameObject);
             var mark = Make<FreeAdMark>(null, "FreeAdMark");
             mark.Label = Make<TextLabel>(mark);
             Resources.RegisterPrefab(Prefabs.FreeAdMark, mark.gameObject);
-            Scene<MainMenuScreen>(Scenes.MainMenu, m => Make<SeeAllRoot>(Make<GalleryRoot>(m, "Gallery")));
+            Scene<MainMenuScreen>(Scenes.MainMenu, m => Make<ColoringPageRoot>(m, "Gallery"));
             Hive.SceneManager.Instance.LoadScene(new ImmediateSceneTransition(Scenes.MainMenu));
             return Opened<MainMenuScreen>(Scenes.MainMenu);
         }
@@ -213,7 +217,7 @@ namespace Game.Tests
         {
             Scene<SocialDialog>(Scenes.SocialDialog, d => { Set(d, "_closeButton", Make<Button>(d)); Set(d, "_socialButton", Make<Button>(d)); });
             var menu = Menu();
-            Assert.Equal(new[] { "Heart", "Crown", "Mushroom", "Duck" }, menu.GetComponentInChildren<VerticalPage>().ContentRoot.Cast<Transform>().Select(t => t.name));
+            Assert.Equal(new[] { "Duck", "Mushroom", "Crown", "Heart" }, menu.GetComponentInChildren<VerticalPage>().ContentRoot.Cast<Transform>().Select(t => t.name));
 
             Panel(menu, "Duck").StartGameplayButton.Press();
             Get<Button>(Opened<SocialDialog>(Scenes.SocialDialog), "_socialButton").Press();
@@ -221,6 +225,49 @@ namespace Game.Tests
             Assert.True(ListColoring.GetById("Duck").Data.Unlocked);
             Assert.Equal(ListColoring.GetById("Duck").SubsUrls[0], Application.LastOpenedUrl);
             RunUntil(() => !menu);
+        }
+
+        [Fact]
+        public void TheMenuLiftsTheWhiteMaskAndScrollsBackToTheImageLastPlayedFromItsPage()
+        {
+            bool shown = false;
+            WhiteMask.Instance.Show(0f, () => shown = true);
+            RunUntil(() => shown);
+            Data.MMTargetPage = "Gallery";
+            Data.MMTargetItem = "Crown";
+            var menu = Menu();
+            RunUntil(() => !Get<Renderer>(WhiteMask.Instance, "_renderer").enabled);
+            Assert.True(GameCore.Instance.ActiveTouch);
+
+            var content = menu.GetComponentInChildren<VerticalPage>().ContentRoot;
+            Assert.Equal("Crown", content.GetChild(2).name);
+            Assert.Equal(310f, content.localPosition.y, 1);
+            Assert.Null(Data.MMTargetItem);
+        }
+
+        [Fact]
+        public void AReadyDailyImageIsConsumedWhenTheMenuStartsAndJoinsTheGallery()
+        {
+            FirstUse(typeof(DailyBonus));
+            Data.DailyBonus.TimeUnlock = DateTime.Now.AddMinutes(-1);
+            Scene<ConsumeDailyBonusDialog>(Scenes.ConsumeDailyBonusDialog, d =>
+            {
+                var preview = Make<VoxelModelPreview>(d);
+                preview.Model = Make<VoxelModel>(preview);
+                preview.Model.Content = Make<Transform>(preview.Model, "Content");
+                Set(d, "_modelPreview", preview);
+                Set(d, "_buttonClose", Make<ButtonHandler>(d));
+            });
+            Menu();
+            var dialog = Opened<ConsumeDailyBonusDialog>(Scenes.ConsumeDailyBonusDialog);
+            Assert.Equal("Star", DailyBonus.Id);
+            Assert.Equal(DateTime.Now.Date.AddDays(1).AddHours(14), DailyBonus.TimeUnlock);
+            Assert.Equal(ListColoring.GetById("Gift").Model.Size, dialog.GetComponentInChildren<VoxelModel>().ModelSize);
+
+            Get<ButtonHandler>(dialog, "_buttonClose").OnPressed.Invoke();
+            RunUntil(() => !dialog);
+            var menu = Opened<MainMenuScreen>(Scenes.MainMenu);
+            Assert.Contains("Gift", menu.GetComponentInChildren<VerticalPage>().ContentRoot.Cast<Transform>().Select(t => t.name));
         }
 
         [Fact]

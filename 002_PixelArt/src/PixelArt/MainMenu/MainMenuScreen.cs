@@ -1,7 +1,9 @@
 /*
- * The main menu scene's root screen. It opens gameplay for an image (behind the white mask when
- * started from the menu itself) and switches itself to another screen.
+ * The main menu scene's root screen. When it starts it lifts the white mask and consumes a daily
+ * image whose time has come. It opens gameplay for an image (behind the white mask when started
+ * from the menu itself) and switches itself to another screen.
  */
+using System;
 using Hive;
 using PixelArt.Gameplay;
 using UnityEngine.SceneManagement;
@@ -21,6 +23,14 @@ namespace PixelArt.MainMenu
         private void Awake()
         {
             _instance = this;
+        }
+
+        protected override void Start()
+        {
+            base.Start();
+            WhiteMask.Instance.Hide(0.5f);
+            if (DailyBonus.Exists && DailyBonus.TimeLeft == TimeSpan.Zero)
+                ConsumeDailyBonusDialog.Show();
         }
 
         private void OnDestroy()

@@ -69,7 +69,7 @@ namespace PixelArt.MainMenu
                     if (index < 0 || index >= items.Length)
                         return;
 
-                    float offset = GetPageOffset(index);
+                    float offset = GetPageOffset(index + 1);
                     _page.SetOffset(offset);
                 }
             }
