@@ -108,6 +108,9 @@ public class PageScroll : MonoBehaviour
         if (transformGesture != null)
         {
             transformGesture.Type = TransformGesture.TransformType.Translation;
+            transformGesture.TransformStarted -= OnTransformStarted;
+            transformGesture.Transformed -= OnTransformed;
+            transformGesture.TransformCompleted -= OnTransformCompleted;
             transformGesture.TransformStarted += OnTransformStarted;
             transformGesture.Transformed += OnTransformed;
             transformGesture.TransformCompleted += OnTransformCompleted;

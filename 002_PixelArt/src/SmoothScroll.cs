@@ -73,7 +73,7 @@ public class SmoothScroll : MonoBehaviour
 
     private Vector2 GetMaxOffset()
     {
-        return (Vector2)Vector3.Scale(new Vector2(Mathf.Max(_content.rect.width - _workingArea.rect.width, 0f), Mathf.Max(_content.rect.height - _workingArea.rect.height)) / 2f, _axis);
+        return (Vector2)Vector3.Scale(new Vector2(Mathf.Max(_content.rect.width - _workingArea.rect.width, 0f), Mathf.Max(_content.rect.height - _workingArea.rect.height, 0f)) / 2f, _axis);
     }
 
     private void ClampPosition()

@@ -129,6 +129,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SmoothScrollHoldsAListShorterThanItsAreaStillThroughADrag()
+        {
+            var list = new GameObject("List", typeof(RectTransform)).GetComponent<RectTransform>();
+            list.sizeDelta = new Vector2(1080f, 1000f);
+            Content<SmoothScroll>(s =>
+            {
+                list.SetParent(s.transform, false);
+                var fields = new Dictionary<string, object> { { "_transformGesture", s.GetComponent<TransformGesture>() }, { "_content", list }, { "_workingArea", s.transform }, { "_axis", Vector3.up } };
+                foreach (var field in fields)
+                    typeof(SmoothScroll).GetField(field.Key, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(s, field.Value);
+            });
+
+            var ys = Drag(list, 40f, 5);
+            ys.AddRange(Frames(list, 10));
+            Assert.All(ys, y => Assert.Equal(0f, y));
+        }
+
+        [Fact]
         public void TkSpriteStretchesSpriteMeshOverItsRectWithDefinitionUvs()
         {
             var star = tk2dSpriteDefinition.CreateQuad("star", new Rect(-10f, -20f, 50f, 100f), new Rect(0.5f, 0.25f, 0.25f, 0.5f), new Vector2(0.01f, 0.01f));
