@@ -1,7 +1,7 @@
 // The start: does what Unity does for the boot scene and no more. It builds the scene's core
 // object (the world and dialog cameras, the input source, Game, the dialog manager with its shade,
-// and AppDelegate) and the scene's white mask and screen renderer, then runs the engine stand-in's player loop until Ctrl-C, Application.Quit or the --frames
-// limit, and ends as Unity does.
+// and AppDelegate) and the scene's white mask and screen renderer, then runs the engine stand-in's
+// player loop until Ctrl-C, Application.Quit or the --frames limit, and ends as Unity does.
 using System;
 using System.Reflection;
 using System.Threading;
