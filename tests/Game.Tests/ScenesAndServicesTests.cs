@@ -53,9 +53,9 @@ namespace Game.Tests
     {
         private class GraphError : IResult
         {
-            public string Error { get { return null; } }
+            public string Error { get; set; }
             public IDictionary<string, object> ResultDictionary { get; set; }
-            public string RawResult { get { return "{}"; } }
+            public string RawResult { get; set; } = "{}";
             public bool Cancelled { get { return false; } }
         }
 
@@ -264,6 +264,14 @@ namespace Game.Tests
             var error = new Dictionary<string, object> { { "type", "OAuthException" }, { "code", 190 } };
             var args = new FBEventArgs(new GraphError { ResultDictionary = new Dictionary<string, object> { { "error", error } } });
             Assert.Equal(FBResultCode.AccessTokenExpiredError, args.ResultCode);
+        }
+
+        [Fact]
+        public void FailedRequestWithOnlyAnErrorTextIsReportedAsAnError()
+        {
+            var args = new FBEventArgs(new GraphError { RawResult = null, Error = "Network is unreachable" });
+            Assert.Equal(FBResultCode.UnknownError, args.ResultCode);
+            Assert.Equal("Network is unreachable", args.Message);
         }
 
         [Fact]

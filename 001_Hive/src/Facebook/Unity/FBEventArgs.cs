@@ -35,6 +35,11 @@ namespace Facebook.Unity
             {
                 ResultCode = FBResultCode.Ok;
             }
+            else if (result.ResultDictionary == null)
+            {
+                ResultCode = FBResultCode.UnknownError;
+                Message = !string.IsNullOrEmpty(result.Error) ? result.Error : "Missing response data";
+            }
             else
             {
                 object errorObj = null;

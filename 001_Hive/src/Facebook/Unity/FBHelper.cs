@@ -280,7 +280,7 @@ namespace Facebook.Unity
             formData.Add("height", height.ToString());
             formData.Add("width", width.ToString());
 
-            CallApi(userId + "/picture", HttpMethod.GET, formData, true, (FBEventArgs res) =>
+            CallApi((userId ?? "me") + "/picture", HttpMethod.GET, formData, true, (FBEventArgs res) =>
             {
                 Texture2D tex = null;
                 if (res.Succeeded)
@@ -304,7 +304,7 @@ namespace Facebook.Unity
             }
             else
             {
-                CallApi(userId + "?fields=id,name", HttpMethod.GET, null, true, (FBEventArgs res) =>
+                CallApi((userId ?? "me") + "?fields=id,name", HttpMethod.GET, null, true, (FBEventArgs res) =>
                 {
                     FBUserData user = null;
                     if (res.Succeeded)
