@@ -221,6 +221,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SharedImageReportsTheResultTheShareDialogGives()
+        {
+            HiveFoundation.CreateHost().BuildAndRun();
+            SharingResult? result = null;
+            Sharing.CreateSharingImage(null).Share(r => result = r);
+            Assert.Equal(SharingResult.EmptyRequest, result);
+        }
+
+        [Fact]
         public void BatchSavesEachAssetToTheGalleryOnceAndAnEmptyBatchIsAnEmptyRequest()
         {
             HiveFoundation.CreateHost().BuildAndRun();

@@ -201,7 +201,7 @@ namespace Hive
                 ShowDialog(Caption, Text, _imageData, result =>
                 {
                     if (callback != null)
-                        callback(SharingResult.Ok);
+                        callback(result);
                 });
             }
 
