@@ -65,7 +65,10 @@ namespace Hive
 				{
 					HiveFoundation.AssertStarted();
 
-					_instance = new LocalNotifications_Android();
+					if (UnityEngine.Application.platform == RuntimePlatform.Android)
+						_instance = new LocalNotifications_Android();
+					else
+						_instance = new LocalNotifications_Dummy();
 				}
 
 				return _instance;

@@ -26,7 +26,10 @@ namespace Hive
                 if (_instance == null)
                 {
                     HiveFoundation.AssertStarted();
-                    _instance = new Sharing_Android();
+                    if (UnityEngine.Application.platform == RuntimePlatform.Android)
+                        _instance = new Sharing_Android();
+                    else
+                        _instance = new Sharing_Dummy();
                 }
                 return _instance;
             }

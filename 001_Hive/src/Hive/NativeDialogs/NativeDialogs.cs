@@ -22,7 +22,10 @@ namespace Hive.NativeDialogs
 				{
 					HiveFoundation.AssertStarted();
 
-					_instance = new AlertDialog_Android();
+					if (UnityEngine.Application.platform == RuntimePlatform.Android)
+						_instance = new AlertDialog_Android();
+					else
+						_instance = new AlertDialog_Dummy();
 				}
 
 				return _instance;
