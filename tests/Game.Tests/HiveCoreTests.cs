@@ -11,7 +11,9 @@ using Hive.IO.Storages;
 using Hive.IO.Storages.InMemoryKeyValue;
 using Hive.IO.Storages.PlatformFileSystem;
 using Hive.IO.Storages.PlayerPrefs;
+using Hive.Serializers;
 using Hive.Simulators;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -233,6 +235,24 @@ namespace Game.Tests
             HiveFoundation.CreateHost().BuildAndRun();
             Assert.Equal(5, ((TestSave)StoragesManager.Instance.LoadFile(prefs)).Score);
             Assert.Null(StoragesManager.Instance.LoadFile(memory));
+        }
+
+        [Fact]
+        public void FileStorageReadsBackAListSavedAsTheWholeFile()
+        {
+            var names = new PlatformFileSystemStorageFileDefinition("names", typeof(List<string>));
+            HiveFoundation.CreateHost().AddStorageFileDefinitions(names).BuildAndRun();
+            Assert.True(StoragesManager.Instance.SaveFile(names, new List<string> { "cat", "dog" }));
+            Assert.Equal(new[] { "cat", "dog" }, (List<string>)StoragesManager.Instance.LoadFile(names));
+        }
+
+        [Fact]
+        public void JsonSerializerWritesWithTheSettingsItReadsWith()
+        {
+            var serializer = new NewtonsoftJsonSerializer(new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
+            var text = serializer.Serialize(new Dictionary<string, object> { { "cell", new Point2(1, 2) } });
+            var read = (Dictionary<string, object>)serializer.Deserialize(text, typeof(Dictionary<string, object>));
+            Assert.Equal(new Point2(1, 2), read["cell"]);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Bson;
+using Newtonsoft.Json.Serialization;
 using System.IO;
 using System;
 
@@ -20,7 +21,7 @@ namespace Hive.Serializers
 		{
 			JsonSerializer jsonSerializer = CreateDefaultSerializer();
 
-			using (BinaryWriter sw = new BinaryWriter(stream))
+			using (BinaryWriter sw = new BinaryWriter(stream, System.Text.Encoding.UTF8, true))
 			using (BsonWriter writer = new BsonWriter(sw))
 				jsonSerializer.Serialize(writer, value);
 		}
@@ -29,8 +30,8 @@ namespace Hive.Serializers
 		{
 			JsonSerializer jsonSerializer = CreateDefaultSerializer();
 
-			using (BinaryReader sr = new BinaryReader(stream))
-			using (BsonReader reader = new BsonReader(sr))
+			using (BinaryReader sr = new BinaryReader(stream, System.Text.Encoding.UTF8, true))
+			using (BsonReader reader = new BsonReader(sr, jsonSerializer.ContractResolver.ResolveContract(type) is JsonArrayContract, DateTimeKind.Local))
 				return jsonSerializer.Deserialize(reader, type);
 		}
 

@@ -40,7 +40,7 @@ namespace Hive.Serializers
 
 		public string Serialize(object value)
 		{
-			return JsonConvert.SerializeObject(value);
+			return JsonConvert.SerializeObject(value, SerializerSettings);
 		}
 
 		public object Deserialize(string value, Type type)
