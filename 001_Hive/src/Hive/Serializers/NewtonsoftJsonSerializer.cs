@@ -20,7 +20,7 @@ namespace Hive.Serializers
 		{
 			JsonSerializer jsonSerializer = CreateDefaultSerializer();
 
-			using (StreamWriter sw = new StreamWriter(stream))
+			using (StreamWriter sw = new StreamWriter(stream, new System.Text.UTF8Encoding(false), 1024, true))
 			using (JsonTextWriter writer = new JsonTextWriter(sw))
 				jsonSerializer.Serialize(writer, value);
 		}
@@ -29,7 +29,7 @@ namespace Hive.Serializers
 		{
 			JsonSerializer jsonSerializer = CreateDefaultSerializer();
 
-			using (StreamReader sr = new StreamReader(stream))
+			using (StreamReader sr = new StreamReader(stream, System.Text.Encoding.UTF8, true, 1024, true))
 			using (JsonTextReader reader = new JsonTextReader(sr))
 				return jsonSerializer.Deserialize(reader, type);
 		}
