@@ -1,7 +1,7 @@
 /*
  * Writes textures to storage as PNG and reads them back through IOHelper streams. Any failure
  * becomes a false or null result instead of an exception. ConvertToTextureAndSave decodes the raw
- * bytes first and writes them to disk only when decoding did not throw.
+ * bytes first and writes them to disk only when decoding succeeded.
  */
 using System;
 using System.IO;
@@ -17,7 +17,8 @@ public static class StorageTexture2DWrapper
 
     try
     {
-      ImageConversion.LoadImage(result, data);
+      if (!ImageConversion.LoadImage(result, data))
+        return null;
     }
     catch (Exception e)
     {
@@ -65,7 +66,13 @@ public static class StorageTexture2DWrapper
 
   public static void LoadFromStorage(this Texture2D texture, string filePath)
   {
-    texture = Load(filePath);
+    var loaded = Load(filePath);
+    if (loaded == null)
+      return;
+
+    texture.Resize(loaded.width, loaded.height);
+    texture.SetPixels32(loaded.GetPixels32());
+    texture.Apply();
   }
 
   public static Texture2D Load(string filePath)
@@ -79,8 +86,7 @@ public static class StorageTexture2DWrapper
       stream.Close();
 
       var result = new Texture2D(2, 2);
-      ImageConversion.LoadImage(result, bytes);
-      return result;
+      return ImageConversion.LoadImage(result, bytes) ? result : null;
     }
     catch
     {

@@ -13,6 +13,7 @@ using Hive.IO.Storages.PlatformFileSystem;
 using Hive.IO.Storages.PlayerPrefs;
 using Hive.Serializers;
 using Hive.Simulators;
+using Hive.Singletons;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
@@ -101,6 +102,18 @@ namespace Game.Tests
             Score = 7;
             Names.Clear();
         }
+    }
+
+    public class TestPrefabPath : IPrefabPath
+    {
+        public string GetPrefabPath()
+        {
+            return "TestPrefab";
+        }
+    }
+
+    public class TestPrefabSingleton : UnityPrefabSingleton<TestPrefabSingleton, TestPrefabPath>
+    {
     }
 
     public class HiveCoreTests : TestWorld
@@ -247,12 +260,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TextureSavedToStorageLoadsBackIntoTheGivenTexture()
+        {
+            HiveFoundation.CreateHost().BuildAndRun();
+            var saved = new Texture2D(4, 2);
+            saved.SetPixel(1, 1, Color.red);
+            Assert.True(saved.SavePngFromStorage("Backgrounds/picture.png"));
+
+            var texture = new Texture2D(2, 2);
+            texture.LoadFromStorage("Backgrounds/picture.png");
+            Assert.Equal(4, texture.width);
+            Assert.Equal(Color.red, texture.GetPixel(1, 1));
+        }
+
+        [Fact]
         public void JsonSerializerWritesWithTheSettingsItReadsWith()
         {
             var serializer = new NewtonsoftJsonSerializer(new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
             var text = serializer.Serialize(new Dictionary<string, object> { { "cell", new Point2(1, 2) } });
             var read = (Dictionary<string, object>)serializer.Deserialize(text, typeof(Dictionary<string, object>));
             Assert.Equal(new Point2(1, 2), read["cell"]);
+        }
+
+        [Fact]
+        public void PrefabSingletonFoundInTheSceneOutlivesASceneChange()
+        {
+            var placed = new GameObject("Placed").AddComponent<TestPrefabSingleton>();
+            Assert.Same(placed, TestPrefabSingleton.Instance);
+            UnityEngine.SceneManagement.SceneManager.RegisterScene("Next", scene => { });
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Next");
+            RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetSceneByName("Next").isLoaded);
+            Assert.Same(placed, TestPrefabSingleton.Instance);
         }
 
         [Fact]

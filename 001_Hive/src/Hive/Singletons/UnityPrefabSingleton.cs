@@ -73,6 +73,7 @@ namespace Hive.Singletons {
                                 "' was created with DontDestroyOnLoad.");
                         } 
                         else {
+                            DontDestroyOnLoad(_instance.gameObject);
                             Debug.Log("Using _instance already created: " + 
                                 _instance.gameObject.name);
                         }
