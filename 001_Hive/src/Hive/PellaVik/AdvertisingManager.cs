@@ -868,7 +868,7 @@ namespace Hive.PellaVik
             }
             else
             {
-                if (!float.TryParse(downloader.text, out receivedAdMobImpressionRevenue))
+                if (!float.TryParse(downloader.text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out receivedAdMobImpressionRevenue))
                 {
                     receivedAdMobImpressionRevenue = -1;
                 }
