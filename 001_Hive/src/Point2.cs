@@ -62,7 +62,7 @@ public struct Point2
     public override bool Equals(object obj)
     {
         // Only a boxed Point2 can be equal; any other type returns false.
-        if (obj.GetType() != typeof(Point2))
+        if (obj == null || obj.GetType() != typeof(Point2))
         {
             return false;
         }

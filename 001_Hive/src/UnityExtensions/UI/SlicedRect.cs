@@ -98,10 +98,10 @@ namespace UnityExtensions.UI
       var pivot = rectTransform.pivot;
 
       // Example: a 100x100 rect from (-50,-50) with roundness 10 gives stops -50, -40, 40, 50 per
-      // axis when the pixel-adjusted width equals the rect width.
+      // axis.
       s_VertScratch[0] = rect.position;
       s_VertScratch[1] = rect.position + Vector2.one * _roundness;
-      s_VertScratch[2] = rect.position + new Vector2(adjustedRect.width - _roundness, rect.height - _roundness);
+      s_VertScratch[2] = rect.position + new Vector2(rect.width - _roundness, rect.height - _roundness);
       s_VertScratch[3] = rect.position + rect.size;
 
       s_UVScratch[0] = Vector2.zero;

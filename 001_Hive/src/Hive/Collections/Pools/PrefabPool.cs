@@ -29,7 +29,7 @@ namespace Hive.Collections.Pools
 
 		protected override void onAfterTake(T item)
 		{
-			if (_changeActive)
+			if (_changeActive && item != null)
 				item.gameObject.SetActive(true);
 			base.onAfterTake(item);
 		}
