@@ -3,6 +3,7 @@ extern alias GameAssembly;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Facebook.Unity;
 using Hive;
 using Hive.Fabric;
@@ -256,6 +257,22 @@ namespace Game.Tests
             Assert.Equal(FBResultCode.Cancelled, login.ResultCode);
             Assert.False(FB.IsLoggedIn);
             Assert.Null(FBHelper.User);
+        }
+
+        [Fact]
+        public void FacebookRequestsAnswerAgainAfterTheFirstOnesAnswered()
+        {
+            HiveFoundation.CreateHost().AddFacebook().BuildAndRun();
+            var results = new List<FBResultCode>();
+            for (int i = 0; i < 2; i++)
+            {
+                FBHelper.Login(e => results.Add(e.ResultCode));
+                FBHelper.LoadUserData(true, e => results.Add(e.ResultCode));
+                FBHelper.LoadLeadersData(e => results.Add(e.ResultCode));
+                PlayerLoop.Run(2);
+            }
+            Assert.Equal(new[] { FBResultCode.Cancelled, FBResultCode.AuthenticationError, FBResultCode.AuthenticationError }, results.Take(3));
+            Assert.Equal(results.Take(3), results.Skip(3));
         }
 
         [Fact]

@@ -120,6 +120,8 @@ namespace Facebook.Unity
         }
         private static IEnumerator LoginCoroutine(bool forceRelogin, FBEventHandler callback)
         {
+            // Waits a frame, so the caller has stored this coroutine before its end clears it.
+            yield return null;
             // trigger: 0 - busy, 1 - do next op, -1 - stop
             int trigger = 1;
             FBEventArgs result = null;
@@ -392,6 +394,8 @@ namespace Facebook.Unity
         }
         private static IEnumerator LoadUserDataCoroutine(FBEventHandler callback)
         {
+            // Waits a frame, so the caller has stored this coroutine before its end clears it.
+            yield return null;
             bool trigger = false;
             FBUserData user = null;
             FBEventArgs result = null;
@@ -440,6 +444,8 @@ namespace Facebook.Unity
         }
         private static IEnumerator LoadLeadersDataCoroutine(FBEventHandler callback)
         {
+            // Waits a frame, so the caller has stored this coroutine before its end clears it.
+            yield return null;
             bool trigger = false;
             FBUserData[] users = null;
             FBEventArgs result = null;
