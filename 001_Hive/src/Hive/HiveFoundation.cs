@@ -51,7 +51,7 @@ namespace Hive
         /// <summary>
         /// Hive foundation instance
         /// </summary>
-        public static HiveFoundation Instance { get { return GetFoundationInstance<HiveFoundation_Android>(); } }
+        public static HiveFoundation Instance { get { return UnityEngine.Application.platform == RuntimePlatform.Android ? GetFoundationInstance<HiveFoundation_Android>() : GetFoundationInstance<HiveFoundation_Dummy>(); } }
 
         #endregion
         #region Store

@@ -22,7 +22,10 @@ namespace Hive.NativeToasts
 				{
 					HiveFoundation.AssertStarted();
 
-					_instance = new ToastsManager_Android();
+					if (UnityEngine.Application.platform == RuntimePlatform.Android)
+						_instance = new ToastsManager_Android();
+					else
+						_instance = new ToastsManager_Dummy();
 				}
 
 				return _instance;
