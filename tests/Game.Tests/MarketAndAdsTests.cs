@@ -7,6 +7,7 @@ using Hive.AopParadigm;
 using Hive.InAppPurchases;
 using Hive.IO.StorageFiles;
 using Hive.Market;
+using Hive.Market.UI;
 using Hive.PellaVik;
 using PixelArt;
 using PixelArt.JoinPoints;
@@ -94,6 +95,23 @@ namespace Game.Tests
             Assert.False(Data.PremiumAccount);
             Assert.False(AdvertisingManager.Instance.CrossPromoSuppressed);
             Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void AShopButtonThatSkipsLoadingAtStartStillBuysOnATap()
+        {
+            Launch();
+            var item = new GameObject("Buy").AddComponent<ProductItem>();
+            item.Key = "SubscriptionSmall";
+            item.LoadOnStart = false;
+            bool bought = false;
+            item.OnSucceeded += () => bought = true;
+            PlayerLoop.Run(3);
+            BillingStore.Current = new PaidStore();
+
+            item.Get();
+            Assert.True(bought);
+            Assert.True(Data.PremiumAccount);
         }
 
         [Fact]

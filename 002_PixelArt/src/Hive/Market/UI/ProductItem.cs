@@ -21,8 +21,8 @@ namespace Hive.Market.UI
 		
         public string Key;
         /// <summary>
-        /// Filled only by the Purchase property; until then, the private getters below and Get
-        /// treat the item as missing.
+        /// Filled only by the Purchase property; until then, the private getters below treat the
+        /// item as missing.
         /// </summary>
         private Purchase _purchase;
         /// <summary>
@@ -180,8 +180,8 @@ namespace Hive.Market.UI
 
         public void Get()
         {
-            // Nothing happens before Purchase is resolved or once the product is owned.
-            if (_purchase == null || IsConsumed == true)
+            // Nothing happens for an unknown key or once the product is owned.
+            if (Purchase == null || IsConsumed == true)
                 return;
 
             // A tap while not loaded only starts loading; the player must tap again to buy.
