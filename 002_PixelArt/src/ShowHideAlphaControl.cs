@@ -28,7 +28,7 @@ public class ShowHideAlphaControl : ShowHideControl {
 
     public override bool Hide(bool force = false)
     {
-        if (!base.Hide(false))
+        if (!base.Hide(force))
         {
             return false;
         }

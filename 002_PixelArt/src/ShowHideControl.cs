@@ -54,8 +54,6 @@ public class ShowHideControl : MonoBehaviour {
             return false;
         }
 
-        _showed = true;
-
         if (IsProcessTransition)
         {
             if (force)
@@ -67,6 +65,7 @@ public class ShowHideControl : MonoBehaviour {
                 return false;
             }
         }
+        _showed = true;
         ColliderEnabled = true;
         return true;
     }
@@ -78,8 +77,6 @@ public class ShowHideControl : MonoBehaviour {
             return false;
         }
 
-        _showed = false;
-
         if (IsProcessTransition)
         {
             if (force)
@@ -91,6 +88,7 @@ public class ShowHideControl : MonoBehaviour {
                 return false;
             }
         }
+        _showed = false;
         ColliderEnabled = false;
         return true;
     }

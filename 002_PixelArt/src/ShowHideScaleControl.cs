@@ -27,7 +27,7 @@ public class ShowHideScaleControl : ShowHideControl {
 
     public override bool Hide(bool force = false)
     {
-        if (!base.Hide(false))
+        if (!base.Hide(force))
         {
             return false;
         }

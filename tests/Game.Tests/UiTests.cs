@@ -52,6 +52,46 @@ namespace Game.Tests
             Assert.Equal(1, failed);
         }
 
+        [Fact]
+        public void ShowHideScaleControlTakesAForcedHideMidShowAndARefusedCallLeavesItsState()
+        {
+            CreateCore();
+            var control = new GameObject("control").AddComponent<ShowHideScaleControl>();
+            var scale = control.transform;
+            Assert.True(control.Hide(true));
+            PlayerLoop.Run(30);
+
+            Assert.True(control.Show());
+            Assert.True(control.Hide(true));
+            PlayerLoop.Run(30);
+            Assert.Equal(Vector3.zero, scale.localScale);
+
+            Assert.True(control.Show());
+            Assert.False(control.Hide());
+            PlayerLoop.Run(60);
+            Assert.Equal(Vector3.one, scale.localScale);
+            Assert.True(control.Hide());
+            Assert.False(control.Show());
+            PlayerLoop.Run(30);
+            Assert.Equal(Vector3.zero, scale.localScale);
+            Assert.True(control.Show());
+        }
+
+        [Fact]
+        public void ShowHideAlphaControlTakesAForcedHideMidShow()
+        {
+            CreateCore();
+            var sprite = new GameObject("sprite").AddComponent<Hive.RectGraphics.TkSprite>();
+            var control = sprite.gameObject.AddComponent<ShowHideAlphaControl>();
+            Assert.True(control.Hide(true));
+            PlayerLoop.Run(30);
+
+            Assert.True(control.Show());
+            Assert.True(control.Hide(true));
+            PlayerLoop.Run(30);
+            Assert.Equal(0f, sprite.Color.a);
+        }
+
         private static void Tap(Vector3 screenPoint)
         {
             Input.SetMouseButton(0, true, screenPoint);
