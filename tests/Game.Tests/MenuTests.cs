@@ -271,6 +271,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APreviewModelIsBuiltWhileTheLightIsOnAndItHasAShadow()
+        {
+            var frame = Make<RectTransform>(null, "Frame");
+            frame.sizeDelta = new Vector2(300, 300);
+            var preview = Make<VoxelModelPreview>(frame);
+            preview.Model = Make<VoxelModel>(preview);
+            preview.Model.Content = Make<Transform>(preview.Model, "Content");
+            preview.Model.Shadow = preview.Model.gameObject.AddComponent<ShadowVolume>();
+            Assert.True(Data.LightEnabled);
+
+            preview.LoadModel("Gift");
+            Assert.NotNull(preview.Model.MeshFilter.sharedMesh);
+        }
+
+        [Fact]
         public void AVideoLockedImageCountsItsVideosAndAPremiumOneOpensAfterTheUnlockDialogsVideo()
         {
             Launch();

@@ -278,7 +278,7 @@ namespace PixelArt.D3
         }
 
         private void CollectionInstImpl() {
-            _collectionInst = _collection.inst;
+            _collectionInst = _collection != null ? _collection.inst : null;
             MarkRebuild(DityFlag.Material);
             MarkRebuild(DityFlag.Geometry);
         }
@@ -474,7 +474,7 @@ namespace PixelArt.D3
                 return;
             }
 
-            _mesh.colors = Hive.RectGraphics.BaseGen.Colors(Color, _mesh.vertices.Length);
+            _mesh.colors = Hive.RectGraphics.BaseGen.Colors(GetVerticlesColor(), _mesh.vertices.Length);
         }
 
         void UpdatePosition()

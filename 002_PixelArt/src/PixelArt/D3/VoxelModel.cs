@@ -166,7 +166,7 @@ namespace PixelArt.D3
             {
                 yield return _numberMesh.BuildAsync(false);
             }
-            if (Shadow && GameData.Instance.LightEnabled)
+            if (!preview && Shadow && GameData.Instance.LightEnabled)
             {
                 yield return _shadowMesh.BuildAsync(false);
                 Shadow.ShadowMesh = _shadowMesh.Mesh;
@@ -500,6 +500,12 @@ namespace PixelArt.D3
                 _shadowMesh.Clear();
                 _shadowMesh = null;
             }
+            if (_numberMesh != null)
+            {
+                _numberMesh.Clear();
+                _numberMesh = null;
+                _numberMeshFilter.sharedMesh = null;
+            }
         }
 
         public void ClearVoxels()
@@ -753,7 +759,7 @@ namespace PixelArt.D3
         {
             Vector2 rect = (transform.parent.parent as RectTransform).rect.size;
             Vector3Int tempSize = _size;
-            tempSize.y = layersPainted;
+            tempSize.z = layersPainted;
             Vector3 modelSize = (Vector3)Voxel.ModelToUnity(tempSize) * VoxelSize;
             return VoxelUtility.GetWorldScaleModelProjection(rect, modelSize, PREVIEW_ROTATION);
         }

@@ -57,7 +57,7 @@ namespace PixelArt.D3
 
         public void SetPreviewImage(Texture2D texture)
         {
-            transform.localPosition.Translate(0, 0 , -0.1f);
+            transform.localPosition = transform.localPosition.Translate(0, 0 , -0.1f);
             PreviewImage.Texture = texture;
 
             if (Model != null)
