@@ -246,6 +246,47 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APageShownAgainBeforeItsLayoutIsReadyStillShowsOnce()
+        {
+            var menu = Menu();
+            var page = VerticalPage.Create(menu.transform, Prefabs.ImagePanel, ListColoring.Get(ColoringFilter.Gallery));
+            var shown = new List<int>();
+            page.SetShowed(true, () => shown.Add(1));
+            PlayerLoop.Step();
+            page.SetShowed(true, () => shown.Add(2));
+            RunUntil(() => shown.Count > 0);
+            PlayerLoop.Run(5);
+            Assert.Equal(new[] { 2 }, shown);
+        }
+
+        [Fact]
+        public void ClearingAnImagesProgressKeepsItsPanelInTheGallery()
+        {
+            var menu = Menu();
+            var panel = Panel(menu, "Crown");
+            panel.Background.Color = Color.blue;
+            ListColoring.GetById("Crown").ClearProgress();
+            PlayerLoop.Step();
+            Assert.True(panel);
+            Assert.Equal(Color.white, panel.Background.Color);
+        }
+
+        [Fact]
+        public void AMessageShownWhileAnotherIsOpenFollowsItWithItsOwnCallback()
+        {
+            var done = new List<string>();
+            MessageScreen.Show("first", MessageType.Info, () => done.Add("first"));
+            var screen = Opened<MessageScreen>("Message2");
+            MessageScreen.Show("second", MessageType.Error, () => done.Add("second"));
+            Assert.Equal("first", screen.Text.Text);
+
+            screen.Button.Press();
+            Assert.Equal("second", screen.Text.Text);
+            screen.Button.Press();
+            Assert.Equal(new[] { "first", "second" }, done);
+        }
+
+        [Fact]
         public void AReadyDailyImageIsConsumedWhenTheMenuStartsAndJoinsTheGallery()
         {
             FirstUse(typeof(DailyBonus));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Hive;
 using Hive.RectGraphics;
 
@@ -16,6 +17,7 @@ namespace PixelArt
         private static string _message;
         private static MessageType _messageType;
         private static Action _callback;
+        private static Queue<Action> _pending = new Queue<Action>();
         
         private void OnDestroy()
         {
@@ -36,6 +38,13 @@ namespace PixelArt
                 Hide();
                 _callback?.Invoke();
                 _callback = null;
+                // A message shown meanwhile takes the screen in its turn.
+                if (_pending.Count > 0)
+                {
+                    _pending.Dequeue()();
+                    Icon.SetSprite(_messageType == MessageType.Info ? "Info" : "Error");
+                    Text.Text = _message;
+                }
             };
         }
 
@@ -44,6 +53,12 @@ namespace PixelArt
             if (_isActivate)
             {
                 queue++;
+                _pending.Enqueue(() =>
+                {
+                    _message = message;
+                    _messageType = messageType;
+                    _callback = callback;
+                });
                 return;
             }
             queue = 1;

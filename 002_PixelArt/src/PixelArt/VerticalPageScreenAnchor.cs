@@ -28,7 +28,7 @@ namespace PixelArt
 			
 			var rt = transform as RectTransform;
 			rt.offsetMax = new Vector2(rt.offsetMax.x, -height);
-			rt.offsetMin = new Vector2(rt.offsetMin.x, -top); 
+			rt.offsetMin = new Vector2(rt.offsetMin.x, top); 
 		}
 	}
 }

@@ -100,7 +100,6 @@ namespace PixelArt.MainMenu
 
         private void OnProgressDelete()
         {
-            gameObject.SafeDestroy();
             Background.Color = Color.white;
             _preview.RebuildClearColoringView();
         }

@@ -17,6 +17,7 @@ namespace PixelArt.MainMenu
 
         private bool _inited;
         private bool _waitingInit;
+        private Coroutine _waitInit;
 
         public const float ANIMATION_DURATION = 0.7f;
 
@@ -107,9 +108,9 @@ namespace PixelArt.MainMenu
             if (!_inited)
             {
                 if (_waitingInit)
-                    StopAllCoroutines();
+                    StopCoroutine(_waitInit);
 
-                StartCoroutine(WaitInit(() => {
+                _waitInit = StartCoroutine(WaitInit(() => {
                     SetShowed(value, cb);
                 }));
 
