@@ -14,6 +14,11 @@ public class DefaultLoadingSplash : LoadingSplash
 		LLPrivacyManager.OnFirstGDPRPopupReadyToShow += OnFirstGDPRPopupReadyToShow;
 	}
 
+	void OnDestroy()
+	{
+		LLPrivacyManager.OnFirstGDPRPopupReadyToShow -= OnFirstGDPRPopupReadyToShow;
+	}
+
 	void OnFirstGDPRPopupReadyToShow()
 	{
 		// This value is used as the fade duration, not as a wait. Any negative value falls back to

@@ -79,6 +79,7 @@ namespace PixelArt
 	        if (Button != null)
 	        {
 		        Button.OnPressEffect -= ButtonOnPressEffect;
+		        Button.OnReleaseEffect -= ButtonOnReleaseEffect;
 	        }
         }
 

@@ -186,7 +186,8 @@ namespace PixelArt
 				}
 			}
 
-			MagicBooster.PaintArea3DEffect(positions[0], positions);
+			if (positions.Count > 0)
+				MagicBooster.PaintArea3DEffect(positions[0], positions);
 		}
 
 

@@ -53,6 +53,8 @@ namespace PixelArt
 
 		public void ClearArtworkAndRepaint()
 		{
+			if (_item == null)
+				return;
 			GameField3D.Instance.ResetModelPose(ColoringResultScreen.Instance.Frame, true, true, 1f, true, false);
 			Vector3Int[] points = _item.Progress.History();
 			ClearArtwork();

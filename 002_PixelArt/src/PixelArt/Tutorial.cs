@@ -376,7 +376,7 @@ public class Tutorial : Singleton<Tutorial> {
 
 	public static Tutorial Create(Transform parent)
 	{
-		var tutorial = Instantiate(Resources.Load<Tutorial>("Prefabs/Tutorial/TutorialCanvas"));
+		var tutorial = Instantiate(Resources.Load<Tutorial>("Prefabs/Tutorial/TutorialCanvas"), parent);
 		// Marks the tutorial as shown as soon as it is created.
 		StorageFileSingleton<GameData>.Instance.TutorialIsShown = true;
 		return tutorial;

@@ -54,7 +54,7 @@ namespace Hive.RectGraphics.PixelArt
                     var tileSize = rect.size;
                     // The rect is divided evenly by the map size. For example, a 200x100 rect with
                     // a 20x10 map gives 10x10 tiles, and cell (3,2) covers x 30..40 and y 20..30,
-                    // counted from local 0,0.
+                    // counted from the rect's bottom-left corner.
                     tileSize.x /= gridSize.x;
                     tileSize.y /= gridSize.y;
                     var vertices = new List<Vector3>();
@@ -73,7 +73,8 @@ namespace Hive.RectGraphics.PixelArt
                             // Sprite uv corners 0 and 3 are used as opposite corners of the uv
                             // rectangle for every tile.
                             var uv = new Vector4(spUVs[0].x, spUVs[0].y, spUVs[3].x, spUVs[3].y);
-                            var pos2 = new Vector4(i*tileSize.x, j*tileSize.y, (i+1)*tileSize.x, (j+1)*tileSize.y);
+                            var pos2 = new Vector4(rect.xMin + i*tileSize.x, rect.yMin + j*tileSize.y,
+                                rect.xMin + (i+1)*tileSize.x, rect.yMin + (j+1)*tileSize.y);
                             AddQuad(pos2, uv, Color, ref vertices, ref uvs, ref triangles, ref colors);
                         }
                     }
@@ -142,7 +143,7 @@ namespace Hive.RectGraphics.PixelArt
                 {
                     for (var k = 0; k <= gridSize.x; k++)
                     {
-                        var pos2 = (Vector2)new Vector3(k * tileSize.x, j * tileSize.y);
+                        var pos2 = (Vector2)new Vector3(rect.xMin + k * tileSize.x, rect.yMin + j * tileSize.y);
                         vertices[i] = pos2;
                         i++;
                     }
