@@ -57,7 +57,7 @@ namespace Hive.RectGraphics.PixelArt
             if (_map != null)
             {
                 Rect rect = rectTransform.rect;
-                Vector2 zeroShift = Vector2.zero;
+                Vector2 zeroShift = rect.min;
                 if (rect.width > 0 && rect.height > 0)
                 {
                     var gridSize = new Vector2Int(_map.GetLength(0), _map.GetLength(1));
