@@ -260,6 +260,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATabLeftWhileItsPageSlidesInShowsItsPageWhenOpenedAgain()
+        {
+            var menu = Menu();
+            var gallery = menu.GetComponentInChildren<ColoringPageRoot>();
+            gallery.gameObject.SetActive(false);
+            PlayerLoop.RunSeconds(1f);
+            gallery.gameObject.SetActive(true);
+            PlayerLoop.RunSeconds(1f);
+            Assert.Equal(1000f, gallery.transform.localPosition.z);
+        }
+
+        [Fact]
         public void ClearingAnImagesProgressKeepsItsPanelInTheGallery()
         {
             var menu = Menu();

@@ -32,8 +32,10 @@ namespace PixelArt.MainMenu
                     SetPosition(value);
                 });
 
+                // The flag is shared by every page, so the game object times it: a page left
+                // during its animation would otherwise never clear it.
                 if (value)
-                    StartCoroutine(ProcessAnimationCoroutine());
+                    global::Game.Instance.StartCoroutine(ProcessAnimationCoroutine());
             }
         }
 
