@@ -171,7 +171,7 @@ public class PageScroll : MonoBehaviour
             
             ContentAnchoredPosition += value;
             _pageIndex = (int)(ContentAnchoredPosition / PageSize);
-            if ((ContentAnchoredPosition % PageSize) > 0.5f)
+            if ((ContentAnchoredPosition % PageSize) > PageSize * 0.5f)
             {
                 _pageIndex++;
             }
@@ -281,9 +281,9 @@ public class PageScroll : MonoBehaviour
     {
         get
         {
-            var position = -Mathf.Clamp(Content.anchoredPosition.x, _maxStartAxisOffset, _maxEndAxisOffset);
+            var position = -Mathf.Clamp(ContentAnchoredPosition, _maxStartAxisOffset, _maxEndAxisOffset);
             var pageIndex = (int) (position / PageSize) + 1;
-            if (position % PageSize > 0.5f)
+            if (position % PageSize > PageSize * 0.5f)
             {
                 pageIndex++;
             }
@@ -345,7 +345,7 @@ public class PageScroll : MonoBehaviour
     {
         get
         {
-            var position = -Mathf.Clamp(Content.anchoredPosition.x, _maxStartAxisOffset, _maxEndAxisOffset);
+            var position = -Mathf.Clamp(ContentAnchoredPosition, _maxStartAxisOffset, _maxEndAxisOffset);
             var index = position / PageSize;
             var result = (int)(index - 0.5f);
             var offset = index - result;

@@ -259,7 +259,7 @@ public class ScrollScaleV2 : MonoBehaviour
     private void CacheOffset()
     {
         // Writes first, then wraps, so the index always points at the oldest slot.
-        _lastOffsets[_lastOffsetIdx++] = _currentPoint - _prevPoint;
+        _lastOffsets[_lastOffsetIdx++] = transform.worldToLocalMatrix.MultiplyVector(_currentPoint - _prevPoint);
         if (_lastOffsetIdx >= _lastOffsets.Length)
         {
             _lastOffsetIdx = 0;
@@ -378,21 +378,24 @@ public class ScrollScaleV2 : MonoBehaviour
     {
         float targetBorder = vertical ? (Borders.height - ScreenSize.y) * (minEdge ? 0.5f : -0.5f) - Borders.y - _startedPosition.y : (Borders.width - ScreenSize.x) * (minEdge ? 0.5f : -0.5f) - Borders.x - _startedPosition.x;
         float offset = vertical ? _offsetAbsolute.y : _offsetAbsolute.x;
-        // A positive overshoot larger than ElasticZone is cut down to ElasticZone.
+        // An overshoot larger than ElasticZone, on either side, is cut down to ElasticZone.
         if (offset - targetBorder > ElasticZone)
         {
             offset = targetBorder + ElasticZone;
         }
+        else if (offset - targetBorder < -ElasticZone)
+        {
+            offset = targetBorder - ElasticZone;
+        }
 
         if (vertical)
         {
-            // The origin is rebased from the transform's position, the overshoot is stored for the
-            // bounce, and a tiny bounce time marks the axis as bouncing. With ElasticZone 0 on the
-            // positive side, the cut leaves no overshoot, so the else branch holds the content at
-            // the limit without a bounce.
+            // The origin is rebased onto the limit, the overshoot is stored for the bounce, and a
+            // tiny bounce time marks the axis as bouncing. With ElasticZone 0, the cut leaves no
+            // overshoot, so the else branch holds the content at the limit without a bounce.
             if (minEdge && offset - targetBorder > 0f || !minEdge && offset - targetBorder < 0f)
             {
-                _startedPosition.y = _transform.localPosition.y + targetBorder - offset;
+                _startedPosition.y += targetBorder;
                 _offsetRelative.y = offset - targetBorder;
                 _bounceTime.y += 0.000001f;
                 if (OnBorderReached != null)
@@ -411,7 +414,7 @@ public class ScrollScaleV2 : MonoBehaviour
         {
             if (minEdge && offset - targetBorder > 0f || !minEdge && offset - targetBorder < 0f)
             {
-                _startedPosition.x = _transform.localPosition.x + targetBorder - offset;
+                _startedPosition.x += targetBorder;
                 _offsetRelative.x = offset - targetBorder;
                 _bounceTime.x += 0.000001f;
                 if (OnBorderReached != null)

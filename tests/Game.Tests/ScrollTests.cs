@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Hive.RectGraphics;
 using LayoutControl;
+using LayoutControl.Motor;
 using TouchScript.Gestures;
 using UnityEngine;
 using Xunit;
@@ -105,7 +106,91 @@ namespace Game.Tests
             Assert.Equal(-200f, ys.Last(), 3);
             ys.AddRange(Frames(scroll.transform, 60));
             Assert.All(ys, y => Assert.InRange(y, -200.001f, 200f));
-            Assert.True(ys.Last() > -200f);
+            Assert.Equal(-200f, ys.Last(), 3);
+        }
+
+        [Fact]
+        public void ScrollScaleV2FlungPastBorderOvershootsByElasticZoneThenBouncesOntoBorder()
+        {
+            var scroll = Content<ScrollScaleV2>(s => { s.ActiveAxis = ScrollScaleV2.Axis.Y; s.ElasticZone = 20f; s.Borders = new Rect(0f, 0f, 1080f, 2320f); });
+
+            Assert.Equal(-160f, Drag(scroll.transform, -40f, 5).Last(), 3);
+            var after = Frames(scroll.transform, 60);
+            Assert.All(after, y => Assert.InRange(y, -220.001f, -160f));
+            Assert.Contains(after, y => y < -210f);
+            Assert.Equal(-200f, after.Last(), 3);
+        }
+
+        [Fact]
+        public void ScrollScaleV2UnderAHalfScaleCanvasCoastsAtTheContentsDragSpeed()
+        {
+            var scroll = Content<ScrollScaleV2>(s => { s.transform.parent.localScale = new Vector3(0.5f, 0.5f, 1f); s.ActiveAxis = ScrollScaleV2.Axis.Y; s.Borders = new Rect(0f, 0f, 1080f, 9920f); });
+
+            var drag = Drag(scroll.transform, 30f, 5);
+            Assert.Equal(60f, drag.Last() - drag[drag.Count - 2], 3);
+            Assert.Equal(60f, Steps(drag.Last(), Frames(scroll.transform, 2))[1], 3);
+        }
+
+        [Fact]
+        public void GameplayScrollFlungPastBorderOvershootsByElasticZoneThenBouncesOntoBorder()
+        {
+            var scroll = GameplayScroll(20f, 2320f);
+
+            Assert.Equal(-160f, Drag(scroll.transform, -40f, 5).Last(), 3);
+            var after = Frames(scroll.transform, 60);
+            Assert.All(after, y => Assert.InRange(y, -220.001f, -160f));
+            Assert.Contains(after, y => y < -210f);
+            Assert.InRange(after.Last(), -201f, -200f);
+        }
+
+        [Fact]
+        public void GameplayScrollCaughtWhileCoastingCoastsAsFarOnItsNextFling()
+        {
+            var scroll = GameplayScroll(0f, 19920f);
+
+            float released = Drag(scroll.transform, 30f, 5).Last();
+            float coast = Frames(scroll.transform, 60).Last() - released;
+            Drag(scroll.transform, 30f, 5);
+            Frames(scroll.transform, 20);
+            released = Drag(scroll.transform, 30f, 5).Last();
+            Assert.Equal(coast, Frames(scroll.transform, 60).Last() - released, 3);
+        }
+
+        [Fact]
+        public void GameplayScrollHoldsStillAfterAPinchThatFollowsADrag()
+        {
+            var scroll = GameplayScroll(0f, 9920f);
+            scroll.ScaleRange = Vector2.one;
+            Drag(scroll.transform, 30f, 5);
+            float rest = Frames(scroll.transform, 60).Last();
+
+            System.Action<TouchPhase, float> fingers = (phase, apart) => Input.SetTouches(
+                new Touch { fingerId = 0, position = new Vector2(540f - apart, 960f), phase = phase },
+                new Touch { fingerId = 1, position = new Vector2(540f + apart, 960f), phase = phase });
+            fingers(TouchPhase.Began, 100f);
+            PlayerLoop.Step();
+            for (int i = 1; i <= 4; i++)
+            {
+                fingers(TouchPhase.Moved, 100f + 40f * i);
+                PlayerLoop.Step();
+            }
+            fingers(TouchPhase.Ended, 260f);
+            PlayerLoop.Step();
+            Input.SetTouches();
+            Assert.All(Frames(scroll.transform, 40), y => Assert.Equal(rest, y, 3));
+            Assert.Empty(Errors);
+        }
+
+        private static PixelArt.Gameplay.Scroll GameplayScroll(float elasticZone, float height)
+        {
+            return Content<PixelArt.Gameplay.Scroll>(s =>
+            {
+                s.ActiveAxis = PixelArt.Gameplay.Scroll.Axis.Y;
+                s.ElasticZone = elasticZone;
+                s.ScreenSize = new Vector2(1080f, 1920f);
+                s.Borders = new Rect(0f, 0f, 1080f, height);
+                s.GetComponent<TransformGesture>().StateChanged += (sender, e) => s.OnChange(e);
+            });
         }
 
         [Fact]
@@ -126,6 +211,43 @@ namespace Game.Tests
             Assert.Equal(25f * 5f / 6f, steps[2], 2);
             Assert.InRange(after.Last() - released, 175f, 180f);
             Assert.All(after.Skip(60), y => Assert.Equal(after.Last(), y));
+        }
+
+        [Fact]
+        public void SpentInertiaLetsTheNextMotorOfAPriorityNodeFitTheContent()
+        {
+            var data = new MotorData(Vector2.zero, Vector2.one, Vector2.zero, new Rect(0f, 0f, 100f, 100f), new Rect(0f, 30f, 100f, 200f), new Vector2(0.5f, 0.5f), 0.02f);
+            data.GestureState = GestureStateType.Idle;
+
+            new PriorityMotorNode(new Inertion(), new ContentHardDescriber()).Update(data);
+            Assert.Equal(-30f, data.DeltaPosition.y, 3);
+        }
+
+        [Fact]
+        public void VerticalPageScrollCountsPagesDownItsAxisToTheNearestPage()
+        {
+            var go = new GameObject("Pages", typeof(RectTransform));
+            go.SetActive(false);
+            var content = new GameObject("Content", typeof(RectTransform)).GetComponent<RectTransform>();
+            content.SetParent(go.transform, false);
+            var pages = go.AddComponent<PageScroll>();
+            pages.Content = content;
+            pages.CanvasScaler = go.AddComponent<UnityEngine.UI.CanvasScaler>();
+            pages.PageCount = 3;
+            pages.IsVertical = true;
+            go.SetActive(true);
+            PlayerLoop.Step();
+
+            pages.SwitchToPage(2);
+            PlayerLoop.Step();
+            Assert.Equal(1, pages.ProcessPage);
+            Assert.Equal(2, pages.CurrentPageNumber);
+
+            // A page is the scroll's height; a few pixels past page 2 is still page 2.
+            content.anchoredPosition = new Vector2(0f, -pages.PageSize - 3f);
+            Assert.Equal(2, pages.CurrentPageNumber);
+            content.anchoredPosition = new Vector2(0f, -pages.PageSize * 1.6f);
+            Assert.Equal(3, pages.CurrentPageNumber);
         }
 
         [Fact]

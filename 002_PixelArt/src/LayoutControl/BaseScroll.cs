@@ -49,7 +49,7 @@ namespace LayoutControl {
                 return Content.localScale;
             }
             set {
-                Content.localScale = new Vector3(value.x, value.y, RectTransform.localScale.z);
+                Content.localScale = new Vector3(value.x, value.y, Content.localScale.z);
             }
         }
 
@@ -58,7 +58,7 @@ namespace LayoutControl {
                 return Content.localPosition;
             }
             set {
-                Content.localPosition = new Vector3(value.x, value.y, RectTransform.localPosition.z);
+                Content.localPosition = new Vector3(value.x, value.y, Content.localPosition.z);
             }
         }
 

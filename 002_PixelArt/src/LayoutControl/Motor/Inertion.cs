@@ -31,7 +31,7 @@ namespace LayoutControl.Motor {
                         _velocity = 0;
                     }
 
-                    return true;
+                    return axis.Content.DeltaPosition != 0;
             }
             return false;
         }

@@ -156,6 +156,8 @@ namespace PixelArt.Gameplay
                         _startedPoint.x = 0;
                     else if ((ActiveAxis & Axis.Y) != Axis.Y)
                         _startedPoint.y = 0;
+                    _prevPoint = _currentPoint = _startedPoint;
+                    _offsetAbsolute = Vector2.zero;
                     _underInertia = false;
                     _bounceTime = Vector2.zero;
                     break;
@@ -183,6 +185,7 @@ namespace PixelArt.Gameplay
                     _began = false;
                     _offsetRelative = _currentPoint - _prevPoint;
                     _startedPoint = Vector2.zero;
+                    _inertiaTime = 0f;
                     _underInertia = true;
                     break;
 
@@ -350,12 +353,14 @@ namespace PixelArt.Gameplay
 
             if (target - zero > ElasticZone)
                 target = zero + ElasticZone;
+            else if (target - zero < -ElasticZone)
+                target = zero - ElasticZone;
 
             if (vertical)
             {
                 if (minEdge && target - zero > 0 || !minEdge && target - zero < 0)
                 {
-                    _startedPosition.y = transform.localPosition.y + zero - target;
+                    _startedPosition.y += zero;
                     _offsetRelative.y = target - zero;
                     _bounceTime.y += 0.000001f;
                     if (OnBorderReached != null)
@@ -370,7 +375,7 @@ namespace PixelArt.Gameplay
             {
                 if (minEdge && target - zero > 0 || !minEdge && target - zero < 0)
                 {
-                    _startedPosition.x = transform.localPosition.x + zero - target;
+                    _startedPosition.x += zero;
                     _offsetRelative.x = target - zero;
                     _bounceTime.x += 0.000001f;
                     if (OnBorderReached != null)
