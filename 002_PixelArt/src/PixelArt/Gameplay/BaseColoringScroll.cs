@@ -19,7 +19,7 @@ namespace PixelArt.Gameplay
         public void ForceSetScale(float value)
         {
             _tweenScale = UnityEngine.Vector3.one * value;
-            ScaleChanged(value);
+            ScaleChanged?.Invoke(value);
         }
 
         #region --- Tween.ITarget
@@ -31,7 +31,7 @@ namespace PixelArt.Gameplay
                 if (_tweenScale == value)
                     return;
                 _tweenScale = value;
-                ScaleChanged(value.x);
+                ScaleChanged?.Invoke(value.x);
             }
         }
 

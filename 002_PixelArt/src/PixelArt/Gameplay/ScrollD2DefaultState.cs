@@ -10,6 +10,7 @@ namespace PixelArt.Gameplay
         Vector3 _startContentDLPosition;
         Vector3 _startContentScale;
         private RectTransform _content;
+        private Sequence _restoreTween;
         private RectTransform Content
         {
             get
@@ -39,12 +40,24 @@ namespace PixelArt.Gameplay
             var sizeContent = Vector2.Scale(Content.rect.size, Content.pivot);
             Vector3 currentContentDLPosition = Content.localPosition - (Vector3)sizeContent;
             Vector3 dist = _startContentDLPosition - currentContentDLPosition;
-            Content.RunTween(new Sequence(
+            _restoreTween = new Sequence(
                 new Union(new EaseSinIn(new PositionBy(dist, 0.5f, Space.Self)),
                         new EaseSinIn(new ScaleTo(_startContentScale, 0.5f, Axes.XYZ))),
-                new InvokeAction(EndRestore)));
+                new InvokeAction(EndRestore));
+            Content.RunTween(_restoreTween);
             StartCoroutine(SimulateOnChangeScaleCoroutine(0.5f));
             return true;
+        }
+
+        public override void StopRestore()
+        {
+            base.StopRestore();
+            // A press takes the content back from a running restore.
+            if (_restoreTween != null)
+            {
+                Content.StopTween(_restoreTween);
+                StopAllCoroutines();
+            }
         }
 
         private System.Collections.IEnumerator SimulateOnChangeScaleCoroutine(float duration)

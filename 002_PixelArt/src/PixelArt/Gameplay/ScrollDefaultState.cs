@@ -91,6 +91,7 @@ namespace PixelArt.Gameplay
                 return false;
             }
 
+            _animProcess = true;
             return true;
         }
 
