@@ -263,7 +263,7 @@ public class PageScroll : MonoBehaviour
         var startPosition = ContentAnchoredPosition;
         var pagesToSwitch = Mathf.Abs(startPosition - newPosition) / PageSize;
         float t = 0;
-        while (ContentAnchoredPosition != newPosition)
+        while (ContentAnchoredPosition != newPosition && t < 1f)
         {
             yield return null;
             t += Time.unscaledDeltaTime / pagesToSwitch * speed;

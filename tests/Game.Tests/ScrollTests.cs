@@ -251,6 +251,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PageScrollSoftSwitchEndsOnItsPageWhenPagesHaveAFractionalWidth()
+        {
+            var go = new GameObject("Pages", typeof(RectTransform));
+            go.SetActive(false);
+            var canvas = new GameObject("Canvas", typeof(RectTransform));
+            go.transform.SetParent(canvas.transform, false);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(750.3f, 200f);
+            var pages = go.AddComponent<PageScroll>();
+            pages.Content = new GameObject("Content", typeof(RectTransform)).GetComponent<RectTransform>();
+            pages.Content.SetParent(go.transform, false);
+            pages.CanvasScaler = canvas.AddComponent<UnityEngine.UI.CanvasScaler>();
+            pages.PageCount = 5;
+            pages.StartedPage = 4;
+            int moves = 0;
+            pages.OnChangePageInProcess.AddListener(() => moves++);
+            go.SetActive(true);
+            PlayerLoop.Step();
+
+            pages.SoftSwitchToPage(2);
+            PlayerLoop.Run(60);
+            Assert.Equal(2, pages.CurrentPageNumber);
+            int settled = moves;
+            PlayerLoop.Run(10);
+            Assert.Equal(settled, moves);
+        }
+
+        [Fact]
         public void SmoothScrollHoldsAListShorterThanItsAreaStillThroughADrag()
         {
             var list = new GameObject("List", typeof(RectTransform)).GetComponent<RectTransform>();
