@@ -259,7 +259,7 @@ using Tween;
 
         private void CacheOffset()
         {
-            _lastOffsets[_lastOffsetIdx++] = _currentPoint - _prevPoint;
+            _lastOffsets[_lastOffsetIdx++] = this.transform.worldToLocalMatrix.MultiplyVector(_currentPoint - _prevPoint);
             if (_lastOffsetIdx >= _lastOffsets.Length)
             {
                 _lastOffsetIdx = 0;
@@ -389,12 +389,16 @@ using Tween;
             {
                 offsetVector = border + ElasticZone;
             }
+            else if (offsetVector - border < -ElasticZone)
+            {
+                offsetVector = border - ElasticZone;
+            }
             
             if (vertical)
             {
                 if (((minEdge && offsetVector - border > 0) || (!minEdge && offsetVector - border < 0)))
                 {
-                    _startedPosition.y = transform.localPosition.y + border - offsetVector;
+                    _startedPosition.y += border;
                     _offsetRelative.y = offsetVector - border;
                     _bounceTime.y += 0.000001f;
 
@@ -412,7 +416,7 @@ using Tween;
             {
                 if (((minEdge && offsetVector - border > 0) || (!minEdge && offsetVector - border < 0)))
                 {
-                    _startedPosition.x = transform.localPosition.x + border - offsetVector;
+                    _startedPosition.x += border;
                     _offsetRelative.x = offsetVector - border;
                     _bounceTime.x += 0.000001f;
                     

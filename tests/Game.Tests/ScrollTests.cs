@@ -78,6 +78,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ScrollFlungPastBorderOvershootsByElasticZoneThenBouncesOntoBorder()
+        {
+            var scroll = Content<Scroll>(s => { s.ActiveAxis = Scroll.Axis.Y; s.ElasticZone = 20f; s.Borders = new Rect(0f, 0f, 1080f, 2320f); });
+
+            Assert.Equal(-160f, Drag(scroll.transform, -40f, 5).Last(), 3);
+            var after = Frames(scroll.transform, 60);
+            Assert.All(after, y => Assert.InRange(y, -220.001f, -160f));
+            Assert.Equal(-200f, after.Last(), 3);
+        }
+
+        [Fact]
+        public void ScrollUnderAHalfScaleCanvasCoastsAtTheContentsDragSpeed()
+        {
+            var scroll = Content<Scroll>(s => { s.transform.parent.localScale = new Vector3(0.5f, 0.5f, 1f); s.ActiveAxis = Scroll.Axis.Y; s.Borders = new Rect(0f, 0f, 1080f, 9920f); });
+
+            var drag = Drag(scroll.transform, 30f, 5);
+            Assert.Equal(60f, drag.Last() - drag[drag.Count - 2], 3);
+            Assert.Equal(60f, Steps(drag.Last(), Frames(scroll.transform, 2))[1], 3);
+        }
+
+        [Fact]
         public void ScrollFlungInsideBordersCoastsAtFingerSpeedThenStops()
         {
             var scroll = Content<Scroll>(s => { s.ActiveAxis = Scroll.Axis.Y; s.Borders = new Rect(0f, 0f, 1080f, 3920f); });
