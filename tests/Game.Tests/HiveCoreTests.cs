@@ -51,6 +51,21 @@ namespace Game.Tests
         }
     }
 
+    public class EchoAspect : IAopAspect, ITestPingJP
+    {
+        public string Id { get { return "echo"; } }
+
+        public void OnRegister()
+        {
+        }
+
+        public void OnPing(string value)
+        {
+            if (value == "early")
+                AOP.ProcessAdvice<ITestPingJP>("echo");
+        }
+    }
+
     public class SilentAspect : IAopAspect
     {
         public string Id { get { return "silent"; } }
@@ -181,6 +196,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AdviceRaisedByAHandlerDuringTheBootstrapReplayIsReplayedToo()
+        {
+            var a = new PingAspect("a");
+            AOP.ProcessAdvice<ITestPingJP>("early");
+
+            HiveFoundation.CreateHost()
+                .AddAopJoinPoints(new TestPingJPD())
+                .AddAopAspects(new EchoAspect(), a)
+                .BuildAndRun();
+
+            Assert.Equal(new[] { "early", "echo" }, a.Received);
+        }
+
+        [Fact]
+        public void RemovingQueuedAdvicesByAPredicateKeepsTheRestAndTheDeferral()
+        {
+            var deferred = new PingAspect("deferred");
+            HiveFoundation.CreateHost()
+                .AddAopJoinPoints(new TestPingJPD())
+                .AddAopAspects(deferred)
+                .BuildAndRun();
+
+            AOP.SetDeferredModeState(deferred, true);
+            AOP.ProcessAdvice<ITestPingJP>("1");
+            AOP.ProcessAdvice<ITestPingJP>("2");
+            AopManager.Instance.RemoveUnprocessedAdvices(deferred, a => (string)a.Args[0] == "1");
+            Assert.True(AOP.IsDeferredMode(deferred));
+            AOP.ProcessAdvice<ITestPingJP>("3");
+
+            AOP.SetDeferredModeState(deferred, false);
+            Assert.Equal(new[] { "2", "3" }, deferred.Received);
+        }
+
+        [Fact]
         public void StorageFileSingletonSurvivesARestartThroughItsBsonFile()
         {
             HiveFoundation.CreateHost().BuildAndRun();
@@ -264,6 +313,23 @@ namespace Game.Tests
             Assert.Equal(new[] { "action 0", "moved to 3" }, log);
             Assert.False(stopped);
             Assert.True(Time.time >= 1f);
+        }
+
+        [Fact]
+        public void ScenarioStoppedByItsOwnItemCallsBackOnceWithTrue()
+        {
+            var calls = new List<bool>();
+            AsyncScenario scenario = null;
+            scenario = new AsyncScenario(new List<IAsyncScenarioItem>
+            {
+                new ActionScenarioItem(() => scenario.Stop()),
+                new TimeWaiterScenarioItem(0.5f)
+            }, calls.Add);
+
+            scenario.Play();
+            PlayerLoop.Run(5, 0.125f);
+
+            Assert.Equal(new[] { true }, calls);
         }
 
         [Fact]

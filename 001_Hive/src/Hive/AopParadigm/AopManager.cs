@@ -98,10 +98,11 @@ namespace Hive.AopParadigm {
                 }
 
                 // The replay calls the private advice() rather than Advice, because _initialized
-                // is still false here and Advice would only queue the calls again.
+                // is still false here and Advice would only queue the calls again; an advice a
+                // handler raises meanwhile is appended and replayed by the same loop.
                 if (!CollectionsHelper.IsEmpty(_bootstrapAdvices)) {
-                    foreach (var bootstrapAdvice in _bootstrapAdvices) {
-                        advice(bootstrapAdvice.JoinPointId, bootstrapAdvice.Args);
+                    for (int i = 0; i < _bootstrapAdvices.Count; i++) {
+                        advice(_bootstrapAdvices[i].JoinPointId, _bootstrapAdvices[i].Args);
                     }
                     // Emptied after the replay so the queue does not keep the argument arrays
                     // alive.
@@ -220,12 +221,18 @@ namespace Hive.AopParadigm {
         }
 
         /// <summary>
-        /// Drops the aspect's whole storage entry, so queued advices are discarded and
-        /// IsDeferredMode becomes false; deferring again needs SetDeferredModeState(aspect, true).
+        /// With a criterion, drops only the queued advices it matches and the aspect stays
+        /// deferred. Without one, drops the aspect's whole storage entry, so queued advices are
+        /// discarded and IsDeferredMode becomes false; deferring again needs
+        /// SetDeferredModeState(aspect, true).
         /// </summary>
         public void RemoveUnprocessedAdvices(IAopAspect aspect, Predicate<UnprocessedAdvice> removeCreterion = null) {
             if (IsDeferredMode(aspect)) {
-                DeferredAspectsStorage.Instance.RemoveUnprocessedAdvices(aspect.Id);
+                if (null != removeCreterion) {
+                    DeferredAspectsStorage.Instance.GetUnprocessedAdvices(aspect.Id).RemoveAll(removeCreterion);
+                } else {
+                    DeferredAspectsStorage.Instance.RemoveUnprocessedAdvices(aspect.Id);
+                }
             }
         }
 

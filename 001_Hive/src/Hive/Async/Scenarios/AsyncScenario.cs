@@ -195,7 +195,10 @@ namespace Hive.Async.Scenarios {
                 _activeItemIndex++;
             }
             _activeItemIndex = 0;
-            Complite(false);
+            // A Stop from inside an item has already completed the scenario and called back.
+            if(!IsComplete()) {
+                Complite(false);
+            }
             _processScenarioInvoke = null;
         }
 
