@@ -121,6 +121,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SceneWhoseRootsCarryNoRootObjectStillFinishesItsTransition()
+        {
+            CreateCore();
+            EngineScenes.RegisterScene("Plain", scene => new GameObject("Plain"));
+            var log = new List<string>();
+            Hive.SceneManager.Instance.LoadScene(new ImmediateSceneTransition("Plain", null, s => log.Add("completed " + s.name)));
+            RunUntil(() => log.Count == 1, 30);
+
+            Assert.Equal(new[] { "completed Plain_01" }, log);
+            Assert.True(GameCore.Instance.ActiveTouch);
+        }
+
+        [Fact]
         public void BackPressGoesOnToTheScreenBelowWhenTheTopOneAsksForIt()
         {
             CreateCore();

@@ -180,7 +180,7 @@ namespace Hive
                 if (_sceneFound && this._scene.isLoaded)
                 {
                     this._root = this._scene.GetRootComponent<RootObject>();
-                    if (this._root.Animator != null)
+                    if (this._root != null && this._root.Animator != null)
                     {
                         this._root.Animator.enabled = true;
                     }
