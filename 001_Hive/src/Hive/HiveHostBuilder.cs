@@ -137,7 +137,7 @@ namespace Hive
                 if (joinPointsDeclarator != null) {
                     var jps = joinPointsDeclarator.GetAopJoinPoints();
                     if (jps != null) {
-                        _joinPoints.AddRange(jps);
+                        AddAopJoinPoints(jps);
                     }
 
                     var ljps = joinPointsDeclarator.GetAopLockedJoinPoints();

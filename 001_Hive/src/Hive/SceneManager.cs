@@ -278,13 +278,17 @@ namespace Hive
 
         public void UnloadAll<T>() where T : SceneScreen
         {
-            // Every scene holding a T is removed from history and unloaded.
+            // Every scene holding a T is removed from history and unloaded; a prefab asset of T
+            // belongs to no valid scene and is skipped.
             T[] screens = Resources.FindObjectsOfTypeAll<T>();
             for (var i = 0; i < screens.Length; ++i)
             {
                 _history.Remove(screens[i]);
 
-                UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(screens[i].gameObject.scene);
+                if (screens[i].gameObject.scene.IsValid())
+                {
+                    UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(screens[i].gameObject.scene);
+                }
             }
         }
     }

@@ -35,7 +35,7 @@ namespace Tween
 				_tween.Start(_target);
 				_tween.Update(0);
 				if (diff > 0)
-					_tween.Update(diff);
+					_tween.Step(diff);
 			}
 		}
 
