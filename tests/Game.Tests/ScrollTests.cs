@@ -60,6 +60,26 @@ namespace Game.Tests
             return ys.Zip(new[] { from }.Concat(ys), (y, prev) => y - prev).ToList();
         }
 
+        // Flung down onto the lower border (-200) with a 20 px elastic zone: it overshoots into the
+        // zone, no further, then bounces back onto the border (within the given tolerance).
+        private static void FlingPastTheLowerBorder(Transform content, float tolerance)
+        {
+            Assert.Equal(-160f, Drag(content, -40f, 5).Last(), 3);
+            var after = Frames(content, 60);
+            Assert.All(after, y => Assert.InRange(y, -220.001f, -160f));
+            Assert.Contains(after, y => y < -210f);
+            Assert.InRange(after.Last(), -200f - tolerance, -200f + 0.001f);
+        }
+
+        // Under a half-scale canvas a 30 px finger step moves the content 60 local units, and it
+        // coasts on at that speed.
+        private static void CoastUnderAHalfScaleCanvas(Transform content)
+        {
+            var drag = Drag(content, 30f, 5);
+            Assert.Equal(60f, drag.Last() - drag[drag.Count - 2], 3);
+            Assert.Equal(60f, Steps(drag.Last(), Frames(content, 2))[1], 3);
+        }
+
         [Fact]
         public void ScrollDraggedPastBorderStretchesByElasticZoneThenBouncesOntoBorder()
         {
@@ -82,10 +102,7 @@ namespace Game.Tests
         {
             var scroll = Content<Scroll>(s => { s.ActiveAxis = Scroll.Axis.Y; s.ElasticZone = 20f; s.Borders = new Rect(0f, 0f, 1080f, 2320f); });
 
-            Assert.Equal(-160f, Drag(scroll.transform, -40f, 5).Last(), 3);
-            var after = Frames(scroll.transform, 60);
-            Assert.All(after, y => Assert.InRange(y, -220.001f, -160f));
-            Assert.Equal(-200f, after.Last(), 3);
+            FlingPastTheLowerBorder(scroll.transform, 0.001f);
         }
 
         [Fact]
@@ -93,9 +110,7 @@ namespace Game.Tests
         {
             var scroll = Content<Scroll>(s => { s.transform.parent.localScale = new Vector3(0.5f, 0.5f, 1f); s.ActiveAxis = Scroll.Axis.Y; s.Borders = new Rect(0f, 0f, 1080f, 9920f); });
 
-            var drag = Drag(scroll.transform, 30f, 5);
-            Assert.Equal(60f, drag.Last() - drag[drag.Count - 2], 3);
-            Assert.Equal(60f, Steps(drag.Last(), Frames(scroll.transform, 2))[1], 3);
+            CoastUnderAHalfScaleCanvas(scroll.transform);
         }
 
         [Fact]
@@ -135,11 +150,7 @@ namespace Game.Tests
         {
             var scroll = Content<ScrollScaleV2>(s => { s.ActiveAxis = ScrollScaleV2.Axis.Y; s.ElasticZone = 20f; s.Borders = new Rect(0f, 0f, 1080f, 2320f); });
 
-            Assert.Equal(-160f, Drag(scroll.transform, -40f, 5).Last(), 3);
-            var after = Frames(scroll.transform, 60);
-            Assert.All(after, y => Assert.InRange(y, -220.001f, -160f));
-            Assert.Contains(after, y => y < -210f);
-            Assert.Equal(-200f, after.Last(), 3);
+            FlingPastTheLowerBorder(scroll.transform, 0.001f);
         }
 
         [Fact]
@@ -147,9 +158,7 @@ namespace Game.Tests
         {
             var scroll = Content<ScrollScaleV2>(s => { s.transform.parent.localScale = new Vector3(0.5f, 0.5f, 1f); s.ActiveAxis = ScrollScaleV2.Axis.Y; s.Borders = new Rect(0f, 0f, 1080f, 9920f); });
 
-            var drag = Drag(scroll.transform, 30f, 5);
-            Assert.Equal(60f, drag.Last() - drag[drag.Count - 2], 3);
-            Assert.Equal(60f, Steps(drag.Last(), Frames(scroll.transform, 2))[1], 3);
+            CoastUnderAHalfScaleCanvas(scroll.transform);
         }
 
         [Fact]
@@ -157,11 +166,7 @@ namespace Game.Tests
         {
             var scroll = GameplayScroll(20f, 2320f);
 
-            Assert.Equal(-160f, Drag(scroll.transform, -40f, 5).Last(), 3);
-            var after = Frames(scroll.transform, 60);
-            Assert.All(after, y => Assert.InRange(y, -220.001f, -160f));
-            Assert.Contains(after, y => y < -210f);
-            Assert.InRange(after.Last(), -201f, -200f);
+            FlingPastTheLowerBorder(scroll.transform, 1f);
         }
 
         [Fact]
