@@ -19,30 +19,30 @@ public class GoodiesPuff : MonoBehaviour
 	Action _onCompleted;
 	bool _ready;
 
-	public static void Invoke(Vector3 from, Transform to, int quantity, Action onCollision, Material goody, float particleSize, Vector2 catcherSize, Action _onCompleted,
+	public static void Invoke(Vector3 from, Transform to, int quantity, Action onCollision, Material goody, float particleSize, Vector2 catcherSize, Action onCompleted,
     float gravityPover = 20, float systemScale = 1f, Vector2 rotationRange = default(Vector2))
 	{
-		var health = Instantiate(Resources.Load<GoodiesPuff>("GoodiesPuff"));
-		health.transform.position = from.Translate(0, 0, -10f);
+		var puff = Instantiate(Resources.Load<GoodiesPuff>("GoodiesPuff"));
+		puff.transform.position = from.Translate(0, 0, -10f);
 
         // The marker is reparented under the target and sized as the catcher. Because it no longer
         // belongs to the puff's hierarchy, OnDestroy destroys it explicitly.
-        health.GravityMarker.transform.parent = to;
-		health.GravityMarker.transform.localPosition = new Vector3(0, 0, -10f);
-		health.GravityMarker.size = catcherSize;
+        puff.GravityMarker.transform.parent = to;
+		puff.GravityMarker.transform.localPosition = new Vector3(0, 0, -10f);
+		puff.GravityMarker.size = catcherSize;
 
-        health.transform.localScale = new Vector3(systemScale, systemScale, systemScale);
-		health.ParticleSystem.GetComponent<ParticleSystemRenderer>().material = goody;
-		var main = health.ParticleSystem.main;
+        puff.transform.localScale = new Vector3(systemScale, systemScale, systemScale);
+		puff.ParticleSystem.GetComponent<ParticleSystemRenderer>().material = goody;
+		var main = puff.ParticleSystem.main;
 		main.startSize = particleSize;
 		main.startRotation = new ParticleSystem.MinMaxCurve(rotationRange.x * Mathf.Deg2Rad, rotationRange.y * Mathf.Deg2Rad);
-		health.ParticleSystem.randomSeed = (uint)Help.Random.Next(int.MinValue, int.MaxValue);
-		health.ParticleSystem.Simulate(0f, true, true);
-		health.Gravitation.Strength = gravityPover;
-		health._count = quantity;
-		health._onCollision = onCollision;
-		health._onCompleted = _onCompleted;
-		health.Gravitation.enabled = false;
+		puff.ParticleSystem.randomSeed = (uint)Help.Random.Next(int.MinValue, int.MaxValue);
+		puff.ParticleSystem.Simulate(0f, true, true);
+		puff.Gravitation.Strength = gravityPover;
+		puff._count = quantity;
+		puff._onCollision = onCollision;
+		puff._onCompleted = onCompleted;
+		puff.Gravitation.enabled = false;
 	}
 
 	void Update()
