@@ -9,9 +9,9 @@ using Tween;
     {
         public enum Axis : byte
         {
-            X = (byte)1,
-            Y = (byte)2,
-            XY = (byte)3
+            X = 1,
+            Y = 2,
+            XY = 3
         }
 
         public Axis ActiveAxis = Axis.XY;
@@ -334,31 +334,31 @@ using Tween;
                 (Borders.height - ScreenSize.y) * (minEdge ? 0.5f : -0.5f) - Borders.y - _startedPosition.y : 
                 (Borders.width - ScreenSize.x) * (minEdge ? 0.5f : -0.5f) - Borders.x - _startedPosition.x;
             
-            var offsetVector = vertical ? _offsetAbsolute.y : _offsetAbsolute.x;
+            var offset = vertical ? _offsetAbsolute.y : _offsetAbsolute.x;
 
             var startPositionFix = 0f;
             var endOffsetFix = 0f;
 
             if (ElasticZone == 0)
             {
-                startPositionFix = border - offsetVector;
+                startPositionFix = border - offset;
             }
-            else if ((minEdge && offsetVector > border + ElasticZone * _elasticDrag) ||
-                (!minEdge && offsetVector < border - ElasticZone * _elasticDrag))
+            else if ((minEdge && offset > border + ElasticZone * _elasticDrag) ||
+                (!minEdge && offset < border - ElasticZone * _elasticDrag))
             {
-                startPositionFix = border - offsetVector + ElasticZone * (minEdge ? _elasticDrag : -_elasticDrag);
+                startPositionFix = border - offset + ElasticZone * (minEdge ? _elasticDrag : -_elasticDrag);
                 if (_elasticDrag > 1)
                 {
-                    endOffsetFix = (float)ElasticZone * (_elasticDrag - 1) * (minEdge ? -1 : 1);
+                    endOffsetFix = ElasticZone * (_elasticDrag - 1) * (minEdge ? -1 : 1);
                 }
             }
             else if (minEdge)
             {
-                endOffsetFix = border + Help.LerpOut(0, ElasticZone, (offsetVector - border) / (ElasticZone * _elasticDrag)) - offsetVector;
+                endOffsetFix = border + Help.LerpOut(0, ElasticZone, (offset - border) / (ElasticZone * _elasticDrag)) - offset;
             }
             else
             {
-                endOffsetFix = border - Help.LerpOut(0, ElasticZone, (border - offsetVector) / (ElasticZone * _elasticDrag)) - offsetVector;
+                endOffsetFix = border - Help.LerpOut(0, ElasticZone, (border - offset) / (ElasticZone * _elasticDrag)) - offset;
             }
 
             if (vertical)
@@ -383,23 +383,23 @@ using Tween;
             var border = vertical ? 
                 (Borders.height - ScreenSize.y) * (minEdge ? 0.5f : -0.5f) - Borders.y - _startedPosition.y : 
                 (Borders.width - ScreenSize.x) * (minEdge ? 0.5f : -0.5f) - Borders.x - _startedPosition.x;
-            var offsetVector = vertical ? _offsetAbsolute.y : _offsetAbsolute.x;
+            var offset = vertical ? _offsetAbsolute.y : _offsetAbsolute.x;
 
-            if (offsetVector - border > ElasticZone)
+            if (offset - border > ElasticZone)
             {
-                offsetVector = border + ElasticZone;
+                offset = border + ElasticZone;
             }
-            else if (offsetVector - border < -ElasticZone)
+            else if (offset - border < -ElasticZone)
             {
-                offsetVector = border - ElasticZone;
+                offset = border - ElasticZone;
             }
             
             if (vertical)
             {
-                if (((minEdge && offsetVector - border > 0) || (!minEdge && offsetVector - border < 0)))
+                if (((minEdge && offset - border > 0) || (!minEdge && offset - border < 0)))
                 {
                     _startedPosition.y += border;
-                    _offsetRelative.y = offsetVector - border;
+                    _offsetRelative.y = offset - border;
                     _bounceTime.y += 0.000001f;
 
                     if (OnBorderReached != null)
@@ -409,15 +409,15 @@ using Tween;
                 }
                 else
                 {
-                    _offsetAbsolute.y = offsetVector;
+                    _offsetAbsolute.y = offset;
                 }
             }
             else
             {
-                if (((minEdge && offsetVector - border > 0) || (!minEdge && offsetVector - border < 0)))
+                if (((minEdge && offset - border > 0) || (!minEdge && offset - border < 0)))
                 {
                     _startedPosition.x += border;
-                    _offsetRelative.x = offsetVector - border;
+                    _offsetRelative.x = offset - border;
                     _bounceTime.x += 0.000001f;
                     
                     if (OnBorderReached != null)
@@ -427,7 +427,7 @@ using Tween;
                 }
                 else
                 {
-                    _offsetAbsolute.x = offsetVector;
+                    _offsetAbsolute.x = offset;
                 }
             }
         }
