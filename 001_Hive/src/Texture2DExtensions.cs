@@ -43,11 +43,11 @@ public static class Texture2DExtensions
 		coord = new Vector2();
 		// *** Loop through
 		for (i = 0; i < totalLength; i++) {
-			float it = i % w;
-			float ceilF = Mathf.Floor(i / w);
+			float column = i % w;
+			float row = Mathf.Floor(i / w);
 			// *** Set Coordinates
-			coord.x = it / w * mSrcSize.x;
-			coord.y = ceilF / h * mSrcSize.y;
+			coord.x = column / w * mSrcSize.x;
+			coord.y = row / h * mSrcSize.y;
 				
 			if (pFilterMode == ImageFilterMode.Nearest) {
 					
