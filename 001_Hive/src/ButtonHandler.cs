@@ -21,8 +21,8 @@ public class ButtonHandler : MonoBehaviour
 
         _button = this.GetComponent<Button>();
         _button.OnPressed += OnPressedHandler;
-        _button.OnPressEffect += B_OnPressEffect;
-        _button.OnReleaseEffect += B_OnReleaseEffect;
+        _button.OnPressEffect += OnPressEffectHandler;
+        _button.OnReleaseEffect += OnReleaseEffectHandler;
     }
 
     void OnPressedHandler (object sender, System.EventArgs e)
@@ -30,12 +30,12 @@ public class ButtonHandler : MonoBehaviour
         OnPressed.Invoke();
     }
 
-    void B_OnReleaseEffect(object sender, System.EventArgs e)
+    void OnReleaseEffectHandler(object sender, System.EventArgs e)
     {
         OnReleaseEffect.Invoke();
     }
 
-    void B_OnPressEffect(object sender, System.EventArgs e)
+    void OnPressEffectHandler(object sender, System.EventArgs e)
     {
         OnPressEffect.Invoke();
     }
