@@ -120,12 +120,12 @@ public static class Help
         transform.StopTween(96);
 
 		// Squashes to 0.8 in 0.1 s, then springs back elastically to 1 over 0.4 s.
-		Tween.BaseTween b = new Tween.Sequence(new Tween.TweenFiniteTime[] {
+		Tween.BaseTween bounce = new Tween.Sequence(new Tween.TweenFiniteTime[] {
 			new Tween.ScaleTo(0.8f, 0.8f, 0.1f),
 			new Tween.EaseElasticOut(new Tween.ScaleTo(1f, 1f, 0.4f), 0.78539819f),
 		});
-        b.Tag = 96;
-		transform.RunTween(b, Tween.TimeMode.Default);
+        bounce.Tag = 96;
+		transform.RunTween(bounce, Tween.TimeMode.Default);
     }
 
     public static void BounceOuter(this Transform transform)
@@ -135,12 +135,12 @@ public static class Help
 
 		// Grows to 1.2 with an elastic ease-in over 0.3 s, then settles elastically back to 1 over
 		// 0.4 s.
-		Tween.BaseTween b = new Tween.Sequence(new Tween.TweenFiniteTime[] {
+		Tween.BaseTween bounce = new Tween.Sequence(new Tween.TweenFiniteTime[] {
 			new Tween.EaseElasticIn(new Tween.ScaleTo(1.2f, 1.2f, 0.3f), -0.78539819f),
 			new Tween.EaseElasticOut(new Tween.ScaleTo(1f, 1f, 0.4f), 0.78539819f),
 		});
-        b.Tag = 69;
-		transform.RunTween(b, Tween.TimeMode.Default);
+        bounce.Tag = 69;
+		transform.RunTween(bounce, Tween.TimeMode.Default);
     }
 
     public static void FlyAway(this string text, Font font, int size, Color color, Vector3 position, float shift)
