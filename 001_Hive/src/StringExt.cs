@@ -19,8 +19,7 @@ public static class StringExt
 		if (place == -1)
 			return source;
 
-		string result = source.Remove(place, find.Length).Insert(place, replace);
-		return result;
+		return source.Remove(place, find.Length).Insert(place, replace);
 	}
 
 	/// <summary>
