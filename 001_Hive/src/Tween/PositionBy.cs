@@ -121,10 +121,10 @@ namespace Tween
 		{
 			base.Start(target);
 
-			float radius = Random.Range(0f, 2 * Mathf.PI);
+			float angle = Random.Range(0f, 2 * Mathf.PI);
 			float length = Random.Range(_minRadius, _maxRadius);
-			_delta.x = _center.x + Mathf.Cos(radius) * length;
-			_delta.y = _center.y + Mathf.Sin(radius) * length;
+			_delta.x = _center.x + Mathf.Cos(angle) * length;
+			_delta.y = _center.y + Mathf.Sin(angle) * length;
 			_delta.z = _startValue.z;
 			_delta = _delta - _startValue;
 		}

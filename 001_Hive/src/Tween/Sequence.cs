@@ -31,33 +31,33 @@ namespace Tween
 
 		protected override internal void Update(float f)
 		{
-			int time = 0;
+			int index = 0;
 			int count = _tweens.Length;
 			float start = 0;
 			float stop = 0;
 
 			if (f <= 0)
 			{
-				time = 0;
-				stop = _duration != 0 ? _tweens[time].Duration / _duration : 0;
+				index = 0;
+				stop = _duration != 0 ? _tweens[index].Duration / _duration : 0;
 			}
 			if (f >= 1)
 			{
-				time = count - 1;
-				start = _duration != 0 ? (_duration - _tweens[time].Duration) / _duration : 1;
+				index = count - 1;
+				start = _duration != 0 ? (_duration - _tweens[index].Duration) / _duration : 1;
 				stop = 1;
 			}
 			else
-				for (; time < count; ++time)
+				for (; index < count; ++index)
 				{
 					if (_duration != 0)
-						stop += _tweens[time].Duration / _duration;
+						stop += _tweens[index].Duration / _duration;
 					if (stop >= f)
 						break;
 					start = stop;
 				}
 
-			while (time > _current)
+			while (index > _current)
 			{
 				_tweens[_current].Update(1);
 				// stop tween called stop
@@ -68,7 +68,7 @@ namespace Tween
 					return;
 				_tweens[_current].Start(_target);
 			}
-			while (time < _current)
+			while (index < _current)
 			{
 				_tweens[_current].Update(0);
 				// stop tween called stop
