@@ -19,7 +19,7 @@ namespace Hive
         /// <summary>
         /// True from the start of the out clip until the main screen is seen hidden.
         /// </summary>
-        private bool _flag;
+        private bool _outClipPlaying;
 
         public TemporaryInTransition(string name, SceneScreen mainScene, string clipOutName, string clipInName = "AnimationIn", object data = null, SceneLoadedHandler onCompleted = null, string sfx = null, bool disableTouch = true)
             : base (name, data, onCompleted, sfx, disableTouch)
@@ -37,12 +37,12 @@ namespace Hive
             {
                 case TransitionState.Loading:
                     // play clip out
-                    if (!_flag)
+                    if (!_outClipPlaying)
                     {
                         // Both Animators are used directly; unlike the other animation
                         // transitions, neither is looked up or checked for null.
                         _mainScene.Animator.Play(_clipOutName);
-                        _flag = true;
+                        _outClipPlaying = true;
                     }
 
                     // next step, when new scene loaded
@@ -58,9 +58,9 @@ namespace Hive
                     break;
                 case TransitionState.Animation:
                     // if our main scene is already switched
-                    if (_flag && _mainScene.IsHided)
+                    if (_outClipPlaying && _mainScene.IsHided)
                     {
-                        _flag = false;
+                        _outClipPlaying = false;
                         // resume the clip
                         _root.Animator.speed = 1;
 
@@ -70,7 +70,7 @@ namespace Hive
                     }
 
                     // clip is stopped by playing animation
-                    if(!_flag && !_root.IsHided)
+                    if(!_outClipPlaying && !_root.IsHided)
                     {
                         State = TransitionState.Finished;
                     }

@@ -19,7 +19,7 @@ namespace Hive
         /// Set when the out clip starts and cleared when the in clip starts, so each clip plays
         /// once although Update runs every frame.
         /// </summary>
-        private bool _flag = false;
+        private bool _outClipPlaying = false;
 
         public TemporaryOutTransition(Scene scene, SceneScreen mainScene, string clipInName, string clipOutName = "AnimationOut", SceneLoadedHandler onCompleted = null, string sfx = null, bool disableTouch = true) : base(scene, onCompleted, sfx, disableTouch)
         {
@@ -37,9 +37,9 @@ namespace Hive
                 case TransitionState.Loading:
                     if (this._root != null)
                     {
-                        if (!this._flag && !this._root.IsHided)
+                        if (!this._outClipPlaying && !this._root.IsHided)
                         {
-                            this._flag = true;
+                            this._outClipPlaying = true;
                             // Without this, a visible main screen would skip the in clip and
                             // finish at once, because the Animation stage plays the clip only
                             // while the screen is hidden.
@@ -54,9 +54,9 @@ namespace Hive
                     break;
 
                 case TransitionState.Animation:
-                    if (this._flag && this._mainScene.IsHided)
+                    if (this._outClipPlaying && this._mainScene.IsHided)
                     {
-                        this._flag = false;
+                        this._outClipPlaying = false;
                         this._mainScene.Animator.Play(this._clipInName);
                     }
                     if (!this._mainScene.IsHided)
