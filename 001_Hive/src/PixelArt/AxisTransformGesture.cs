@@ -40,9 +40,9 @@ namespace PixelArt
 				screenPixelTranslationBuffer += newScreenPos - oldScreenPos;
 				if (screenPixelTranslationBuffer.sqrMagnitude > screenTransformPixelThresholdSquared) {
 					isTransforming = true;
-					var oldPos = projectionParams.ProjectTo(newScreenPos, TransformPlane);
-					var newPos = projectionParams.ProjectTo(newScreenPos - screenPixelTranslationBuffer, TransformPlane);
-					return oldPos - newPos;
+					var newPos = projectionParams.ProjectTo(newScreenPos, TransformPlane);
+					var startPos = projectionParams.ProjectTo(newScreenPos - screenPixelTranslationBuffer, TransformPlane);
+					return newPos - startPos;
 				}
 				return Vector3.zero;
 			}
