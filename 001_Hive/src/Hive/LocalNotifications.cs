@@ -165,7 +165,7 @@ namespace Hive
 		protected override void ScheduleImpl(LocalNotification notification, DateTime date)
 		{
 			_class.CallStatic("schedule", notification.Identifier, notification.Title, notification.Text,
-				(long)date.ToUnixTimestamp() * 1000L);
+				date.ToUnixTimestamp() * 1000L);
 		}
 
 		protected override void CancelImpl(string identifier)
