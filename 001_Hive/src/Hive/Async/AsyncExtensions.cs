@@ -47,7 +47,7 @@ namespace Hive.Async {
         /// skips index 0, passes index 1 and returns true at index 2.
         /// </summary>
         private static bool isOperationsInProgress(MonoBehaviour behavior, IList<IAsyncOperation> operations) {
-            bool flag = false;
+            bool inProgress = false;
             if(null != operations) {
                 for(int i = 0; i < operations.Count; i++) {
                     var operation = operations[i];
@@ -55,12 +55,12 @@ namespace Hive.Async {
                         continue;
                     }
                     if(operations[i] != null && !operations[i].IsComplete()) {
-                        flag = true;
+                        inProgress = true;
                         break;
                     }
                 }
             }
-            return flag;
+            return inProgress;
         }
         #endregion
 

@@ -33,9 +33,7 @@ namespace Hive.Serializers
 			if (!settings.Converters.Any(converter => converter is UnityColorConverter))
 				settings.Converters.Add(new UnityColorConverter());
 
-			var serializer = settings != null ? JsonSerializer.CreateDefault(settings) : JsonSerializer.CreateDefault();
-
-			return serializer;
+			return settings != null ? JsonSerializer.CreateDefault(settings) : JsonSerializer.CreateDefault();
 		}
 
 		#endregion

@@ -35,11 +35,10 @@ namespace Hive.Serializers.JsonConverters
 		public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 		{
 			var jObject = JObject.Load(reader);
-			var color = new Color((float)jObject.GetValue("r"),
+			return new Color((float)jObject.GetValue("r"),
 				(float)jObject.GetValue("g"),
 				(float)jObject.GetValue("b"),
 				(float)jObject.GetValue("a"));
-			return color;
 		}
 
 		/// <summary>
