@@ -26,12 +26,7 @@ public sealed class LLEeaLocationManager
     {
         get
         {
-            // The initial true is always overwritten by the native result.
-            bool result = true;
-
-            result = LLAndroidJavaSingletone<LLEeaLocationManager>.CallStatic<bool>(METHOD_IS_LOCATION_IN_EEA_OR_UKNOWN);
-
-            return result;
+            return LLAndroidJavaSingletone<LLEeaLocationManager>.CallStatic<bool>(METHOD_IS_LOCATION_IN_EEA_OR_UKNOWN);
         }
     }
 
@@ -39,11 +34,7 @@ public sealed class LLEeaLocationManager
     {
         get
         {
-            bool result = true;
-
-            result = LLAndroidJavaSingletone<LLEeaLocationManager>.CallStatic<bool>(METHOD_IS_LOCATION_RECEIVED);
-
-            return result;
+            return LLAndroidJavaSingletone<LLEeaLocationManager>.CallStatic<bool>(METHOD_IS_LOCATION_RECEIVED);
         }
     }
 

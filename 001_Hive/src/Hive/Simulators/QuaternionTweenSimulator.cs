@@ -72,8 +72,7 @@ namespace Hive.Simulators
         {
             var dist = NormalizeAngle(to) - NormalizeAngle(from);
             var antiDist = (dist > 0f) ? (dist - 360f) : (dist + 360f);
-            var ret = (Mathf.Abs(dist) < Mathf.Abs(antiDist)) ? dist : antiDist;
-            return ret;
+            return (Mathf.Abs(dist) < Mathf.Abs(antiDist)) ? dist : antiDist;
         }
 
         public static float NormalizeAngle(float angle)
