@@ -163,7 +163,7 @@ namespace Geometry
         [SerializeField]
         private bool _reshaperEnabled;
         [SerializeField]
-        private float _reshaperThreshold = 20f;
+        private float _reshaperThreshold = DefaultReshaperThreshold;
         protected List<Vector3[]> _polygons = new List<Vector3[]>();
         protected List<Vector3[]> _holes = new List<Vector3[]>();
 
@@ -317,10 +317,10 @@ namespace Geometry
                 if (Vector3.Distance(vertNext, vertMain) < threshold)
                 {
                     var vertAdd = (Vector2) polygonVertices[MoveIndex(idx, 1, len)];
-                    Vector2 result2;
-                    if (CalculateLinesCrossPoint(vertCurrent, vertNext, vertMain, vertAdd, out result2))
+                    Vector2 crossPoint;
+                    if (CalculateLinesCrossPoint(vertCurrent, vertNext, vertMain, vertAdd, out crossPoint))
                     {
-                        vertNext = result2;
+                        vertNext = crossPoint;
                         mixAdded = true;
                         idx = MoveIndex(idx, 1, len);
                         continue;
@@ -355,15 +355,15 @@ namespace Geometry
         {
             cp = Vector2.zero;
             // line 1
-            var triad = line1_p2 - line1_p1;
-            float a1 = -triad.y;
-            float b1 = triad.x;
-            float c1 = triad.y * line1_p1.x - triad.x * line1_p1.y;
+            var direction = line1_p2 - line1_p1;
+            float a1 = -direction.y;
+            float b1 = direction.x;
+            float c1 = direction.y * line1_p1.x - direction.x * line1_p1.y;
             // line 2
-            triad = line2_p2 - line2_p1;
-            float a2 = -triad.y;
-            float b2 = triad.x;
-            float c2 = triad.y * line2_p2.x - triad.x * line2_p2.y;
+            direction = line2_p2 - line2_p1;
+            float a2 = -direction.y;
+            float b2 = direction.x;
+            float c2 = direction.y * line2_p2.x - direction.x * line2_p2.y;
             // denominator
             float d = a1 * b2 - a2 * b1;
             if (d == 0f)

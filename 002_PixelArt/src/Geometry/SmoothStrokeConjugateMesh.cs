@@ -73,7 +73,7 @@ namespace Geometry
 			var padding = hole ? -_padding : _padding;
 			// The two rails sit at padding minus and plus half of this value, so the defaults
 			// (padding 3, width 3) put them at offsets 1.5 and 4.5.
-			var halfWidth = _strokeWidth;
+			var strokeWidth = _strokeWidth;
 
 			meshBuilder.SetAutoshape(MeshBuilderAutoshape.TriangleStrip);
 
@@ -111,9 +111,9 @@ namespace Geometry
 				// a bisector.
 				if(sin_alpha < 0.9998f)
 				{
-					var arcVertices_left = GenerateArcVertices(vertex, o_normal, o_invert_direction, l_normal, r_normal, padding - halfWidth * 0.5f,
+					var arcVertices_left = GenerateArcVertices(vertex, o_normal, o_invert_direction, l_normal, r_normal, padding - strokeWidth * 0.5f,
 						alpha, sin_alpha, cos_alpha);
-					var arcVertices_right = GenerateArcVertices(vertex, o_normal, o_invert_direction, l_normal, r_normal, padding + halfWidth * 0.5f,
+					var arcVertices_right = GenerateArcVertices(vertex, o_normal, o_invert_direction, l_normal, r_normal, padding + strokeWidth * 0.5f,
 						alpha, sin_alpha, cos_alpha);
 
 					var arcVerticesCount_left = arcVertices_left.Length;
