@@ -12,8 +12,8 @@ public class ScaleButton : Button
 
     void Reset()
     {
-        var rb = GetComponent<Collider2D>();
-        if (Collider == null && rb == null)
+        var existingCollider = GetComponent<Collider2D>();
+        if (Collider == null && existingCollider == null)
         {
             Collider = gameObject.AddComponent<BoxCollider2D>();
         }

@@ -20,8 +20,8 @@ namespace PixArt.MainMenu
 
         private void InstanstiateScrollPage()
         {
-            GameObject obj = Instantiate(VerticalScrollPagePrefab, transform);
-            _scroll = obj.GetComponent<PageScroll>();
+            GameObject scrollPage = Instantiate(VerticalScrollPagePrefab, transform);
+            _scroll = scrollPage.GetComponent<PageScroll>();
         }
 
         protected virtual void InstanstiateContent(Transform root)
