@@ -23,14 +23,14 @@ public class DefaultLoadingSplash : LoadingSplash
 	{
 		// This value is used as the fade duration, not as a wait. Any negative value falls back to
 		// 0.5 s. Real time keeps the fade running even when the game's time scale is changed.
-		float delay = AppProfile.Instance.LLSdk.PrivacySettings.AdditionalDelayBeforeFirstGDPRPopup;
-		if(delay < 0)
+		float fadeOutTime = AppProfile.Instance.LLSdk.PrivacySettings.AdditionalDelayBeforeFirstGDPRPopup;
+		if(fadeOutTime < 0)
 		{
-			delay = DefaultFadeOutTime;
+			fadeOutTime = DefaultFadeOutTime;
 		}
 		if(_logo != null)
 		{
-			_logo.RunTween(new OpacityTo(0f, delay), TimeMode.RealTime);
+			_logo.RunTween(new OpacityTo(0f, fadeOutTime), TimeMode.RealTime);
 		}
 	}
 
