@@ -45,7 +45,7 @@ public class Screenshoter : MonoBehaviour
             rect = new Rect(rect.x, worldCamera.pixelHeight - rect.y - rect.height, rect.width, rect.height);
             var maxVal = Mathf.Max(rect.width, rect.height);
             _renderTex = new RenderTexture(1080, (int)(1080 * aspect), 24, RenderTextureFormat.ARGB32);
-            _orthographicSize = (float)(worldCamera.transform.localToWorldMatrix.MultiplyVector(new Vector3(maxVal / 2, 0, 0))).x * aspect;
+            _orthographicSize = worldCamera.transform.localToWorldMatrix.MultiplyVector(new Vector3(maxVal / 2, 0, 0)).x * aspect;
         }
 
         Singleton<ScreenRenderer>.Instance.SetRenderTarget(_renderTex);
