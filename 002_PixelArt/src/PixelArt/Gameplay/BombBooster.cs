@@ -152,9 +152,9 @@ namespace PixelArt.Gameplay
                 return;
             }
 
-            foreach (Vector3Int vector3Int in RadiusDPoints3d)
+            foreach (Vector3Int offset in RadiusDPoints3d)
             {
-                Vector3Int p = point + vector3Int;
+                Vector3Int p = point + offset;
 
                 if ((p.z != currentLayer) || (p.y < 0) || (p.y >= map.Size.y) || (p.x < 0) || (p.x >= map.Size.x))
                     continue;
@@ -172,8 +172,8 @@ namespace PixelArt.Gameplay
             Singleton<GameField3D>.Instance.voxelModel.ShowPaintedLayers(0);
             if (hasPaint)
             {
-                var v = Singleton<GameField3D>.Instance.voxelModel.GetVoxel(point);
-                Singleton<PaintEffect>.Instance.Bomb(v.transform.position, v.Color);
+                var voxel = Singleton<GameField3D>.Instance.voxelModel.GetVoxel(point);
+                Singleton<PaintEffect>.Instance.Bomb(voxel.transform.position, voxel.Color);
                 BaseHit();
             }
             else
@@ -186,7 +186,7 @@ namespace PixelArt.Gameplay
         {
             Booster.Selected = null;
             StorageFileSingleton<GameData>.Instance.BoosterBombCount--;
-            SoundManager.Instance.PlaySfx("Audio/Sound/pixel_art_power_up_bomb_03");
+            SoundManager.Instance.PlaySfx(Sound.PowerUpBomb);
             
             GameplayScreen.Instance.BoosterIsUsed(Analytics.BoosterType.Bomb);
         }
