@@ -121,15 +121,15 @@ namespace PixelArt.D3
                 {
                     for (int z = 0; z < _size.z; z++)
                     {
-                        byte c = model[x, y, z];
-                        if (c >= palette.Length) continue;
-                        Color color = palette[c];
+                        byte paletteIndex = model[x, y, z];
+                        if (paletteIndex >= palette.Length) continue;
+                        Color color = palette[paletteIndex];
                         Vector3Int p = new Vector3Int(x, y, z);
-                        string n = string.Format("d3_{0}", c + 1);
+                        string spriteName = string.Format("d3_{0}", paletteIndex + 1);
                         bool painted = showProgress ? progress.IsPainted(x, y, z) : false;
                         if (preview)
                         {
-                            Vector2[] uvs = Voxel.GetVoxelUvs(Collection, n);
+                            Vector2[] uvs = Voxel.GetVoxelUvs(Collection, spriteName);
                             color = Voxel.GetVoxelVerticesColor(color, painted);
                             if (painted || !coloredOnly)
                             {
@@ -138,7 +138,7 @@ namespace PixelArt.D3
                         }
                         else
                         {
-                            Voxel voxel = Voxel.Create(Content, VoxelSize, p, color, painted, Collection, n, !preview);
+                            Voxel voxel = Voxel.Create(Content, VoxelSize, p, color, painted, Collection, spriteName, !preview);
                             _voxels[x, y, z] = voxel;
                             voxel.ForceBuild();
                             voxel.Renderer.enabled = false;
@@ -257,18 +257,18 @@ namespace PixelArt.D3
             RotationDirection direction = RotationDirection.Default;
             if (rotateTimes > 0)
             {
-                Vector3 vector = transform.parent.rotation * Vector3.forward;
-                Vector3 vector2 = Quaternion.Euler(ROTATION) * Vector3.forward;
-                float a2 = Mathf.Atan2(vector.x, vector.z) * 57.29578f;
-                float num = Mathf.Atan2(vector2.x, vector2.z) * 57.29578f;
-                float f = Mathf.DeltaAngle(a2, num);
-                if (f > 0f)
+                Vector3 forward = transform.parent.rotation * Vector3.forward;
+                Vector3 targetForward = Quaternion.Euler(ROTATION) * Vector3.forward;
+                float angle = Mathf.Atan2(forward.x, forward.z) * Mathf.Rad2Deg;
+                float targetAngle = Mathf.Atan2(targetForward.x, targetForward.z) * Mathf.Rad2Deg;
+                float turn = Mathf.DeltaAngle(angle, targetAngle);
+                if (turn > 0f)
                 {
-                    t = 3f * f / 360f;
+                    t = 3f * turn / 360f;
                 }
                 else
                 {
-                    t = 3f * (360f + f) / 360f;
+                    t = 3f * (360f + turn) / 360f;
                 }
                 direction = RotationDirection.BackwardsVisible;
             }
@@ -326,14 +326,14 @@ namespace PixelArt.D3
                 return false;
             }
             bool painted = true;
-            for (int x2 = 0; x2 < _voxels.GetLength(0); x2++)
+            for (int x = 0; x < _voxels.GetLength(0); x++)
             {
-                for (int y2 = 0; y2 < _voxels.GetLength(1); y2++)
+                for (int y = 0; y < _voxels.GetLength(1); y++)
                 {
-                    Voxel voxel2 = _voxels[x2, y2, index];
-                    if (voxel2)
+                    Voxel voxel = _voxels[x, y, index];
+                    if (voxel)
                     {
-                        painted &= voxel2.Colored;
+                        painted &= voxel.Colored;
                         if (!painted)
                         {
                             return false;
@@ -346,12 +346,12 @@ namespace PixelArt.D3
 
         private int NumberOfPaintedLayers()
         {
-            int num = 0;
-            while (IsPaintedLayer(num))
+            int layers = 0;
+            while (IsPaintedLayer(layers))
             {
-                num++;
+                layers++;
             }
-            return num;
+            return layers;
         }
 
         public int CurrentLayer
@@ -645,13 +645,13 @@ namespace PixelArt.D3
                 yield return null;
             }
             SetMeshVoxels(area, color);
-            foreach (Vector3Int p2 in area)
+            foreach (Vector3Int p in area)
             {
-                Voxel voxel2 = GetVoxel(p2);
-                if (voxel2 != null)
+                Voxel voxel = GetVoxel(p);
+                if (voxel != null)
                 {
-                    voxel2.transform.localScale = Vector3.one;
-                    voxel2.Renderer.enabled = false;
+                    voxel.transform.localScale = Vector3.one;
+                    voxel.Renderer.enabled = false;
                 }
             }
             VoxelPainter.SetGlobalPaintProgress(0f);
@@ -757,56 +757,56 @@ namespace PixelArt.D3
 
         public float StartScaleForTopLayer(int layersPainted)
         {
-            Vector2 rect = (transform.parent.parent as RectTransform).rect.size;
+            Vector2 viewportSize = (transform.parent.parent as RectTransform).rect.size;
             Vector3Int tempSize = _size;
             tempSize.z = layersPainted;
             Vector3 modelSize = (Vector3)Voxel.ModelToUnity(tempSize) * VoxelSize;
-            return VoxelUtility.GetWorldScaleModelProjection(rect, modelSize, PREVIEW_ROTATION);
+            return VoxelUtility.GetWorldScaleModelProjection(viewportSize, modelSize, PREVIEW_ROTATION);
         }
 
         public Vector2 MinMaxScale()
         {
-            Vector2 rect = (transform.parent.parent as RectTransform).rect.size;
-            float scaleMin = MinScale(rect);
-            float scaleMax = MaxScale(rect);
+            Vector2 viewportSize = (transform.parent.parent as RectTransform).rect.size;
+            float scaleMin = MinScale(viewportSize);
+            float scaleMax = MaxScale(viewportSize);
             return new Vector2(scaleMin, scaleMax) / transform.localScale.x;
         }
 
         private float MinScale(Vector2 viewSize)
         {
             Vector3Int voxelSize = Voxel.ModelToUnity(_size);
-            float ka = GetMinAxisScale(viewSize.x, Mathf.Max(voxelSize.x, voxelSize.z), 0.5f);
-            float kb = GetMinAxisScale(viewSize.y, voxelSize.y, 0.5f);
-            return Mathf.Min(ka, kb);
+            float widthScale = GetMinAxisScale(viewSize.x, Mathf.Max(voxelSize.x, voxelSize.z), 0.5f);
+            float heightScale = GetMinAxisScale(viewSize.y, voxelSize.y, 0.5f);
+            return Mathf.Min(widthScale, heightScale);
         }
 
-        private float GetMinAxisScale(float viewL, float vc, float k_min = 0.5f)
+        private float GetMinAxisScale(float viewLength, float voxelCount, float viewFraction = 0.5f)
         {
-            float vs = VoxelSize * vc;
-            float vm = viewL * k_min;
-            return vm / vs;
+            float modelLength = VoxelSize * voxelCount;
+            float fitLength = viewLength * viewFraction;
+            return fitLength / modelLength;
         }
 
         private float MaxScale(Vector2 viewSize)
         {
-            float vm = Mathf.Min(viewSize.x, viewSize.y);
-            float vs = vm / kv_max;
-            return vs / VoxelSize;
+            float viewLength = Mathf.Min(viewSize.x, viewSize.y);
+            float voxelLength = viewLength / kv_max;
+            return voxelLength / VoxelSize;
         }
         #endregion
 
         #region DEBUG
         private void OnDrawGizmosSelected()
         {
-            Vector3 vector = (Vector3)Voxel.ModelToUnity(_size) * VoxelSize;
+            Vector3 size = (Vector3)Voxel.ModelToUnity(_size) * VoxelSize;
             Gizmos.matrix = transform.localToWorldMatrix;
             Gizmos.color = Color.blue;
-            Gizmos.DrawWireCube(Vector3.zero, vector);
-            vector = VoxelUtility.GetWorldSizeModelProjection(vector, transform.rotation.eulerAngles);
-            float d = transform.lossyScale.x;
+            Gizmos.DrawWireCube(Vector3.zero, size);
+            size = VoxelUtility.GetWorldSizeModelProjection(size, transform.rotation.eulerAngles);
+            float scale = transform.lossyScale.x;
             Gizmos.matrix = Matrix4x4.identity;
             Gizmos.color = Color.red;
-            Gizmos.DrawWireCube(transform.position, vector * d);
+            Gizmos.DrawWireCube(transform.position, size * scale);
         }
         #endregion
 
