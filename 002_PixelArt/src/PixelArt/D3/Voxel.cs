@@ -314,8 +314,8 @@ namespace PixelArt.D3
 
         public static Vector2[] GetVoxelUvs(tk2dSpriteCollectionData spriteCollection, string spriteName)
         {
-            var s = spriteCollection != null ? spriteCollection.GetSpriteDefinition(spriteName) : null;
-            return s != null ? s.uvs : new[] { Vector2.zero, Vector2.zero, Vector2.zero, Vector2.zero };
+            var definition = spriteCollection != null ? spriteCollection.GetSpriteDefinition(spriteName) : null;
+            return definition != null ? definition.uvs : new[] { Vector2.zero, Vector2.zero, Vector2.zero, Vector2.zero };
         }
 
         public string SpriteName {
@@ -365,10 +365,10 @@ namespace PixelArt.D3
 
         bool TryMarkAndRemove(DityFlag value)
         {
-            bool r = (_dity & value) != DityFlag.None;
-            if (r)
+            bool marked = (_dity & value) != DityFlag.None;
+            if (marked)
                 _dity &= ~value;
-            return r;
+            return marked;
         }
 
         void Awake() {
@@ -458,8 +458,8 @@ namespace PixelArt.D3
         }
         public static Mesh CreateVoxelMesh(Mesh mesh, float voxelSize, Vector2[] voxelUvs, Color color)
         {
-            var m = CreateVoxelGeometry(null, voxelSize, voxelUvs, color);
-            return m.Build(mesh);
+            var builder = CreateVoxelGeometry(null, voxelSize, voxelUvs, color);
+            return builder.Build(mesh);
         }
 
         private void UpdateFilter() {
