@@ -157,12 +157,12 @@ namespace PixelArt.Gameplay
             
             _count = value;
             Counter.Text = value.ToString();
-            var animate = value <= 0;
-            Counter.gameObject.SetActive(!animate);
-            PlusIcon.gameObject.SetActive(animate);
-            CounterPanel.Color = animate ? DisableCounterColor : EnableCounterColor;
+            var empty = value <= 0;
+            Counter.gameObject.SetActive(!empty);
+            PlusIcon.gameObject.SetActive(empty);
+            CounterPanel.Color = empty ? DisableCounterColor : EnableCounterColor;
             var graphic = ViewIcon.GetComponent<RectGraphic>();
-            var color = graphic.Color.SetOpacity(animate ? 0.5f : 1f);
+            var color = graphic.Color.SetOpacity(empty ? 0.5f : 1f);
             graphic.Color = color;
         }
 

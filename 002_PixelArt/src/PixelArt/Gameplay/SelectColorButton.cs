@@ -114,8 +114,8 @@ namespace PixelArt.Gameplay
             }
             private set
             {
-                bool s_changed = RebuildSelected(value);
-                if (s_changed)
+                bool changed = RebuildSelected(value);
+                if (changed)
                 {
                     OnChangeSelected?.Invoke(value);
                     if (_selected)
@@ -188,10 +188,10 @@ namespace PixelArt.Gameplay
             var progress = map.State;
             if (!ActiveIfColored)
             {
-                var f = progress.IsDrawedAll(Color);
-                CompletedItem.gameObject.SetActive(f);
-                NumView.gameObject.SetActive(!f);
-                _active = !f;
+                var completed = progress.IsDrawedAll(Color);
+                CompletedItem.gameObject.SetActive(completed);
+                NumView.gameObject.SetActive(!completed);
+                _active = !completed;
             }
             if (HideLabels)
             {
