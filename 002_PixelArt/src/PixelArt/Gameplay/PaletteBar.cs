@@ -148,13 +148,13 @@ namespace PixelArt.Gameplay
 
         private void AddPage(List<Color32> palette, int number, float width)
         {
-            var obj = Instantiate(PagePrefab, Content);
-            obj.name = number.ToString();
+            var pageObject = Instantiate(PagePrefab, Content);
+            pageObject.name = number.ToString();
 
-            var transform = obj.transform as RectTransform;
-            transform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
+            var pageTransform = pageObject.transform as RectTransform;
+            pageTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
 
-            var page = obj.GetComponent<PaletteBarPage>();
+            var page = pageObject.GetComponent<PaletteBarPage>();
             page.Init(_buttonSize, _buttonSize);
             Attach(page);
 

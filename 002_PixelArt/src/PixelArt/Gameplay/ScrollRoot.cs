@@ -38,8 +38,8 @@ namespace PixelArt.Gameplay
         public void Init3D(VoxelModel model)
         {
             _enableScrollInPaintProcess = false;
-            Vector2 scale = model.MinMaxScale();
-            Init(scale, model.transform.localScale.x);
+            Vector2 scaleRange = model.MinMaxScale();
+            Init(scaleRange, model.transform.localScale.x);
             StartCoroutine(InitDefaultState());
         }
 
@@ -136,8 +136,8 @@ namespace PixelArt.Gameplay
             Camera cam = Game.Instance.WorldCamera;
             if (PaintEffect.IsCreated)
             {
-                Vector3 v = cam.ScreenToWorldPoint(_trmGesture.ScreenPosition);
-                PaintEffect.Instance.PlaceRing(v);
+                Vector3 ringPosition = cam.ScreenToWorldPoint(_trmGesture.ScreenPosition);
+                PaintEffect.Instance.PlaceRing(ringPosition);
             }
         }
 
