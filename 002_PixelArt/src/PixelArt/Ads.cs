@@ -35,17 +35,17 @@ namespace PixelArt
 
 		public static void ShowInterstitial(Action<bool> OnDone = null)
 		{
-			var bannerController = AdvertisingManager.Instance;
+			var adsManager = AdvertisingManager.Instance;
 
 			// For premium accounts or when nothing is ready, OnDone(false) runs at once, before
 			// this method returns.
-			if (StorageFileSingleton<GameData>.Instance.PremiumAccount || !bannerController.IsInterstitialAvailable(string.Empty))
+			if (StorageFileSingleton<GameData>.Instance.PremiumAccount || !adsManager.IsInterstitialAvailable(string.Empty))
 			{
 				if (OnDone != null)
 					OnDone(false);
 				return;
 			}
-			bannerController.ShowInterstitial(string.Empty, (result) =>
+			adsManager.ShowInterstitial(string.Empty, (result) =>
 			{
 				if (OnDone != null)
 					OnDone(result);

@@ -69,9 +69,9 @@ namespace PixelArt
             }
             try
             {
-                var boostNode = ListColoring.Get(ColoringFilter.BlockingDailyBonus);
-                if (boostNode.Length > 0)
-                    Instance.DailyBonus.Boosted = !MarketClient_JSon["_purchases"]["daily_" + boostNode[0].Id]["Force12HoursAvalible"].Value<bool>();
+                var dailyBonusItems = ListColoring.Get(ColoringFilter.BlockingDailyBonus);
+                if (dailyBonusItems.Length > 0)
+                    Instance.DailyBonus.Boosted = !MarketClient_JSon["_purchases"]["daily_" + dailyBonusItems[0].Id]["Force12HoursAvalible"].Value<bool>();
             }
             catch
             {

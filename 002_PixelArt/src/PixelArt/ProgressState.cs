@@ -127,10 +127,10 @@ namespace PixelArt
                 {
                     for (int k = 0; k < size.z; ++k)
                     {
-                        var ignore = item.Progress.IsPainted(i, j, k);
+                        var painted = item.Progress.IsPainted(i, j, k);
                         var index = item.Model.Points[i, j, k];
                         var missPixel = index == 255;
-                        var current = missPixel ? PixelState.MissPixel : ignore ? PixelState.Coloring : PixelState.NotColoring;
+                        var current = missPixel ? PixelState.MissPixel : painted ? PixelState.Coloring : PixelState.NotColoring;
                         _voxels[i, j, k] = current;
 
                         if (current == PixelState.NotColoring)

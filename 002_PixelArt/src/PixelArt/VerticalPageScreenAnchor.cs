@@ -23,12 +23,12 @@ namespace PixelArt
 		
 		private void Rebuild()
 		{
-			var height = ScreenHelper.TopOffset(ScreenHelper.Screen.MainMenu);
-			var top = ScreenHelper.BottomOffset(ScreenHelper.Screen.MainMenu);
+			var topOffset = ScreenHelper.TopOffset(ScreenHelper.Screen.MainMenu);
+			var bottomOffset = ScreenHelper.BottomOffset(ScreenHelper.Screen.MainMenu);
 			
 			var rt = transform as RectTransform;
-			rt.offsetMax = new Vector2(rt.offsetMax.x, -height);
-			rt.offsetMin = new Vector2(rt.offsetMin.x, top); 
+			rt.offsetMax = new Vector2(rt.offsetMax.x, -topOffset);
+			rt.offsetMin = new Vector2(rt.offsetMin.x, bottomOffset); 
 		}
 	}
 }
