@@ -14,9 +14,9 @@ namespace PixelArt
             DisableProLabel(StorageFileSingleton<GameData>.Instance.PremiumAccount);
         }
 
-        private void DisableProLabel(bool result)
+        private void DisableProLabel(bool premium)
         {
-            if (result)
+            if (premium)
             {
                 _proLabel.SetActive(false);
             }

@@ -52,10 +52,10 @@ namespace PixelArt
         public static Coloring[] GetByTag(string tag)
         {
             var result = new List<Coloring>();
-            foreach (var i in _data)
+            foreach (var coloring in _data)
             {
-                if(i.WithTag(tag))
-                    result.Add(i);
+                if(coloring.WithTag(tag))
+                    result.Add(coloring);
             }
             return result.ToArray();
         }

@@ -42,9 +42,9 @@ namespace PixelArt
 
         public static MessageBox Create(string message, Transform parent)
         {
-            var message1 = Instantiate(Resources.Load<MessageBox>("Prefabs/ColoringResult/MessageBox"), parent);
-            message1._label.Text = message;
-            return message1;
+            var messageBox = Instantiate(Resources.Load<MessageBox>("Prefabs/ColoringResult/MessageBox"), parent);
+            messageBox._label.Text = message;
+            return messageBox;
         }
     }
 }

@@ -8,9 +8,9 @@ namespace PixelArt
         
         private void Start()
         {
-            var trm = GetComponent<FormatPrice>();
+            var formatPrice = GetComponent<FormatPrice>();
             GetComponent<FormatPrice>().Format = SmartLocalization.LanguageManager.Instance.GetTextValue(Key);
-            trm.Rebuild();
+            formatPrice.Rebuild();
         }
     }
 }

@@ -66,8 +66,8 @@ namespace PixelArt
                 return;
             }
 
-            Coloring p = ListColoring.GetById(_data.Id);
-            p.Data.Unlocked = true;
+            Coloring coloring = ListColoring.GetById(_data.Id);
+            coloring.Data.Unlocked = true;
             _data.Mark.SetActive(false);
             ScreenRenderer.Instance.AwakeCamera();
             
