@@ -1,7 +1,7 @@
 using System;
 using Hive.IO.StorageFiles;
 using UnityEngine;
-using Image = PixelArt.ColoringContentService.DataSet;
+using DataSet = PixelArt.ColoringContentService.DataSet;
 
 namespace PixelArt
 {
@@ -42,8 +42,8 @@ namespace PixelArt
 
         public void Save()
         {
-            ColoringContentService.Set(_config.Id, Image.Data, Data.ToBytes());
-            ColoringContentService.Set(_config.Id, Image.Progress, Progress.ToBytes());
+            ColoringContentService.Set(_config.Id, DataSet.Data, Data.ToBytes());
+            ColoringContentService.Set(_config.Id, DataSet.Progress, Progress.ToBytes());
         }
 
         public ColoringModel Model   
@@ -52,7 +52,7 @@ namespace PixelArt
             {
                 if(_model == null)
                 {
-                    byte[] bytes = ColoringContentService.Get(_config.Id, Image.Model);
+                    byte[] bytes = ColoringContentService.Get(_config.Id, DataSet.Model);
                     _model = new ColoringModel(bytes);
                 }
                 return _model;
@@ -65,7 +65,7 @@ namespace PixelArt
             {
                 if (_data == null)
                 {
-                    byte[] bytes = ColoringContentService.Get(_config.Id, Image.Data);
+                    byte[] bytes = ColoringContentService.Get(_config.Id, DataSet.Data);
                     _data = (bytes == null) ? new ColoringData() : new ColoringData(bytes);
                 }
                 return _data;
@@ -82,7 +82,7 @@ namespace PixelArt
             {
                 if (_progress == null)
                 {
-                    byte[] bytes = ColoringContentService.Get(_config.Id, Image.Progress);
+                    byte[] bytes = ColoringContentService.Get(_config.Id, DataSet.Progress);
                     _progress = (bytes == null) ? new ColoringProgressHistory(Model.Size) : new ColoringProgressHistory(Model.Size, bytes);
                 }
                 return _progress;
@@ -94,7 +94,7 @@ namespace PixelArt
                     return;
                 Progress.Clear();
                 Data.State = ColoringState.Inactive;
-                ColoringContentService.Set(_config.Id, Image.Data, Data.ToBytes());
+                ColoringContentService.Set(_config.Id, DataSet.Data, Data.ToBytes());
                 OnClearProgress?.Invoke();
             }
         }
