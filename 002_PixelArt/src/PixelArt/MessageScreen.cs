@@ -9,7 +9,7 @@ namespace PixelArt
     public class MessageScreen : WaitScreen
     {
         private static bool _isActivate = false;
-        private static int queue = 0;
+        private static int _showCount = 0;
         public TkSprite Icon;
         public TextLabel Text;
         public Button Button;
@@ -52,7 +52,7 @@ namespace PixelArt
         {
             if (_isActivate)
             {
-                queue++;
+                _showCount++;
                 _pending.Enqueue(() =>
                 {
                     _message = message;
@@ -61,7 +61,7 @@ namespace PixelArt
                 });
                 return;
             }
-            queue = 1;
+            _showCount = 1;
             _isActivate = true;
             _message = message;
             _messageType = messageType;
@@ -73,8 +73,8 @@ namespace PixelArt
         {
             if (_isActivate)
             {
-                queue--;
-                if (queue <= 0)
+                _showCount--;
+                if (_showCount <= 0)
                 {
                     Hide<MessageScreen>();
                     _isActivate = false;

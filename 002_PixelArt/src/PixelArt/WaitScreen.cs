@@ -5,7 +5,7 @@ namespace PixelArt
     [SceneName("Waiting")]
     public class WaitScreen : Hive.WaitScreen
     {
-        private static int queue = 0;
+        private static int _showCount = 0;
 
         private void OnDestroy()
         {
@@ -26,11 +26,11 @@ namespace PixelArt
         {
             if (_isActivate)
             {
-                queue++;
+                _showCount++;
                 return;
             }
 
-            queue = 1;
+            _showCount = 1;
             _isActivate = true;
             WaitScreen.Show<WaitScreen, AnimationInTransition, AnimationOutTransition>();
 
@@ -42,8 +42,8 @@ namespace PixelArt
         {
             if (_isActivate)
             {
-                queue--;
-                if (queue <= 0)
+                _showCount--;
+                if (_showCount <= 0)
                 {
                     WaitScreen.Hide<WaitScreen>();
                     _isActivate = false;
