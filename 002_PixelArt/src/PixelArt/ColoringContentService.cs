@@ -26,11 +26,11 @@ namespace PixelArt
             var configs = GetConfigs();
             foreach (var conf in configs)
             {          
-                var tempPath = Path.Combine(conf.Id, DataSet.Model.ToString());
-                if (IOHelper.FileExists(tempPath))
+                var path = Path.Combine(conf.Id, DataSet.Model.ToString());
+                if (IOHelper.FileExists(path))
                     continue;
                 var resPath = Path.Combine(ResourcesPathModels, conf.Id);
-                CopyResourcesToStorage(resPath, tempPath);
+                CopyResourcesToStorage(resPath, path);
             }
         }
 
@@ -47,8 +47,8 @@ namespace PixelArt
 
         public static bool  Exists(string id, DataSet dataSet)
         {
-            var tempPath = Path.Combine(id, dataSet.ToString());
-            return IOHelper.FileExists(tempPath);
+            var path = Path.Combine(id, dataSet.ToString());
+            return IOHelper.FileExists(path);
         }
 
         internal static void Delete(string id, DataSet dataSet)
@@ -59,8 +59,8 @@ namespace PixelArt
 
         public static void Set(string id, DataSet dataSet, byte[] value)
         {
-            var tempPath = Path.Combine(id, dataSet.ToString());
-            using (var stream = IOHelper.CreateFile(tempPath))
+            var path = Path.Combine(id, dataSet.ToString());
+            using (var stream = IOHelper.CreateFile(path))
             {
                 stream.Write(value, 0, value.Length);
             }           
@@ -68,8 +68,8 @@ namespace PixelArt
 
         public static byte[] Get(string id, DataSet dataSet)
         {
-            var tempPath = Path.Combine(id, dataSet.ToString());     
-            using (var stream = IOHelper.OpenFile(tempPath))
+            var path = Path.Combine(id, dataSet.ToString());     
+            using (var stream = IOHelper.OpenFile(path))
             {
                 if (stream == null)
                     return null;
