@@ -19,15 +19,15 @@ namespace PixelArt
             JObject MarketClient_JSon   = GetJsonObject("Market_FileId");
             JObject CompleteItemLib     = GetJsonObject("CompleteItemLib_FileId");
 
-            foreach (var o in ListColoring.Get(ColoringFilter.All))
+            foreach (var coloring in ListColoring.Get(ColoringFilter.All))
             {
-                o.Data = new ColoringData();
+                coloring.Data = new ColoringData();
 
-                if(CompleteItemLib["Items"][o.Id] != null)
+                if(CompleteItemLib["Items"][coloring.Id] != null)
                 {
-                    o.Data.State = ColoringState.Completed;
-                    var node = CompleteItemLib["Items"][o.Id]["Background"];
-                    o.Data.Background = new Color
+                    coloring.Data.State = ColoringState.Completed;
+                    var node = CompleteItemLib["Items"][coloring.Id]["Background"];
+                    coloring.Data.Background = new Color
                     (
                         node["r"].Value<float>(),node["g"].Value<float>(),node["b"].Value<float>(),node["a"].Value<float>()
                     );
@@ -36,10 +36,10 @@ namespace PixelArt
                 {
                     try
                     {
-                        foreach (var tag in ColoringLib_JSon["Images"][o.Id]["Tags"].Values<string>())
+                        foreach (var tag in ColoringLib_JSon["Images"][coloring.Id]["Tags"].Values<string>())
                             if (tag == "MyWork")
                             {
-                                o.Data.State = ColoringState.InWork;
+                                coloring.Data.State = ColoringState.InWork;
                                 break;
                             }
                     }
@@ -48,13 +48,13 @@ namespace PixelArt
 
                 try
                 { 
-                    o.Data.CountShownAds = o.CountBlockingAds - ColoringLib_JSon["Images"][o.Id]["Ads"]["RemainingCount"].Value<int>();
+                    coloring.Data.CountShownAds = coloring.CountBlockingAds - ColoringLib_JSon["Images"][coloring.Id]["Ads"]["RemainingCount"].Value<int>();
 
-                    var node = MarketClient_JSon["_purchases"]["daily_" + o.Id];
+                    var node = MarketClient_JSon["_purchases"]["daily_" + coloring.Id];
                     if (node != null)
                     {
-                        o.Data.Unlocked = node["_product"]["_isConsumed"].Value<bool>();
-                        if (o.Data.Unlocked)
+                        coloring.Data.Unlocked = node["_product"]["_isConsumed"].Value<bool>();
+                        if (coloring.Data.Unlocked)
                             Instance.DailyBonus.Day++;
                     }
                 }
@@ -62,10 +62,10 @@ namespace PixelArt
 
                 try
                 {
-                    o.Progress = ConvertProgress(o.Id);
+                    coloring.Progress = ConvertProgress(coloring.Id);
                 }
                 catch { }
-                o.Save();   
+                coloring.Save();   
             }
             try
             {
