@@ -46,8 +46,8 @@ namespace PixelArt
         void UpdateValue()
         {
             var rectTransform = this.rectTransform;
-            var rt = rectTransform.rect;
-            var width = rt.width;
+            var rect = rectTransform.rect;
+            var width = rect.width;
             var markPos = Mark.localPosition;
             var x = -width * rectTransform.pivot.x + _value * width;
             Mark.localPosition = new Vector3(x, markPos.y, markPos.z);
