@@ -46,11 +46,11 @@ namespace PixelArt.ColoringResult
             _items = new List<BackColorItem>(Colors.Count);
             for (int i = 0; i < Colors.Count; i++)
             {
-                var o = Instantiate(ItemPrefab, ContentRoot.GetChild(i));
-                var c = o.GetComponent<BackColorItem>();
-                c.View.Color = Colors[i];
-                c.Init();
-                _items.Add(c);
+                var itemObject = Instantiate(ItemPrefab, ContentRoot.GetChild(i));
+                var item = itemObject.GetComponent<BackColorItem>();
+                item.View.Color = Colors[i];
+                item.Init();
+                _items.Add(item);
             }
             SelectedItem = _items[StartedItemIndex];
         }

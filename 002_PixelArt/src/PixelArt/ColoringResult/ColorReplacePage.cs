@@ -40,7 +40,7 @@ namespace PixelArt.ColoringResult
             {
                 button.Button.OnPressed += (sender, args) =>
                 {
-                    SelectColorButton target = colorButons.Find(obj => Equals(obj.Color, palette[button.Index]));
+                    SelectColorButton target = colorButons.Find(colorButton => Equals(colorButton.Color, palette[button.Index]));
 
                     if (target)
                     {

@@ -59,14 +59,14 @@ namespace PixelArt.ColoringResult
                 AdvertisingManager.Instance.SuppressCrossPromo(_cps);
             }
 
-            Screenshoter.Take(t =>
+            Screenshoter.Take(texture =>
             {
                 if (_shotTesture != null)
                 {
                     _shotTesture.SafeDestroy();
                 }
 
-                _shotTesture = t;
+                _shotTesture = texture;
                 _sharingImage = Sharing.CreateSharingImage(_shotTesture, AlbumName);
                 _sharingImage.Text = AppProfile.Instance.GetApplicationPageUrl(AppUrlType.Http);
                 cb.Invoke();
