@@ -60,10 +60,10 @@ namespace PixelArt.MainMenu
         {
         }
 
-        private void PremiumAccountRebuild(bool obj)
+        private void PremiumAccountRebuild(bool premium)
         {
             if (_freeAdMark != null)
-                _freeAdMark.gameObject.SetActive(!obj);
+                _freeAdMark.gameObject.SetActive(!premium);
         }
 
         private void AddFreeAdMark()
@@ -131,8 +131,8 @@ namespace PixelArt.MainMenu
             else if (_item.CountRemainingAds > 0)
             {
                 string purchaseID = string.Format("Item{0}ByVideo", _item.Id);
-                bool res = Ads.TryShowRewardVideo(purchaseID, OnShownRewardVideo);
-                if (!res)
+                bool shown = Ads.TryShowRewardVideo(purchaseID, OnShownRewardVideo);
+                if (!shown)
                 {
                     MessageScreen.Show(SmartLocalization.LanguageManager.Instance.GetTextValue("Message.VideoNotAvailable"), MessageType.Error);
                 }

@@ -54,8 +54,7 @@ namespace PixelArt.MainMenu
 
                 foreach (Coloring item in content)
                 {
-                    Transform temp = AddColoringItem(item, imagePanelPrefab, flipContent);
-                    _items.Add(temp);
+                    _items.Add(AddColoringItem(item, imagePanelPrefab, flipContent));
                 }
             }
 
