@@ -73,17 +73,17 @@ namespace Hive.RectGraphics.PixelArt
                     List<int> triangles = new List<int>();
                     List<Color> colors = new List<Color>();
                     {
-                        int v;
+                        int voxel;
                         Vector4 vert, uv;
 
                         for (int i = 0; i < _map.Size.y; i++)
                         {
                             for (int j = 0; j < _map.Size.x; j++)
                             {
-                                v = _map.Voxels[j, i, 0];
-                                if (v == 255)
+                                voxel = _map.Voxels[j, i, 0];
+                                if (voxel == 255)
                                     continue;
-                                spriteDef = SpriteDefinition(v + 1);
+                                spriteDef = SpriteDefinition(voxel + 1);
                                 if (spriteDef == null)
                                     continue;
                                 var quadUV = spriteDef.uvs;

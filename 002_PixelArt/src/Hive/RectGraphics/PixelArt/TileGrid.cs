@@ -73,9 +73,9 @@ namespace Hive.RectGraphics.PixelArt
                             // Sprite uv corners 0 and 3 are used as opposite corners of the uv
                             // rectangle for every tile.
                             var uv = new Vector4(spUVs[0].x, spUVs[0].y, spUVs[3].x, spUVs[3].y);
-                            var pos2 = new Vector4(rect.xMin + i*tileSize.x, rect.yMin + j*tileSize.y,
+                            var vert = new Vector4(rect.xMin + i*tileSize.x, rect.yMin + j*tileSize.y,
                                 rect.xMin + (i+1)*tileSize.x, rect.yMin + (j+1)*tileSize.y);
-                            AddQuad(pos2, uv, Color, ref vertices, ref uvs, ref triangles, ref colors);
+                            AddQuad(vert, uv, Color, ref vertices, ref uvs, ref triangles, ref colors);
                         }
                     }
                     _mesh.vertices = vertices.ToArray();
