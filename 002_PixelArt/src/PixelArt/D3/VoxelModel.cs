@@ -60,7 +60,7 @@ namespace PixelArt.D3
 
         private float _rotationTime;
 
-        private const float kv_max = 5f;
+        private const float MaxScaleVoxelsAcrossView = 5f;
         #endregion
 
         #region PROPERTIES
@@ -790,7 +790,7 @@ namespace PixelArt.D3
         private float MaxScale(Vector2 viewSize)
         {
             float viewLength = Mathf.Min(viewSize.x, viewSize.y);
-            float voxelLength = viewLength / kv_max;
+            float voxelLength = viewLength / MaxScaleVoxelsAcrossView;
             return voxelLength / VoxelSize;
         }
         #endregion
